@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using C2ExchangeMigration.Common.Settings.Connections;
+
+namespace ExchangeMigration.Console.Data
+{
+    /// <summary>
+    /// KnownType lets Gmail connections serialize inside this list of IMAP source connections.
+    /// </summary>
+    [KnownType(typeof(GmailServerConnection))]
+    [CollectionDataContract(Namespace = "http://www.calnelia.com")]
+    public class ImapConnectionsCollection : List<ImapSourceServerConnection>
+    {
+    }
+}

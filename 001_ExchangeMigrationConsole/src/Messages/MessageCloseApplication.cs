@@ -1,0 +1,9 @@
+namespace ExchangeMigration.Console.Messages
+{
+	internal class MessageCloseApplication
+	{
+		public MessageCloseApplication()
+		{
+		}
+	}
+}

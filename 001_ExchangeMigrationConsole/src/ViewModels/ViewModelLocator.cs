@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using C2Common.LogFile;
+using C2Common.Patterns;
+using C2ExchangeMigration.Common.Configuration;
+using C2Wpf.Common.Mvvm;
+using ExchangeMigration.Console.Design;
+using ExchangeMigration.Console.Services;
+
+namespace ExchangeMigration.Console.ViewModels
+{
+    /// <summary>
+    /// Builds and exposes the application's view models for binding; design mode gets only a
+    /// dashboard jobs box backed by design-time services.
+    /// </summary>
+    class ViewModelLocator
+    {
+        public JobSummaryViewModel JobSummary { get; private set; }
+        public MigrationJobsListViewModel JobsList { get; private set; }
+        public MigrationAssignmentsListViewModel MailboxesList { get; private set; }
+
+        public MainWindowViewModel MainWindow { get; private set; }
+        public AlertsBadNewsGlobalViewModel GlobalBadAlerts { get; private set; }
+        public AlertsGoodNewsGlobalViewModel GlobalGoodAlerts { get; private set; }
+
+        public AlertsBadNewsJobViewModel JobBadAlerts { get; private set; }
+        public AlertsGoodNewsJobViewModel JobGoodAlerts { get; private set; }
+
+
+        public JobsBoxViewModel DashboardJobsBox { get; private set; }
+        public HowToStartBoxViewModel HowToStartBox { get; private set; }
+        public SourceConnectionsBoxViewModel SourceConnectionsBox { get; private set; }
+        public TargetConnectionsBoxViewModel TargetConnectionsBox { get; private set; }
+        public HelpBoxViewModel HelpBox { get; private set; }
+
+        public ViewModelLocator()
+        {
+            // In the designer no log file is opened and no real services are created, so every
+            // other property stays null.
+            if (ViewModelBase.IsDesignMode)
+            {
+                DesignInitialization();
+                return;
+            }
+
+            // Runtime initialization must run first, because MainWindow needs the dispatcher it
+            // creates.
+            RuntimeInitialization();
+            MainWindow = new MainWindowViewModel(m_dataDispatcher.DialogService);
+
+            if (CProductConfig.IsOffice365)
+            {
+                SetMSOnlineEnviromentVariable();
+            }
+            
+        }
+
+        private void DesignInitialization()
+        {
+            // design jobs list
+            var jobs = new DesignJobsService();
+            var ds = new DesignDialogService();
+            DashboardJobsBox = new JobsBoxViewModel(jobs, ds);
+        }
+
+        /// <summary>
+        /// Opens the log before anything else so that failures during construction can be logged;
+        /// every view model shares the one dispatcher's services.
+        /// </summary>
+        private void RuntimeInitialization()
+        {
+            CLogFile.Instance.Open();
+            CLogFile.Instance.LogInfoMessage("Application started, initializing");
+
+            m_dataDispatcher = new ServiceDispatcher();
+
+            SourceConnectionsBox = new SourceConnectionsBoxViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.DialogService, m_dataDispatcher.JobsService);
+            TargetConnectionsBox = new TargetConnectionsBoxViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.DialogService);
+            MailboxesList = new MigrationAssignmentsListViewModel(m_dataDispatcher.DialogService, m_dataDispatcher.JobsService, m_dataDispatcher.MailboxMigrationsService, m_dataDispatcher.ConsoleSettingsService, m_dataDispatcher.ConnectionsService, m_dataDispatcher.AlertsService);
+            JobSummary = new JobSummaryViewModel(m_dataDispatcher.DialogService, m_dataDispatcher.ConnectionsService);
+          
+            GlobalBadAlerts = new AlertsBadNewsGlobalViewModel(
+                m_dataDispatcher.ConnectionsService, 
+                m_dataDispatcher.DialogService, 
+                m_dataDispatcher.AlertsService,
+                Properties.Resources.IDS_BAD_NEWS
+            );
+
+            GlobalGoodAlerts = new AlertsGoodNewsGlobalViewModel(
+                m_dataDispatcher.ConnectionsService, 
+                m_dataDispatcher.DialogService, 
+                m_dataDispatcher.AlertsService,
+                Properties.Resources.IDS_GOOD_NEWS
+            );
+
+            JobGoodAlerts = new AlertsGoodNewsJobViewModel(
+                m_dataDispatcher.ConnectionsService, 
+                m_dataDispatcher.DialogService, 
+                m_dataDispatcher.AlertsService,
+                Properties.Resources.IDS_JOB_GOOD_NEWS
+            );
+
+            JobBadAlerts = new AlertsBadNewsJobViewModel(
+                m_dataDispatcher.ConnectionsService, 
+                m_dataDispatcher.DialogService, 
+                m_dataDispatcher.AlertsService,
+                Properties.Resources.IDS_JOB_BAD_NEWS
+            );
+            
+            DashboardJobsBox = new JobsBoxViewModel(m_dataDispatcher.JobsService, m_dataDispatcher.DialogService);
+            JobsList = new MigrationJobsListViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.JobsService, m_dataDispatcher.DialogService, m_dataDispatcher.ConsoleSettingsService);
+            HowToStartBox = new HowToStartBoxViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.JobsService, m_dataDispatcher.DialogService, m_dataDispatcher.ConsoleSettingsService);
+            HelpBox = new HelpBoxViewModel(m_dataDispatcher.DialogService);
+
+            CLogFile.Instance.LogInfoMessage("Initialization finished");
+        }
+
+        private void SetMSOnlineEnviromentVariable()
+        {
+            OperatingSystem osInfo = Environment.OSVersion;
+            // Version 6.0 only; other Windows versions leave the module path untouched.
+            if (osInfo.Version.Major == 6 && osInfo.Version.Minor == 0)
+            {
+                //https://blogs.msdn.microsoft.com/emeaexchange/2014/02/03/exchange-onlineoffice-365-powershell-on-windows-2008-r2/
+                //set the enviroment variable path
+                string psModulePath = Environment.GetEnvironmentVariable("PSModulePath");
+
+                string targetFolder = "MSol32";
+                // The folder name depends on the OS bitness, but the base folder is always the x86
+                // common program files folder.
+                if (Environment.Is64BitOperatingSystem)
+                {
+                    targetFolder = "MSol64";
+                }
+
+                string msolPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonProgramFilesX86), targetFolder);
+                // Substring check prevents appending the same folder twice; it throws if
+                // PSModulePath is not set.
+                if (!psModulePath.Contains(msolPath))
+                {
+                    // Changes the variable for this process only, so child processes started later
+                    // inherit it, but the machine and user settings are not changed.
+                    Environment.SetEnvironmentVariable("PSModulePath", psModulePath + ";" + msolPath, EnvironmentVariableTarget.Process);
+                }
+            }
+        }
+
+        private ServiceDispatcher m_dataDispatcher;
+    }
+}
