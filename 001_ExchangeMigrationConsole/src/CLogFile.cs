@@ -5,7 +5,6 @@ using System.Text;
 using System.Threading;
 using C2Common.LogFile;
 using C2Common.Patterns;
-using ExchangeMigration.Licensing;
 using C2ExchangeMigration.Common;
 
 namespace ExchangeMigration.Console

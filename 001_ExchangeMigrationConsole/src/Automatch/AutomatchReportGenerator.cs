@@ -59,7 +59,7 @@ namespace ExchangeMigration.Console.Automatch
                     {
                         unmatchedList.Add(matching);
                     }
-                    else if (matching.TargetMatching.Mode == MatchingMode.Auto)
+                    else if (matching.TargetMatching.Mode == MatchingMode.Automatch)
                     {
                         matchList.Add(matching);
                     }

@@ -232,7 +232,7 @@ namespace ExchangeMigration.Console.Automatch
 			string strPreviewDescription = string.Format(Resources.IDS_FMT_MATCHING_PREVIEW_MAIL_USER_MATCHED, target.UserPrincipalName);
 
 			model.Description = new MatchingDescription(MatchingMode.Skipped, strPreviewDescription, strDescription);
-			return new AutomatchReportRecord(source, model, bRequestOutlookRestart: false);
+			return new AutomatchReportRecord(source, model, bAlreadyMatch: false);
 		}
 
 		private AutomatchReportRecord FuncMigrate(MigrationSourceMailbox source, UserDescription target)

@@ -37,11 +37,11 @@ namespace ExchangeMigration.Console.Converters
             }
 
             // Error outranks warning, and both are reported only for a completed migration.
-            if (mc.IsCriticalError && mc.Status == MigrationStatus.Complete)
+            if (mc.IsCriticalError && mc.Status == MigrationStatus.Completed)
             {                
                 return "Error";
             }
-            else if (mc.IsWarning && mc.Status == MigrationStatus.Complete)
+            else if (mc.IsWarning && mc.Status == MigrationStatus.Completed)
             {
                 return "Finished (check report)";
 

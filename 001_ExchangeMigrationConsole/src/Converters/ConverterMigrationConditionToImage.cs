@@ -26,7 +26,7 @@ namespace ExchangeMigration.Console.Converters
                 case MigrationStatus.Migrating:
                     imageStatus = ("/Images/statusJobMigrating.png");
                     break;
-                case MigrationStatus.Complete:
+                case MigrationStatus.Completed:
                     imageStatus = ("/Images/statusJobCompleted.png"); 
                     break;
                 case MigrationStatus.Stopped:

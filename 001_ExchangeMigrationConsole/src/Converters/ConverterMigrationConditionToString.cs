@@ -23,7 +23,7 @@ namespace ExchangeMigration.Console.Converters
 
             // A critical error shows as "Error" only once the migration is complete; before that
             // the status text is shown.
-            if (mc.IsCriticalError && mc.Status == MigrationStatus.Complete)
+            if (mc.IsCriticalError && mc.Status == MigrationStatus.Completed)
             {
                 return "Error";
             }

@@ -11,7 +11,6 @@ using C2ExchangeMigration;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Automatch;
-using EVVEREL.Patterns;
 
 
 namespace ExchangeMigration.Console.Csv
@@ -70,14 +69,14 @@ namespace ExchangeMigration.Console.Csv
 
                     ProcessRow(number,
                         GetValueFromCsvLine(row, EnumCsvColumn.SourceEmail),
-                        GetValueFromCsvLine(row, EnumCsvColumn.SourceId),
-                        GetValueFromCsvLine(row, EnumCsvColumn.SourceFN),
-                        GetValueFromCsvLine(row, EnumCsvColumn.SourceLN),
-                        GetValueFromCsvLine(row, EnumCsvColumn.SourceDN),
-                        GetValueFromCsvLine(row, EnumCsvColumn.TargetEmail),
-                        GetValueFromCsvLine(row, EnumCsvColumn.TargetId),
+                        GetValueFromCsvLine(row, EnumCsvColumn.SourceUserId),
+                        GetValueFromCsvLine(row, EnumCsvColumn.SourceFirstName),
+                        GetValueFromCsvLine(row, EnumCsvColumn.SourceLastName),
+                        GetValueFromCsvLine(row, EnumCsvColumn.SourceDisplayName),
+                        GetValueFromCsvLine(row, EnumCsvColumn.AdditionalTargetEmail),
+                        GetValueFromCsvLine(row, EnumCsvColumn.AdditionalTargetUserId),
                         GetSourceType(row),
-                        GetValueFromCsvLine(row, EnumCsvColumn.TargetType)
+                        GetValueFromCsvLine(row, EnumCsvColumn.TargetUserType)
                         );
                 }
             }
@@ -89,12 +88,12 @@ namespace ExchangeMigration.Console.Csv
         /// </summary>
         private string GetSourceType(string[] csvLineColumns)
         {
-            if (MigrationType.HasFlag(MigrationType.Mailbox) && MigrationType.HasFlag(MigrationType.Archive))
+            if (MigrationType.HasFlag(MigrationType.PrimaryMailboxes) && MigrationType.HasFlag(MigrationType.ArchiveMailboxes))
             {
-                return GetValueFromCsvLine(csvLineColumns, EnumCsvColumn.SourceType);
+                return GetValueFromCsvLine(csvLineColumns, EnumCsvColumn.SourceUserType);
             }
 
-            if (MigrationType.HasFlag(MigrationType.Archive))
+            if (MigrationType.HasFlag(MigrationType.ArchiveMailboxes))
             {
                 return "Archive";
             }
@@ -155,7 +154,7 @@ namespace ExchangeMigration.Console.Csv
                 {
                     // Archive rows are dropped silently, without an error entry, when the
                     // migration type excludes archives.
-                    if (!MigrationType.HasFlag(MigrationType.Archive))
+                    if (!MigrationType.HasFlag(MigrationType.ArchiveMailboxes))
                     {
                         return;
                     }
@@ -181,7 +180,7 @@ namespace ExchangeMigration.Console.Csv
                 {
                     // Primary rows are dropped silently when the migration type excludes
                     // mailboxes.
-                    if (!MigrationType.HasFlag(MigrationType.Mailbox))
+                    if (!MigrationType.HasFlag(MigrationType.PrimaryMailboxes))
                     {
                         return;
                     }

@@ -7,9 +7,9 @@ namespace ExchangeMigration.Console.Data
     /// <summary>
     /// KnownType lets Gmail connections serialize inside this list of IMAP source connections.
     /// </summary>
-    [KnownType(typeof(GmailServerConnection))]
+    [KnownType(typeof(GmailConnection))]
     [CollectionDataContract(Namespace = "http://www.calnelia.com")]
-    public class ImapConnectionsCollection : List<ImapSourceServerConnection>
+    public class ImapConnectionsCollection : List<ImapConnection>
     {
     }
 }

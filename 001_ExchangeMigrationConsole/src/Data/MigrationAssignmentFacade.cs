@@ -1,9 +1,7 @@
-using ExchangeMigration.Console.CustomControls;
 using ExchangeMigration.Console.Models;
 using ExchangeMigration.Console.Models.Office365;
 using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.ViewModels;
-using ExchangeMigration.Exchange.Client.Abstractions;
 using C2Common;
 using C2Exchange.WebServices.Interfaces.Types;
 using C2ExchangeMigration.Common;

@@ -1,6 +1,5 @@
 using ExchangeMigration.Console.Converters;
 using ExchangeMigration.Console.Properties;
-using ExchangeMigration.Version;
 using C2Common;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.MailboxSearching;
@@ -12,8 +11,6 @@ using System.Text;
 using C2Wpf.Common.Mvvm;
 using System.Globalization;
 using ExchangeMigration.Console.Converters;
-using ExchangeMigration.Console.LanguageExtensions;
-using ExchangeMigration.Console.CustomControls;
 
 namespace ExchangeMigration.Console.Data
 {
@@ -162,8 +159,8 @@ namespace ExchangeMigration.Console.Data
 			MigrateFromCsv = job.MigrateFromCsv;
 
       // Primary and archive are separate flags, so a job with both set turns both properties on.
-      MigratePrimaryMailboxes = job.MigrationType.HasFlag(MigrationType.Primary);
-      MigrateArchiveMailboxes = job.MigrationType.HasFlag(MigrationType.Archive);
+      MigratePrimaryMailboxes = job.MigrationType.HasFlag(MigrationType.PrimaryMailboxes);
+      MigrateArchiveMailboxes = job.MigrationType.HasFlag(MigrationType.ArchiveMailboxes);
 
       UseNoDomain = job.UseNoDomain;
     }
@@ -212,7 +209,7 @@ namespace ExchangeMigration.Console.Data
             MailboxesSearchSettings = MailboxSearchSettings,
 						MigrateFromOffice365 = MigrateFromOffice365,
 						MigrateFromCsv = MigrateFromCsv ?? false,
-            MigrationType = (MigratePrimaryMailboxes ? MigrationType.Primary : MigrationType.None) | (MigrateArchiveMailboxes ? MigrationType.Archive : MigrationType.None),
+            MigrationType = (MigratePrimaryMailboxes ? MigrationType.PrimaryMailboxes : MigrationType.None) | (MigrateArchiveMailboxes ? MigrationType.ArchiveMailboxes : MigrationType.None),
             UseNoDomain = this.UseNoDomain
           };
 					migrationJob = dmigrationJob;

@@ -1,6 +1,6 @@
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings;
-using EVVEREL.Patterns;
+using C2Common;
 using System;
 using System.Collections.Generic;
 using System.IO;

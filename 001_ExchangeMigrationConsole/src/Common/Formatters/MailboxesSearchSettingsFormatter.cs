@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using ExchangeMigration.Console.Properties;
-using C2ExchangeMigration.Common.Mailboxes;
 using C2ExchangeMigration.Common.Settings.MailboxSearching;
 
 namespace ExchangeMigration.Console.Common.Formatters

@@ -1,0 +1,25 @@
+using System;
+
+namespace C2ExchangeMigration.Common.Statistics
+{
+    /// <summary>
+    /// Failure of a single item.
+    /// </summary>
+    [Serializable]
+    public class ItemMigrationFailure : BaseMigrationFailure
+    {
+        public string Subject { get; private set; }
+
+        /// <summary>
+        /// Item date the time filter compared (UTC); null when no date filter applied.
+        /// </summary>
+        public DateTime? FilteringTime { get; private set; }
+
+        public ItemMigrationFailure(string strSubject, DateTime? filteringTime, string strDescription)
+            : base(1, strDescription)
+        {
+            Subject = strSubject;
+            FilteringTime = filteringTime;
+        }
+    }
+}
