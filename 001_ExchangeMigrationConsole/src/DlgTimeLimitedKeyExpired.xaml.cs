@@ -38,7 +38,7 @@ namespace ExchangeMigration.Console
             InitializeComponent();
 
             //Set the DemoExpiredWindow.Title to reflect the Product Pack installed
-            DemoExpiredWindow.Title = CProductConfig.ProductName;
+            DemoExpiredWindow.Title = C2ExchangeMigration.Common.ApplicationInfo.Name;
 
             //Set the Order URI to the prepopulated one in the Configuration File
             HelpConfig oHelpConfig = CHelpConfigLoader<HelpConfig>.Load();
@@ -59,7 +59,7 @@ namespace ExchangeMigration.Console
         {
             // The base OnSourceInitialized is not called, so SourceInitialized handlers on this
             // window are not raised.
-            WindowStyle.HideWindowIcon(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.HideWindowIcon(this);
         }
 
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Threading;
 using C1.Win.C1FlexGrid;
 using C2ExchangeMigration.Common.Settings.Scheduler;
-using C2ExchangeMigration.Common.Configuration;
+using C2ExchangeMigration.Common;
 using ExchangeMigration.Forms.Properties;
 
 namespace ExchangeMigration.Forms
@@ -40,7 +40,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
         }
 
@@ -53,7 +53,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
         }
 
@@ -69,7 +69,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
         }
 
@@ -87,7 +87,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
         }
 
@@ -115,7 +115,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
 
         }
@@ -145,7 +145,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
         }
 
@@ -184,7 +184,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
 
         }
@@ -197,7 +197,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                MessageBox.Show(exc.Message, CProductConfig.ProductName);
+                MessageBox.Show(exc.Message, ApplicationInfo.Name);
             }
         }
 
@@ -353,7 +353,7 @@ namespace ExchangeMigration.Forms
             return (null != cellStyle) && (0 == string.Compare(cellStyle.Name, m_strStyleNameSelected, StringComparison.OrdinalIgnoreCase));
         }
 
-        private void GetOrSetScheduleFromControlsOrToControls(CScheduleForWeek schedule, Boolean bGet)
+        private void GetOrSetScheduleFromControlsOrToControls(ScheduleForWeek schedule, Boolean bGet)
         {
             for (int nDay = 1; nDay < m_grid.Rows.Count; ++nDay)
             {
@@ -392,13 +392,13 @@ namespace ExchangeMigration.Forms
 
         #region public methods
 
-        public CScheduleForWeek Value
+        public ScheduleForWeek Value
         {
             get
             {
                 // Built fresh from the grid on every read; user edits never update
                 // m_scheduleForWeek.
-                CScheduleForWeek schedule = new CScheduleForWeek();
+                ScheduleForWeek schedule = new ScheduleForWeek();
                 GetOrSetScheduleFromControlsOrToControls(schedule, true);
                 return schedule;
             }
@@ -407,7 +407,7 @@ namespace ExchangeMigration.Forms
                 // Null loads an empty schedule.
                 if (null == value)
                 {
-                    value = new CScheduleForWeek();
+                    value = new ScheduleForWeek();
                 }
                 m_scheduleForWeek = value;
                 // Before Load the row captions are not set yet and the grid cannot be filled, so
@@ -419,7 +419,7 @@ namespace ExchangeMigration.Forms
             }
         }
 
-        public delegate void GridSelectionChangedDelegate(CScheduleForWeek scheduleForWeek);
+        public delegate void GridSelectionChangedDelegate(ScheduleForWeek scheduleForWeek);
         public event GridSelectionChangedDelegate EventGridSelectionChanged;
 
         public Boolean GridEnabled
@@ -436,7 +436,7 @@ namespace ExchangeMigration.Forms
 
         #endregion
         #region private member variables
-        private CScheduleForWeek m_scheduleForWeek = new CScheduleForWeek();
+        private ScheduleForWeek m_scheduleForWeek = new ScheduleForWeek();
         private const int m_nRowHeight = 23;
         private string m_strStyleNameSelected = "selected";
         private string m_strStyleNameUnselected = "unselected";

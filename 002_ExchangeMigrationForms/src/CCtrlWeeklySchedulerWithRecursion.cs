@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using C2ExchangeMigration.Common.Configuration;
+using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings.Scheduler;
 
 namespace ExchangeMigration.Forms
@@ -31,8 +31,8 @@ namespace ExchangeMigration.Forms
         private Label m_wndLabelStartDate;
         private Label m_wndLabelWeekFromTo;
         private CCtrlWeeklyScheduler m_wndGridWeeklyScheduler;
-        private CScheduleForEveryWeek m_scheduleForEveryWeek = new CScheduleForEveryWeek();
-        private CScheduleForNumberedWeeks m_scheduleForNumberedWeeks = new CScheduleForNumberedWeeks();
+        private ScheduleForEveryWeek m_scheduleForEveryWeek = new ScheduleForEveryWeek();
+        private ScheduleForNumberedWeeks m_scheduleForNumberedWeeks = new ScheduleForNumberedWeeks();
         private bool m_bRecurrence = true;
 
         public CCtrlWeeklySchedulerWithRecursion()
@@ -62,7 +62,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, CProductConfig.ProductName);
+                MessageBox.Show(ex.Message, ApplicationInfo.Name);
             }
         }
 
@@ -107,7 +107,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, CProductConfig.ProductName);
+                MessageBox.Show(ex.Message, ApplicationInfo.Name);
             }
         }
 
@@ -170,11 +170,11 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, CProductConfig.ProductName);
+                MessageBox.Show(ex.Message, ApplicationInfo.Name);
             }
         }
 
-        private void m_wndGridWeeklyScheduler_EventGridSelectionChanged(CScheduleForWeek scheduleForWeek)
+        private void m_wndGridWeeklyScheduler_EventGridSelectionChanged(ScheduleForWeek scheduleForWeek)
         {
             try
             {
@@ -182,7 +182,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, CProductConfig.ProductName);
+                MessageBox.Show(ex.Message, ApplicationInfo.Name);
             }
         }
 
@@ -237,7 +237,7 @@ namespace ExchangeMigration.Forms
                     if (!m_wndGridWeeklyScheduler.Validate())
                     {
                         strErrorText = Properties.Resources.IDS_ERROR_WEEKSCHEDULE_IS_EMPTY;
-                        MessageBox.Show(strErrorText, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        MessageBox.Show(strErrorText, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return true;// not an error, but we want to run all schedules
                     }
                 }
@@ -261,7 +261,7 @@ namespace ExchangeMigration.Forms
                 if (m_scheduleForNumberedWeeks.IsEmpty)
                 {
                     strErrorText = Properties.Resources.IDS_ERROR_WEEKSCHEDULE_IS_EMPTY;
-                    MessageBox.Show(strErrorText, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(strErrorText, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return true;// not an error, but we want to run all schedules
                 }
 
@@ -276,7 +276,7 @@ namespace ExchangeMigration.Forms
                 }
             }
             if (!bError)
-                MessageBox.Show(strErrorText, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(strErrorText, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return bError;
         }
 
@@ -285,7 +285,7 @@ namespace ExchangeMigration.Forms
             UpdateSchedule(m_wndGridWeeklyScheduler.Value);
         }
 
-        private void UpdateSchedule(CScheduleForWeek scheduleForWeek)
+        private void UpdateSchedule(ScheduleForWeek scheduleForWeek)
         {
             if (m_wndRadioButtonRecurrence.Checked)
                 m_scheduleForEveryWeek.UpdateSchedule(scheduleForWeek);
@@ -340,7 +340,7 @@ namespace ExchangeMigration.Forms
                 // year later.
                 if (value == null)
                 {
-                    m_scheduleForEveryWeek = new CScheduleForEveryWeek();
+                    m_scheduleForEveryWeek = new ScheduleForEveryWeek();
                     DateTime dtNow = DateTime.Now;
                     m_scheduleForEveryWeek.StartSchedule = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day);
                     m_scheduleForEveryWeek.StopSchedule = m_scheduleForEveryWeek.StartSchedule.AddYears(1);
@@ -348,14 +348,14 @@ namespace ExchangeMigration.Forms
                 }
                 // A value of any other type leaves both schedules and the recurrence flag
                 // unchanged.
-                if (value is CScheduleForEveryWeek)
+                if (value is ScheduleForEveryWeek)
                 {
-                    m_scheduleForEveryWeek = value as CScheduleForEveryWeek;
+                    m_scheduleForEveryWeek = value as ScheduleForEveryWeek;
                     m_bRecurrence = true;
                 }
-                else if (value is CScheduleForNumberedWeeks)
+                else if (value is ScheduleForNumberedWeeks)
                 {
-                    m_scheduleForNumberedWeeks = value as CScheduleForNumberedWeeks;
+                    m_scheduleForNumberedWeeks = value as ScheduleForNumberedWeeks;
                     m_bRecurrence = false;
                 }
                 // Before Load, This_Load fills the controls from these fields.
@@ -380,7 +380,7 @@ namespace ExchangeMigration.Forms
 
         private void InitializeComponent()
         {
-            CScheduleForWeek scheduleForWeek1 = new CScheduleForWeek();
+            ScheduleForWeek scheduleForWeek1 = new ScheduleForWeek();
             this.m_wndPanelWeek = new System.Windows.Forms.Panel();
             this.m_wndLabelWeekFromTo = new System.Windows.Forms.Label();
             this.m_wndNumericUpDownWeek = new System.Windows.Forms.NumericUpDown();

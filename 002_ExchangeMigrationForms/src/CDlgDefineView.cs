@@ -19,7 +19,7 @@ namespace ExchangeMigration.Forms
         private CheckedListBox m_wndList;
 
         protected List<MailboxGridColumns> m_selectedColumns =
-            new ColumnsCollectionBase();
+            new ColumnsCollectionBase().Columns;
 
         private ColumnsCollectionBase m_notSelectedColumns =
             new ColumnsCollectionBase();

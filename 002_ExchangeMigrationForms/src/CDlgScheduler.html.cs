@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
+using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Configuration;
 using C2ExchangeMigration.Common.Settings.Scheduler;
 
@@ -40,7 +41,7 @@ namespace ExchangeMigration.Forms
 			}
 			catch (Exception exc)
 			{
-				MessageBox.Show(exc.Message, CProductConfig.ProductName);
+				MessageBox.Show(exc.Message, ApplicationInfo.Name);
 			}
 		}
 		private void m_wndButtonCanel_Click(object sender, EventArgs e)
@@ -51,7 +52,7 @@ namespace ExchangeMigration.Forms
 			}
 			catch (Exception exc)
 			{
-				MessageBox.Show(exc.Message, CProductConfig.ProductName);
+				MessageBox.Show(exc.Message, ApplicationInfo.Name);
 			}
 		}
 		private void CDlgScheduler_FormClosing(object sender, FormClosingEventArgs e)
@@ -72,7 +73,7 @@ namespace ExchangeMigration.Forms
 			}
 			catch (Exception exc)
 			{
-				MessageBox.Show(exc.Message, CProductConfig.ProductName);
+				MessageBox.Show(exc.Message, ApplicationInfo.Name);
 			}
 		}
 
@@ -118,7 +119,7 @@ namespace ExchangeMigration.Forms
 		/// </summary>
 		private void InitializeComponent()
 		{
-			C2ExchangeMigration.Common.Settings.Scheduler.CScheduleForEveryWeek cScheduleForEveryWeek1 = new C2ExchangeMigration.Common.Settings.Scheduler.CScheduleForEveryWeek();
+			C2ExchangeMigration.Common.Settings.Scheduler.ScheduleForEveryWeek cScheduleForEveryWeek1 = new C2ExchangeMigration.Common.Settings.Scheduler.ScheduleForEveryWeek();
 			this.m_wndLabelTopDescription = new System.Windows.Forms.Label();
 			this.m_wndC2SeparatorHorizontal = new C2WinUI.Controls.C2SeparatorHorizontal();
 			this.m_wndButtonHelp = new C2WinUI.Controls.C2ButtonHelp();

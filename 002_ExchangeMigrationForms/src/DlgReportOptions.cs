@@ -34,7 +34,7 @@ namespace ExchangeMigration.Forms
             var service = new ServiceSettingsStorageCaller();
             // Read once at construction. OnLoad downloads the settings again for the server
             // selection.
-            m_settings = service.Service.DownloadSettings().ReportSettings;
+            m_settings = service.Service.DownloadReportingSettings();
             // The server combo is still empty here, so SelectConnection leaves nothing selected.
             // OnLoad selects the connection again after filling the list.
             this.ApplySettingsOnUI(m_settings);
@@ -86,7 +86,7 @@ namespace ExchangeMigration.Forms
                 // no target connection exists.
                 if (targetConnections < 1 && this.m_wndCheckBoxReportingOn.Checked)
                 {
-                    MessageBox.Show(Resources.IDS_DLG_REPORTS_OPTIONS_INFO_NO_TARGET_CONNECTION, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(Resources.IDS_DLG_REPORTS_OPTIONS_INFO_NO_TARGET_CONNECTION, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     if (e != null)
                     {
                         e.Cancel = true;
@@ -100,7 +100,7 @@ namespace ExchangeMigration.Forms
                 // When reporting is on, at least one trigger or the schedule option is required.
                 if (settings.Triggers.Count < 1 && !settings.UseScheduledReporting && settings.IsMailReportingOn)
                 {
-                    MessageBox.Show(Resources.IDS_DLG_REPORTS_OPTIONS_INFO_NO_SEND_EMAILS_OPTIONS, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(Resources.IDS_DLG_REPORTS_OPTIONS_INFO_NO_SEND_EMAILS_OPTIONS, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     if (e != null)
                     {
                         e.Cancel = true;
@@ -131,7 +131,7 @@ namespace ExchangeMigration.Forms
                 // One address in any of To, Cc or Bcc is enough.
                 if (settings.SendingSettings.ToRecipients.Count < 1 && settings.SendingSettings.BccRecipients.Count < 1 && settings.SendingSettings.CcRecipients.Count < 1 && settings.IsMailReportingOn)
                 {
-                    MessageBox.Show(Resources.IDS_NO_EMAILS_PROVIDED, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(Resources.IDS_NO_EMAILS_PROVIDED, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
                     if (e != null)
                     {
@@ -145,7 +145,7 @@ namespace ExchangeMigration.Forms
                 if (wrongAddresses.Any() && settings.IsMailReportingOn)
                 {
                     // Invalid addresses are listed one per line in the warning.
-                    MessageBox.Show(string.Format(Resources.IDS_INVALID_EMAIL_ADDRESSES, string.Join(Environment.NewLine, wrongAddresses)), CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(string.Format(Resources.IDS_INVALID_EMAIL_ADDRESSES, string.Join(Environment.NewLine, wrongAddresses)), ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     if (e != null)
                     {
                         e.Cancel = true;
@@ -154,18 +154,15 @@ namespace ExchangeMigration.Forms
                     return;
                 }
 
-                // The full settings are downloaded again and only ReportSettings is replaced.
-                // Other sections keep their stored values.
+                // Only the reporting settings are uploaded. Other sections keep their stored values.
                 var settingsCaller = new ServiceSettingsStorageCaller();
-                var generalSettings = settingsCaller.Service.DownloadSettings();
-                generalSettings.ReportSettings = settings;
-                settingsCaller.Service.UploadSettings(generalSettings);
+                settingsCaller.Service.UploadReportingSettings(settings);
             }
             catch (Exception exc)
             {
                 // An exception leaves e.Cancel unset, so the dialog still closes after the error
                 // is shown.
-                CDlgErrorReport.Show(exc, CProductConfig.ProductName, this);
+                CDlgErrorReport.Show(exc, ApplicationInfo.Name, this);
             }
             finally
             {
@@ -191,7 +188,7 @@ namespace ExchangeMigration.Forms
                 }
 
                 var settings = new ServiceSettingsStorageCaller();
-                var defaultEmailServer = settings.Service.DownloadSettings().ReportSettings.SendingSettings.ServerConnection;
+                var defaultEmailServer = settings.Service.DownloadReportingSettings().SendingSettings.ServerConnection;
                 if (defaultEmailServer != null)
                 {
                     this.SelectConnection(defaultEmailServer);
@@ -237,7 +234,7 @@ namespace ExchangeMigration.Forms
                     // A missing or empty schedule is replaced by a weekly one before editing.
                     if (m_reportSchedule == null || m_reportSchedule.IsEmpty)
                     {
-                        m_reportSchedule = new CScheduleForEveryWeek();
+                        m_reportSchedule = new ScheduleForEveryWeek();
                     }
 
                     // The scheduler edits a clone, so Cancel leaves m_reportSchedule unchanged.
@@ -250,7 +247,7 @@ namespace ExchangeMigration.Forms
             }
             catch (Exception exc)
             {
-                CDlgErrorReport.Show(exc, CProductConfig.ProductName, this);
+                CDlgErrorReport.Show(exc, ApplicationInfo.Name, this);
             }
         }
 
@@ -325,10 +322,10 @@ namespace ExchangeMigration.Forms
             m_reportSchedule = settings.ReportingSchedule;
 
             //Send on event page
-            m_wndCheckEventWholeMigrationFinish.Checked = settings.Triggers.Contains(MigrationReportingTrigger.WHOLE_PROCESS_FINISH);
-            m_wndCheckEventSchedulerStart.Checked = settings.Triggers.Contains(MigrationReportingTrigger.SCHEDULER_LAUNCH);
-            m_wndCheckEventMailboxFinish.Checked = settings.Triggers.Contains(MigrationReportingTrigger.MAILBOX_PROCESS_FINISH);
-            m_wndCheckEventErrorOccurr.Checked = settings.Triggers.Contains(MigrationReportingTrigger.ERROR_OCCURRED);
+            m_wndCheckEventWholeMigrationFinish.Checked = settings.Triggers.Contains(MigrationReportingTrigger.WholeMigrationFinish);
+            m_wndCheckEventSchedulerStart.Checked = settings.Triggers.Contains(MigrationReportingTrigger.SchedulerStart);
+            m_wndCheckEventMailboxFinish.Checked = settings.Triggers.Contains(MigrationReportingTrigger.MailboxMigrationFinish);
+            m_wndCheckEventErrorOccurr.Checked = settings.Triggers.Contains(MigrationReportingTrigger.ErrorOccurr);
 
             //Email Options
             if (settings.SendingSettings.ServerConnection != null)
@@ -345,11 +342,11 @@ namespace ExchangeMigration.Forms
         /// Matches by ID, because the combo items come from a separate service call. The connection
         /// must not be null, and callers check this. With no match, the selection is cleared.
         /// </summary>
-        public void SelectConnection(ServerConnection connection)
+        public void SelectConnection(Connection connection)
         {
             for (int i = 0; i < m_wndComboServers.Items.Count; i++)
             {
-                var serverConnection = m_wndComboServers.Items[i] as ServerConnection;
+                var serverConnection = m_wndComboServers.Items[i] as Connection;
                 if (serverConnection != null && serverConnection.ID == connection.ID)
                 {
                     m_wndComboServers.SelectedIndex = i;
@@ -377,22 +374,22 @@ namespace ExchangeMigration.Forms
 
             if (m_wndCheckEventWholeMigrationFinish.Checked)
             {
-                result.Triggers.Add(MigrationReportingTrigger.WHOLE_PROCESS_FINISH);
+                result.Triggers.Add(MigrationReportingTrigger.WholeMigrationFinish);
             }
 
             if (m_wndCheckEventMailboxFinish.Checked)
             {
-                result.Triggers.Add(MigrationReportingTrigger.MAILBOX_PROCESS_FINISH);
+                result.Triggers.Add(MigrationReportingTrigger.MailboxMigrationFinish);
             }
 
             if (m_wndCheckEventSchedulerStart.Checked)
             {
-                result.Triggers.Add(MigrationReportingTrigger.SCHEDULER_LAUNCH);
+                result.Triggers.Add(MigrationReportingTrigger.SchedulerStart);
             }
 
             if (m_wndCheckEventErrorOccurr.Checked)
             {
-                result.Triggers.Add(MigrationReportingTrigger.ERROR_OCCURRED);
+                result.Triggers.Add(MigrationReportingTrigger.ErrorOccurr);
             }
 
             result.UseScheduledReporting = m_wndCheckBoxRecurrence.Checked;
@@ -401,9 +398,9 @@ namespace ExchangeMigration.Forms
 
             //Mail options
             MigrationReportSendingSettings sendingSettings = new MigrationReportSendingSettings();
-            // A selected item that is not an EwsServerConnection, or no selection, gives null
+            // A selected item that is not an EwsConnection, or no selection, gives null
             // here.
-            sendingSettings.ServerConnection = m_wndComboServers.SelectedItem as EwsServerConnection;
+            sendingSettings.ServerConnection = m_wndComboServers.SelectedItem as EwsConnection;
             sendingSettings.ToRecipients.AddRange(GetRecipientsFromString(m_wndTextBoxTo.Text));
             sendingSettings.CcRecipients.AddRange(GetRecipientsFromString(m_wndTextBoxCc.Text));
             sendingSettings.BccRecipients.AddRange(GetRecipientsFromString(m_wndTextBoxBCc.Text));
@@ -424,7 +421,7 @@ namespace ExchangeMigration.Forms
             }
 
             var service = new ServiceConnectionsSettingsCaller();
-            var items = service.Service.QueryTargetConnections().OfType<EwsServerConnection>();
+            var items = service.Service.QueryTargetConnections().OfType<EwsConnection>();
 
             if (!items.Any())
             {

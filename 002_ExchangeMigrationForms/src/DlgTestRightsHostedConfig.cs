@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using C2EWSUI;
+using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Configuration;
 
 using C2Common.LogFile;
@@ -26,7 +27,7 @@ namespace ExchangeMigration.Forms
 
 		public string ProductName
 		{
-			get { return CProductConfig.ProductName; }
+			get { return ApplicationInfo.Name; }
 		}
 
 		[SuppressMessage("Microsoft.Usage", "CA2201:DoNotRaiseReservedExceptionTypes")]

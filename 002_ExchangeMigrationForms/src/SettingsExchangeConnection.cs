@@ -17,7 +17,7 @@ namespace ExchangeMigration.Forms
 		/// Always selects the on-premises mode; the domain is kept separately because the base
 		/// settings have no place for it.
 		/// </summary>
-		public SettingsExchangeConnection(ExchangeServerConnection connection)
+		public SettingsExchangeConnection(ExchangeConnection connection)
 		{
 			UseOnPremisesExchange = true;
 
@@ -35,7 +35,7 @@ namespace ExchangeMigration.Forms
 		/// Passes false for the on-premises flag and uses the principal name as both email and
 		/// logon name, since an Office 365 connection carries no separate SMTP address.
 		/// </summary>
-		public SettingsExchangeConnection(Office365ServerConnection connection)
+		public SettingsExchangeConnection(Office365Connection connection)
 			: base(false, new CExternalUserDesc(connection.UserPrincipalName, connection.UserPrincipalName, connection.Password.ToString()))
 		{
 		}
@@ -46,19 +46,19 @@ namespace ExchangeMigration.Forms
 		/// Rebuilds a stored connection from the current settings; the on-premises branch reads
 		/// AdminUser rather than AdminUserDescOnPremises.
 		/// </summary>
-		public EwsServerConnection Convert(Guid connectionID)
+		public EwsConnection Convert(Guid connectionID)
 		{
 			if (UseOnPremisesExchange)
 			{
 				var endpointDesc = EwsEndpointOnPremises;
 				var userDesc = AdminUser;
 
-				return new ExchangeServerConnection(connectionID, userDesc.Email, userDesc.LogonName, userDesc.Password, endpointDesc.UseAutodiscover, endpointDesc.ManualEwsUrl, endpointDesc.ServerName, this.Domain);
+				return new ExchangeConnection(connectionID, userDesc.Email, userDesc.LogonName, userDesc.Password, endpointDesc.UseAutodiscover, endpointDesc.ManualEwsUrl, endpointDesc.ServerName, this.Domain);
 			}
 
 			// The Office 365 form keeps only email and password, so the endpoint and the domain
 			// are dropped.
-			return new Office365ServerConnection(connectionID, AdminUser.Email, AdminUser.Password);
+			return new Office365Connection(connectionID, AdminUser.Email, AdminUser.Password);
 		}
 	}
 }

@@ -36,12 +36,12 @@ namespace C2ExchangeMigration.Common
         /// <summary>
         /// Snapshot of the cached items.
         /// </summary>
-        public IEnumerable<TValue> Values
+        public TValue[] Values
         {
             get
             {
                 lock (m_items)
-                    return m_items.Values.ToList();
+                    return m_items.Values.ToArray();
             }
         }
     }

@@ -24,6 +24,19 @@ namespace C2Common
             return new Bytes(checked(nMegabytes * MB));
         }
 
+        public static Bytes FromBytes(long nBytes)
+        {
+            return new Bytes(nBytes);
+        }
+
+        /// <summary>
+        /// The count in MB, with the fraction, e.g. 1.5 for 1536 KB.
+        /// </summary>
+        public decimal ToMB()
+        {
+            return (decimal)m_nBytes / MB;
+        }
+
         public static explicit operator long(Bytes bytes)
         {
             return bytes.m_nBytes;
@@ -33,6 +46,14 @@ namespace C2Common
     public static class BytesExtensions
     {
         private static readonly string[] s_units = { "B", "KB", "MB", "GB", "TB" };
+
+        /// <summary>
+        /// The count as Bytes, e.g. 1048576L.FromBytes().ToMB() gives 1.
+        /// </summary>
+        public static Bytes FromBytes(this long nBytes)
+        {
+            return Bytes.FromBytes(nBytes);
+        }
 
         /// <summary>
         /// Formats a rate given in bytes, e.g. 1536.0.FormatSpeed("/s") gives "1.5 KB/s" (current

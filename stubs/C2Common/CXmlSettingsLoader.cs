@@ -34,18 +34,20 @@ namespace C2Common
         }
 
         /// <summary>
-        /// Gives default(T) (null for classes) when the file is missing or unreadable.
+        /// Gives a new, empty T when the file is missing or unreadable: the callers keep what
+        /// it returns as their settings and use them at once.
         /// </summary>
         public T TryLoad<T>()
         {
             try
             {
-                return File.Exists(m_strFilePath) ? Load<T>() : default(T);
+                if (File.Exists(m_strFilePath))
+                    return Load<T>();
             }
             catch (Exception)
             {
-                return default(T);
             }
+            return Activator.CreateInstance<T>();
         }
 
         /// <summary>

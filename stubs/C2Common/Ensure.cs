@@ -28,5 +28,16 @@ namespace C2Common
             if (param.Length == 0)
                 throw new ArgumentException("The value cannot be an empty string.", strParamName);
         }
+
+        /// <summary>
+        /// Throws ArgumentNullException for null and ArgumentException for an empty or white-space string.
+        /// </summary>
+        public static void ParamNotNullOrWhitespace(string param, string strParamName)
+        {
+            if (param == null)
+                throw new ArgumentNullException(strParamName);
+            if (string.IsNullOrWhiteSpace(param))
+                throw new ArgumentException("The value cannot be empty or white space.", strParamName);
+        }
     }
 }

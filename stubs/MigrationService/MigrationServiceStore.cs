@@ -60,11 +60,14 @@ namespace C2ExchangeMigration.Engine.Services
             }
         }
 
+        /// <summary>
+        /// Null when no such job is stored (e.g. it was deleted meanwhile).
+        /// </summary>
         public MigrationJob DownloadMigrationJob(Guid jobID)
         {
             lock (m_lock)
             {
-                return Copy(FindJob(jobID));
+                return Copy(m_jobs.FirstOrDefault(j => j.UniqueID == jobID));
             }
         }
 
@@ -137,34 +140,54 @@ namespace C2ExchangeMigration.Engine.Services
             }
         }
 
+        /// <summary>
+        /// The job runs its enabled mailboxes that are neither migrated nor left out.
+        /// </summary>
         public void StartMigrationJob(Guid jobID)
         {
-            SetJobState(jobID, MigrationStatus.Migrating, false);
+            SetJobState(jobID, MigrationStatus.Migrating, mailbox => mailbox != MigrationStatus.Completed && mailbox != MigrationStatus.DontMigrate);
         }
 
         public void StopMigrationJob(Guid jobID)
         {
-            SetJobState(jobID, MigrationStatus.Stopped, false);
+            SetJobState(jobID, MigrationStatus.Stopped, mailbox => mailbox == MigrationStatus.InProgress);
         }
 
         /// <summary>
-        /// A rescan lists the job's mailboxes again before migrating them.
+        /// A rescan lists the job's mailboxes again and migrates what is new. Here the stored
+        /// assignments are that list, so the listing ends at once and the job runs again, its
+        /// migrated mailboxes too, for their new items.
         /// </summary>
         public void RescanJob(Guid jobID)
         {
-            SetJobState(jobID, MigrationStatus.Enumerating, true);
+            SetJobState(jobID, MigrationStatus.Migrating, mailbox => mailbox != MigrationStatus.DontMigrate);
         }
 
-        private void SetJobState(Guid jobID, MigrationStatus status, bool bEnumerating)
+        /// <summary>
+        /// Sets the job's condition, and that of its enabled mailboxes whose status the rule picks:
+        /// they migrate (InProgress) while the job runs and stop with it. Nothing is copied here,
+        /// so their item counts stay as they are.
+        /// </summary>
+        private void SetJobState(Guid jobID, MigrationStatus status, Func<MigrationStatus, bool> mailboxes)
         {
             lock (m_lock)
             {
                 FindJob(jobID);
-                var condition = new MigrationJobCondition(status, bEnumerating);
+                var condition = new MigrationJobCondition(status, false);
                 condition.StartTime = status == MigrationStatus.Stopped ? m_jobConditions[jobID].StartTime : DateTime.Now;
                 condition.FinishTime = status == MigrationStatus.Stopped ? DateTime.Now : (DateTime?)null;
                 m_jobConditions[jobID] = condition;
                 DownloadJobStatisticsLocked(jobID).Condition = condition;
+                foreach (var assignment in m_assignments[jobID].Where(a => a.Enabled))
+                {
+                    var mailbox = DownloadMailboxStatisticsLocked(assignment.AssignmentID).Condition;
+                    if (mailboxes(mailbox.Status))
+                    {
+                        mailbox.Status = status == MigrationStatus.Stopped ? MigrationStatus.Stopped : MigrationStatus.InProgress;
+                        mailbox.StartTime = status == MigrationStatus.Stopped ? mailbox.StartTime : condition.StartTime;
+                        mailbox.FinishTime = condition.FinishTime;
+                    }
+                }
             }
         }
 
@@ -183,12 +206,14 @@ namespace C2ExchangeMigration.Engine.Services
 
         #region Assignments
 
+        /// <summary>
+        /// A job the service does not hold has no assignments (the console asks so for its empty job summary).
+        /// </summary>
         public MigrationAssignments DownloadMigrationAssignments(Guid jobID)
         {
             lock (m_lock)
             {
-                FindJob(jobID);
-                return Copy(m_assignments[jobID]);
+                return m_assignments.TryGetValue(jobID, out var assignments) ? Copy(assignments) : new MigrationAssignments();
             }
         }
 
@@ -274,23 +299,28 @@ namespace C2ExchangeMigration.Engine.Services
 
         /// <summary>
         /// The service lists the job's source again; here the stored assignments are that list,
-        /// so the job only goes back to listing its mailboxes.
+        /// so the listing ends at once and leaves the job as it was.
         /// </summary>
         public void RefreshMigrationAssignments(MigrationJob job)
         {
-            SetJobState(job.UniqueID, MigrationStatus.Enumerating, true);
+            lock (m_lock)
+            {
+                FindJob(job.UniqueID);
+            }
         }
 
         #endregion
 
         #region Statistics
 
+        /// <summary>
+        /// Null when no such job is stored (the console's status updater skips it).
+        /// </summary>
         public MigrationsJobStatistics DownloadJobStatistics(Guid jobID)
         {
             lock (m_lock)
             {
-                FindJob(jobID);
-                return Copy(DownloadJobStatisticsLocked(jobID));
+                return m_jobConditions.ContainsKey(jobID) ? Copy(DownloadJobStatisticsLocked(jobID)) : null;
             }
         }
 

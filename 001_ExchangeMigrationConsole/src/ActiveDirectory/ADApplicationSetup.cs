@@ -1,6 +1,6 @@
-using C2.Authentication;
-using C2.Graph.Client;
-using C2.Graph.Client.Services.Applications;
+using EVVEREL.Authentication;
+using EVVEREL.Graph.Client;
+using EVVEREL.Graph.Client.Services.Applications;
 using C2ExchangeMigration.Common.Certificates;
 using C2ExchangeMigration.Common.Settings.Connections;
 using Microsoft.Identity.Client;
@@ -27,7 +27,7 @@ namespace ExchangeMigration.Console.ActiveDirectory
         /// </summary>
         public ADApplicationSetup(ICertificateStore certificateStore)
         {
-            C2.Patterns.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
+            C2Common.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
 
             m_certificateStore = certificateStore;
         }
@@ -37,8 +37,8 @@ namespace ExchangeMigration.Console.ActiveDirectory
         /// </summary>
         public async Task UninstallAsync(OAuthToken authentication, AzureCloudInstance cloudInstance, string strApplicationClientID)
         {
-            C2.Patterns.Ensure.ParamNotNull(authentication, nameof(authentication));
-            C2.Patterns.Ensure.ParamNotNullOrWhitespace(strApplicationClientID, nameof(strApplicationClientID));
+            C2Common.Ensure.ParamNotNull(authentication, nameof(authentication));
+            C2Common.Ensure.ParamNotNullOrWhitespace(strApplicationClientID, nameof(strApplicationClientID));
 
             var svc = GetApplicationsService(authentication,cloudInstance);
 
@@ -57,8 +57,8 @@ namespace ExchangeMigration.Console.ActiveDirectory
         /// </summary>
         public async Task<ApplicationDescCertificate> InstallAsync(OAuthToken authentication, AzureCloudInstance cloudInstance, ApplicationCreateRequest applicationDesc)
         {
-            C2.Patterns.Ensure.ParamNotNull(authentication, nameof(authentication));
-            C2.Patterns.Ensure.ParamNotNull(applicationDesc, nameof(applicationDesc));
+            C2Common.Ensure.ParamNotNull(authentication, nameof(authentication));
+            C2Common.Ensure.ParamNotNull(applicationDesc, nameof(applicationDesc));
             // The certificate is valid from now for the configured number of days, and its subject
             // is built from the application name.
             var certificate = X509CertificateGenerator.GenerateSelfSignedCertificate(

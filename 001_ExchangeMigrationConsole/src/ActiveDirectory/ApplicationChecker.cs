@@ -1,5 +1,5 @@
-using C2.Ews.Client.Abstractions.Extensions;
-using C2.Patterns;
+using EVVEREL.Ews.Client.Abstractions.Extensions;
+using C2Common;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings.Connections;
 using ExchangeMigration.Console.Properties;

@@ -1,5 +1,5 @@
-using C2.Authentication;
-using C2.Graph.Client.Services.Applications;
+using EVVEREL.Authentication;
+using EVVEREL.Graph.Client.Services.Applications;
 using C2ExchangeMigration.Common.Settings.Connections;
 using Microsoft.Identity.Client;
 using System;

@@ -269,7 +269,7 @@ namespace ExchangeMigration.Console.Automatch
 				};
 			}
 
-			model.Description = new MatchingDescription(MatchingMode.Migrate);
+			model.Description = new MatchingDescription(MatchingMode.Automatch);
 			model.EmailAddress = target.PrimarySmtpAddress;
 			model.Name = target.DisplayName;
 			return new AutomatchReportRecord(source, model);
@@ -305,7 +305,7 @@ namespace ExchangeMigration.Console.Automatch
 			modelx2.LastName = source.LastName;
 			modelx2.Name = target.DisplayName;
 			modelx2.UserPrincipalName = target.UserPrincipalName;
-			modelx2.Description = new MatchingDescription(MatchingMode.Migrate, Resources.IDS_AUTOMATCH_REPORT_REASON_USER_NOT_FOUND);
+			modelx2.Description = new MatchingDescription(MatchingMode.Automatch, Resources.IDS_AUTOMATCH_REPORT_REASON_USER_NOT_FOUND);
 			modelx2.Password = m_settings.MailboxCreationSettings.Password;
 			return new AutomatchReportRecord(source, modelx2);
 		}

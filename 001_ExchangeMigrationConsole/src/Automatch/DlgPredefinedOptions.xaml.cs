@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using C2ExchangeMigration.Common.Exceptions;
 using C2ExchangeMigration.Common.Extensions;
 using ExchangeMigration.Console.ViewModels;
-using ExchangeMigration.Console.Interop;
+using C2ExchangeMigration.Native.Interop;
 
 namespace ExchangeMigration.Console.Automatch
 {

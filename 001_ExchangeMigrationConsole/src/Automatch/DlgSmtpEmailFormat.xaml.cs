@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using ExchangeMigration.Console.ViewModels.Csv;
-using ExchangeMigration.Console.Interop;
+using C2ExchangeMigration.Native.Interop;
 
 namespace ExchangeMigration.Console.Automatch
 {

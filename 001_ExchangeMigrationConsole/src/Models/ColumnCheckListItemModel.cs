@@ -10,7 +10,7 @@ namespace ExchangeMigration.Console.Models
     {
         public MailboxGridColumns Column { get; private set; }
        
-        public ColumnCheckListItemModel(MailboxGridColumns column, bool bIsChecked, string strText) : base(bIsChecked, strText)
+        public ColumnCheckListItemModel(MailboxGridColumns column, bool bIsChecked, string strDisplayName) : base(bIsChecked, strDisplayName)
         {
             Column = column;
         }

@@ -29,8 +29,8 @@ namespace ExchangeMigration.Console.Reports
 
         protected override void OnSourceInitialized(EventArgs e)
         {
-            Interop.WindowStyle.HideWindowIcon(this);
-            Interop.WindowStyle.DisableMinimizeButton(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.HideWindowIcon(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.DisableMinimizeButton(this);
         }
 
         /// <summary>

@@ -29,8 +29,8 @@ namespace ExchangeMigration.Console.Services
 			ArchiveReader reader = new ArchiveReader();
 			m_alertFilterSettings = reader.ReadArchive<AlertsReportingConfiguration>(Path.Combine(Directories.ProgramData, "Alerts.Notifications.xml"));
 			SettingsLoader loader = new SettingsLoader(Path.Combine(Directories.ProgramData, "Migration.Jobs.Columns.Settings.2.xml"), true);
-			// TryLoad can give back null if the file is missing or unreadable. Every column method
-			// below dereferences this dictionary.
+			// TryLoad gives an empty dictionary if the file is missing or unreadable, so every column
+			// method below can use it at once.
 			m_migrationJobsColumnsSettings = loader.TryLoad<MigrationColumnsSettingsDictionary>();
 		}
 

@@ -60,7 +60,7 @@ namespace ExchangeMigration.Console.Services {
             this.RegisterCommonViewModelHandler<DlgManageRoleCredentialsViewModel, Views.Wizards.Connections.DlgManageRoleCredentials>();
             this.RegisterCommonViewModelHandler<DlgOperationRefreshEmailAddressesViewModel, Views.DlgOperationRefreshEmailAddresses>();
             this.RegisterCommonViewModelHandler<DlgLicenseInfoViewModelEx, Views.DlgLicenseInfoEx>();
-            this.RegisterCommonViewModelHandler<C2.Licensing.PublicClient.UI.ViewModels.DlgLicenseEnterKeyViewModel, Views.DlgLicenseEnterKeyEx>();
+            this.RegisterCommonViewModelHandler<EVVEREL.Licensing.PublicClient.UI.ViewModels.DlgLicenseEnterKeyViewModel, Views.DlgLicenseEnterKeyEx>();
             this.RegisterCommonViewModelHandler<DlgLicenseExpiredViewModel, Views.DlgLicenseExpired>();
             this.RegisterCommonViewModelHandler<DlgFixCapiMessageViewModel, Views.DlgFixCapiMessage>();
             this.RegisterCommonViewModelHandler<DlgLogFilePickerViewModel, Views.DlgLogFilePicker>();

@@ -1,4 +1,4 @@
-using C2.Licensing.PublicClient.UI;
+using EVVEREL.Licensing.PublicClient.UI;
 using ExchangeMigration.Licensing;
 using System.Threading;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Data;
-using ExchangeMigration.Console.Data.Constants;
 using System;
 using System.Linq;
 using System.Windows;

@@ -5,13 +5,12 @@ using EVVEREL.Licensing.PublicClient.TrialId;
 using C2Common.LogFile;
 using C2Common.Patterns;
 using C2ExchangeMigration.Common;
-using C2ExchangeMigration.Common.Hub;
 using C2ExchangeMigration.Common.Services;
 
 using C2ExchangeMigration.Engine;
 using C2ExchangeMigration.Engine.Services;
-using C2ExchangeMigration.Smtp;
 using C2Wpf.Common;
+using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Loggers;
 using ExchangeMigration.Console.Messages;
 using ExchangeMigration.Exchange.Client;

@@ -7,8 +7,6 @@ using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Connections;
 using C2ExchangeMigration.Common.Statistics;
-using C2WinUI.CommonDialogs;
-using C2ExchangeMigration.Engine.Providers;
 using System.Windows;
 using C2ExchangeMigration.Engine.Services;
 using ExchangeMigration.Console.Data;

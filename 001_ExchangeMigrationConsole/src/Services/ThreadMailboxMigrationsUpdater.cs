@@ -5,7 +5,6 @@ using C2Common;
 using C2Common.LogFile;
 using C2Common.Patterns;
 using C2ExchangeMigration.Common.Alerts;
-using C2ExchangeMigration.Common.MailboxData;
 using C2ExchangeMigration.Common.Services;
 using System.Windows.Threading;
 

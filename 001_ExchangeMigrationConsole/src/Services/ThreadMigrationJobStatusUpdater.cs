@@ -1,6 +1,5 @@
 using System.Threading;
 using C2Common;
-using C2ExchangeMigration.Engine.Providers;
 
 namespace ExchangeMigration.Console.Services
 {

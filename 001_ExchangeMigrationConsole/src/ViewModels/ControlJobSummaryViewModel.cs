@@ -72,7 +72,7 @@ namespace ExchangeMigration.Console.ViewModels
 
             switch (job.MigrationJobType)
             {
-                case MigrationJobType.ImapMigration:
+                case EnumSourceConnectionType.IMAP:
                     var totalMailboxes = assignments == null ? 0 : assignments.Count();
                     // The singular text is used only for exactly one mailbox. Zero uses the plural
                     // text, for example "0 mailboxes".
@@ -135,8 +135,8 @@ namespace ExchangeMigration.Console.ViewModels
             }
 
             // MigrationType is a flags value, so both primary and archive can be set at once.
-            MigratePrimaryMailboxes = configuration.MigrationType.HasFlag(MigrationType.PrimaryMailbox);
-            MigrateArchiveMailboxes = configuration.MigrationType.HasFlag(MigrationType.ArchiveMailbox);
+            MigratePrimaryMailboxes = configuration.MigrationType.HasFlag(MigrationType.PrimaryMailboxes);
+            MigrateArchiveMailboxes = configuration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes);
 
             UpdateJobTypeDescription();
         }

@@ -15,6 +15,7 @@ using System.Windows.Forms;
 
 namespace ExchangeMigration.Console.ViewModels
 {
+    using Common = C2ExchangeMigration.Common;
     internal class DlgLogFilePickerViewModel : DialogViewModel
     {
         private string m_strJobId;

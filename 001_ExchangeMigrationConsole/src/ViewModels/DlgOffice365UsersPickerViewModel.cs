@@ -156,7 +156,7 @@ namespace ExchangeMigration.Console.ViewModels
                     searchSettings.Conditions.Add(new C2ExchangeMigration.Common.Settings.MailboxSearching.MailboxSearchAllUsersOffice365());
 
                     var sourceMailboxDiscovery = new ServiceSourceMailboxDiscoveryCaller();
-                    var type = MigrateArchiveMailboxes ? MigrationType.Archive : MigrationType.Mailboxes;
+                    var type = MigrateArchiveMailboxes ? MigrationType.ArchiveMailboxes : MigrationType.PrimaryMailboxes;
                     // ConfigureAwait(false) means the rest of this method may run off the UI
                     // thread, so it only touches local lists.
                     await sourceMailboxDiscovery.Service.QueryMailboxesAsync(type, m_connection, searchSettings, handleUserCallback, bUseCache, cancellation).ConfigureAwait(false);

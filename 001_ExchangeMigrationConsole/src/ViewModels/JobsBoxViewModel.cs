@@ -55,7 +55,7 @@ namespace ExchangeMigration.Console.ViewModels
 		/// </summary>
 		public JobsBoxViewModel(C2ExchangeMigration.Common.Services.IMigrationExchangeService serviceExchange, IServiceConnections serviceConnections, IServiceMigrationJobs dataService, IDialogServiceEx dialogService, IConsoleSettingsService consoleSettingsService, ILicensingServiceConsole licensingService, C2ExchangeMigration.Common.Certificates.ICertificateStore certificateStore)
 		{
-			C2.Patterns.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
+			C2Common.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
 			m_certificateStore = certificateStore;
 			CommandGoToJobsTab = new RelayCommand(OnCommandGoToJobsTab);
 			CommandEditJob = new RelayCommand<MigrationJobFacade>(OnCommandEditConnection);

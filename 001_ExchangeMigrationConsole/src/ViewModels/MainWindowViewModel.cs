@@ -14,7 +14,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows;
 using System.Threading.Tasks;
-using C2.Licensing.Models.Exceptions;
+using EVVEREL.Licensing.Models.Exceptions;
 
 namespace ExchangeMigration.Console.ViewModels
 {
@@ -133,7 +133,7 @@ namespace ExchangeMigration.Console.ViewModels
             }
             catch (Exception ex)
             {
-                m_dialogService.MessageBoxService.ShowError(string.Format(Resources.IDS_FMT_FATAL_ERROR, ex.Message));
+                m_dialogService.MessageBoxService.ShowError(string.Format(Resources.IDS_FMT_FATAL_ERROR, ApplicationInfo.Name, ex.Message));
                 OnApplicationShutDown();
             }
         }

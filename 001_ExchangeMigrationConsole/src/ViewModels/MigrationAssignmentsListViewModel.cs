@@ -87,7 +87,7 @@ namespace ExchangeMigration.Console.ViewModels
                 if (null == m_job)
                     return System.Windows.Visibility.Collapsed;
 
-                if (m_job.MigrationJobType == MigrationJobType.Imapv1)
+                if (m_job.MigrationJobType == EnumSourceConnectionType.IMAP)
                     return System.Windows.Visibility.Visible;
 
                 return System.Windows.Visibility.Collapsed;
@@ -869,21 +869,21 @@ namespace ExchangeMigration.Console.ViewModels
                 }
 
                 DlgMailboxMatchingEditorViewModel dialog = new DlgMailboxMatchingEditorViewModel(
-                    migrateMailboxesTypes: (m_job.MigratePrimaryMailboxes ? MigrationType.Primary : MigrationType.None) | (m_job.MigrateArchiveMailboxes ? MigrationType.Archive : MigrationType.None),
-                    mailboxCreationSettings: m_job.MailboxCreationSettings,
-                    jobAutomatchSettings: m_job.AutomatchSettings,
+                    (m_job.MigratePrimaryMailboxes ? MigrationType.PrimaryMailboxes : MigrationType.None) | (m_job.MigrateArchiveMailboxes ? MigrationType.ArchiveMailboxes : MigrationType.None),
+                    m_job.MailboxCreationSettings,
+                    m_job.AutomatchSettings,
                     selection: mailboxes,
-                    targetConnection: targetConnection,
-                    sourceConnection: sourceConnection,
+                    targetConnection,
+                    sourceConnection,
                     serviceMigrationJobs: m_serviceMigrationJobs,
-                    serviceExchange: m_serviceExchange,
-                    serviceDialogs: DialogService,
-                    migrationJobID: m_job.ID,
-                    tenantLicensing: tenantLicensing,
-                    allMigrationMailboxes: m_mailboxes.Select(x => x.Assignment.Data),
+                    m_serviceExchange,
+                    DialogService,
+                    m_job.ID,
+                    tenantLicensing,
+                    m_mailboxes.Select(x => x.Assignment.Data),
                     serviceConsoleSettings: m_serviceConsoleSettings,
-                    jobName: m_job.JobName,
-                    isJobFromCSV: m_job.MigrateFromCsv);
+                    m_job.JobName,
+                    m_job.MigrateFromCsv);
 
                 if (true != DialogService.ShowDialog(dialog))
                     return;
@@ -934,8 +934,8 @@ namespace ExchangeMigration.Console.ViewModels
                     }
 
                     var dlg = new DlgPromptWindowViewModel(
-                        message: messageForOneMailbox,
-                        showQuestion: true,
+                        messageForOneMailbox,
+                        true,
                         buttons: MessageBoxButton.YesNoCancel);
 
                     var showDialog = DialogService.ShowDialog(dlg);

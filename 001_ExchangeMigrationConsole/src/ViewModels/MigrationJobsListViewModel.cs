@@ -133,7 +133,7 @@ namespace ExchangeMigration.Console.ViewModels
                 if (null == SelectedItem) {
                     return Visibility.Collapsed;
                 }
-                if (MigrationJobFacade.MigrationJobTypes.Imap == SelectedItem.MigrationJobType) {
+                if (EnumSourceConnectionType.IMAP == SelectedItem.MigrationJobType) {
                     return Visibility.Visible;
                 }
                 return Visibility.Collapsed;
@@ -148,7 +148,7 @@ namespace ExchangeMigration.Console.ViewModels
                 if (null == SelectedItem) {
                     return Visibility.Collapsed;
                 }
-                if (MigrationJobFacade.MigrationJobTypes.Imap == SelectedItem.MigrationJobType) {
+                if (EnumSourceConnectionType.IMAP == SelectedItem.MigrationJobType) {
                     return Visibility.Collapsed;
                 }
                 return Visibility.Visible;
@@ -420,7 +420,7 @@ namespace ExchangeMigration.Console.ViewModels
                 // Missing statistics or status default to Stop. For example, a job with no
                 // statistics and no scheduler settings still counts, because Stop is neither End
                 // nor Error.
-                var status = MigrationStatus.Stop;
+                var status = MigrationStatus.Stopped;
                 if(job?.Statistics?.Condition?.Status != null) 
                 {
                     status = job.Statistics.Condition.Status;
@@ -589,10 +589,10 @@ namespace ExchangeMigration.Console.ViewModels
 
                 var assignments = m_serviceMigrationJobs.DownloadMigrationAssignments(SelectedItem.ID);
                 // Only a stopped job is handed to the wizard as having loaded statistics.
-                var hasLoadedStatistics = statistics.Condition.Status == MigrationStatus.Stop;
+                var hasLoadedStatistics = statistics.Condition.Status == MigrationStatus.Stopped;
                 // The wizard type follows the job type. The "as" casts give null if
                 // GetMigrationJob returns a job of the other kind.
-                var model = SelectedItem.MigrationJobType != MigrationJobFacade.MigrationJobTypes.Imap ?
+                var model = SelectedItem.MigrationJobType != EnumSourceConnectionType.IMAP ?
                     (DlgWizardMigrationJobBaseViewModel)new DlgWizardMigrationJobExchangeViewModel(SelectedItem.GetMigrationJob() as
                             MigrationJobExchange, assignments,
                         hasLoadedStatistics, m_serviceExchange, m_serviceConnections, m_serviceMigrationJobs, m_serviceDialog, m_serviceDialog.MessageBoxService, m_certificateStore) :

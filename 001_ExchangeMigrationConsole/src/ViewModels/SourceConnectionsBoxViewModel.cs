@@ -17,7 +17,7 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Threading.Tasks;
-using Ensure = EVVEREL.Patterns.Ensure;
+using Ensure = C2Common.Ensure;
 
 namespace ExchangeMigration.Console.ViewModels
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
 using C2Common;
-using C2ExchangeMigration.Common.Configuration;
+using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Extensions;
 using C2ExchangeMigration.Common.PowerShell;
 using C2ExchangeMigration.Common.PowerShell.Exchange;
@@ -19,7 +19,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 	/// </summary>
 	public class ApplicationImpersonationRightsProcessor
 	{
-		public void Execute(EwsServerConnection connection)
+		public void Execute(EwsConnection connection)
 		{
 			using (var executor = CreatePowerShellExecutor(connection))
 			{
@@ -29,7 +29,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 				if (GetUserRoleAssignment(executor, userIdentity))
 					return;
 
-				if(connection is Office365ServerConnection)
+				if(connection is Office365Connection)
 				{
 					// Some Office 365 tenants need this before a role assignment can be added; it
 					// fails if customization is already enabled, so errors are ignored.
@@ -42,9 +42,9 @@ namespace ExchangeMigration.Forms.WizardTarget
 			}
 		}
 
-		private CPowerShellExecutor CreatePowerShellExecutor(EwsServerConnection connection)
+		private CPowerShellExecutor CreatePowerShellExecutor(EwsConnection connection)
 		{
-			var pbc = connection as ExchangeServerConnection;
+			var pbc = connection as ExchangeConnection;
 			// On-premises connections use the host taken from the resolved EWS URL; every other
 			// connection uses the default executor.
 			if(pbc != null)
@@ -121,7 +121,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 
 		private string CreateRoleName(string strEmailAddress)
 		{
-			string strProductName = CProductConfig.ProductName;
+			string strProductName = ApplicationInfo.Name;
 
 			// Prefix "C2_" plus the first letter of each word of the product name, with "CALNELIA"
 			// removed, then "_" and the address.

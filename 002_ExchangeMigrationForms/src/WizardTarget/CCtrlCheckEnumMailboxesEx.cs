@@ -27,7 +27,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 		protected override ICtrlCheckState PerformCheckInternal(CSettingsExchangeConnection s, IC2LogFile2 log)
 		{
 			// Assumes on-premises settings; for Office 365 settings the cast gives null.
-			ExchangeServerConnection conn = (s as SettingsExchangeConnection).Convert(System.Guid.Empty) as ExchangeServerConnection;
+			ExchangeConnection conn = (s as SettingsExchangeConnection).Convert(System.Guid.Empty) as ExchangeConnection;
 
 			UsersEnumeratorExchange usersEnumerator = new UsersEnumeratorExchange(conn);
 

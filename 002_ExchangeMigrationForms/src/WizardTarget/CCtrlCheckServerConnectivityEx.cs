@@ -6,7 +6,7 @@ using C2Common;
 using C2EWS.Exchange.Autodiscover;
 using C2EWSUI.ConnectionWizard;
 using C2EWSUI.ConnectionWizard2;
-using C2ExchangeMigration.Common.Configuration;
+using C2ExchangeMigration.Common;
 using C2WinUI;
 
 namespace ExchangeMigration.Forms.WizardTarget
@@ -62,7 +62,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 		{
 			get
 			{
-				if (CProductConfig.IsOffice365)
+				if (ApplicationInfo.IsOffice365)
 					return "Check connection to Office 365";
 				return base.TitleNotPerformed;
 			}
@@ -72,7 +72,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 		{
 			get
 			{
-				if (CProductConfig.IsOffice365)
+				if (ApplicationInfo.IsOffice365)
 					return "Checking connection to Office 365";
 				return base.TitlePerforming;
 			}
@@ -82,7 +82,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 		{
 			get
 			{
-				if (CProductConfig.IsOffice365)
+				if (ApplicationInfo.IsOffice365)
 					return "Connected to Office 365";
 				return base.TitleSuccess;
 			}
@@ -92,7 +92,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 		{
 			get
 			{
-				if (CProductConfig.IsOffice365)
+				if (ApplicationInfo.IsOffice365)
 					return "Failed to connect to Office 365";
 				return base.TitleFailure;
 			}

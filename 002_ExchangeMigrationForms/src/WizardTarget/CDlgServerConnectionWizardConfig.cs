@@ -5,6 +5,7 @@ using C2EWS;
 using C2EWSUI;
 using C2EWSUI.ConnectionWizard;
 using C2EWSUI.ConnectionWizard2;
+using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Configuration;
 using C2ExchangeMigration.Common.PowerShell.Exchange;
 using C2WinUI;
@@ -145,7 +146,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 
         public string ProductName
         {
-            get { return CProductConfig.ProductName; }
+            get { return ApplicationInfo.Name; }
         }
 
         public CIPCheckerConfig IPCheckerEwsEndpointConfig

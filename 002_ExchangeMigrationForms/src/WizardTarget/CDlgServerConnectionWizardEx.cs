@@ -44,7 +44,7 @@ namespace ExchangeMigration.Forms.WizardTarget
                 m_wndPageExchangeWebServiceConnection.Dock = DockStyle.Fill;
             }
 
-            m_wndPageExchangeWebServiceConnection.Initialize(m_settings, C2ExchangeMigration.Common.Configuration.CProductConfig.ProductName);
+            m_wndPageExchangeWebServiceConnection.Initialize(m_settings, C2ExchangeMigration.Common.ApplicationInfo.Name);
 
             m_wndPageExchangeCredentials.Initialize(m_settings as SettingsExchangeConnection);
         }

@@ -35,7 +35,7 @@ namespace ExchangeMigration.Forms.WizardTarget
         {
             get
             {
-                return CProductConfig.ProductName;
+                return ApplicationInfo.Name;
             }
         }
 

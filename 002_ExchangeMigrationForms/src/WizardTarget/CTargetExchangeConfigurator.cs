@@ -1,14 +1,12 @@
 using System.Diagnostics.CodeAnalysis;
 using C2Common;
 using C2EWSUI.ConnectionWizard2;
-using C2ExchangeMigration.Common.ExecutionHost;
 
 namespace ExchangeMigration.Forms.WizardTarget
 {
     using System;
     using System.Management.Automation.Runspaces;
     using System.Windows.Forms;
-    using C2ExchangeMigration.Common.ExecutionHost.Impersonation;
     using C2ExchangeMigration.Common.PowerShell;
     using C2ExchangeMigration.Common.Settings.Connections;
     using C2ExchangeMigration.Common.PowerShell.Exchange;
@@ -35,14 +33,14 @@ namespace ExchangeMigration.Forms.WizardTarget
     {
         #region Public functions
         /// <summary>
-        /// Starts the wizard from a new ExchangeServerConnection.
+        /// Starts the wizard from a new ExchangeConnection.
         /// </summary>
-        public static EwsServerConnection ConfigureConnection()
+        public static EwsConnection ConfigureConnection()
         {
-            return ConfigureConnection(new ExchangeServerConnection());
+            return ConfigureConnection(new ExchangeConnection());
         }
 
-        public static EwsServerConnection ConfigureConnection(EwsServerConnection connection)
+        public static EwsConnection ConfigureConnection(EwsConnection connection)
         {
             Ensure.ParamNotNull(connection, "connection");
 
@@ -55,7 +53,7 @@ namespace ExchangeMigration.Forms.WizardTarget
         /// Returns null unless the dialog closes with OK. The result is converted under the
         /// original connection ID.
         /// </summary>
-        private static EwsServerConnection Configure(ExchangeServerConnection connection)
+        private static EwsConnection Configure(ExchangeConnection connection)
         {
             using (CDlgServerConnectionWizard dlg = new CDlgServerConnectionWizardEx(new SettingsExchangeConnection(connection)))
             {
@@ -123,7 +121,7 @@ namespace ExchangeMigration.Forms.WizardTarget
         /// The Office 365 path skips version detection. It returns null when the dialog is
         /// cancelled.
         /// </summary>
-        private static EwsServerConnection Configure(Office365ServerConnection connection)
+        private static EwsConnection Configure(Office365Connection connection)
         {
             using (var dlg = new CDlgServerConnectionWizardEx(new SettingsExchangeConnection(connection)))
             {

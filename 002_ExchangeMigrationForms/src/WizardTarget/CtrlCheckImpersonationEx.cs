@@ -20,7 +20,6 @@ namespace ExchangeMigration.Forms.WizardTarget
     using C2ExchangeMigration.Common.PowerShell.Exchange;
     using ExchangeMigration.Forms.WizardTarget;
     using C2EWSUI.ConnectionWizard;
-    using C2ExchangeMigration.Common.Service.WebServerAdapters;
 
     /// <summary>
     /// The autodiscover, domain and result-dialog overrides read m_settings, which only

@@ -10,8 +10,9 @@ using C2Common.AD;
 using C2WinUI;
 using C2WinUI.CommonDialogs;
 
+using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Configuration;
-using C2ExchangeMigration.Common.Extensions;
+using C2Common.Extensions;
 
 using C2EWS;
 
@@ -51,7 +52,7 @@ namespace ExchangeMigration.Forms.WizardTarget
                 {
                     MessageBox.Show(
                         "Entered user principal name is invalid."
-                        , CProductConfig.ProductName
+                        , ApplicationInfo.Name
                         , MessageBoxButtons.OK
                         , MessageBoxIcon.Warning
                         );
@@ -65,7 +66,7 @@ namespace ExchangeMigration.Forms.WizardTarget
                     && DialogResult.No == MessageBox.Show(
                         this,
                         "No password provided. Do you want to continue with the empty password field?"
-                        , CProductConfig.ProductName
+                        , ApplicationInfo.Name
                         , MessageBoxButtons.YesNo
                         , MessageBoxIcon.Question
                         )
@@ -81,7 +82,7 @@ namespace ExchangeMigration.Forms.WizardTarget
                 {
                     MessageBox.Show(
                         "Password does not match the confirm password."
-                        , CProductConfig.ProductName
+                        , ApplicationInfo.Name
                         , MessageBoxButtons.OK
                         , MessageBoxIcon.Warning
                         );
@@ -103,7 +104,7 @@ namespace ExchangeMigration.Forms.WizardTarget
                     MessageBox.Show(
                         string.Format(
                             "You didn't provide the target domain name. Do you want to use the values based on this UPN: {0}?", targetDomain)
-                        , CProductConfig.ProductName
+                        , ApplicationInfo.Name
                         , MessageBoxButtons.YesNoCancel
                         , MessageBoxIcon.Warning
                         );
@@ -171,7 +172,7 @@ namespace ExchangeMigration.Forms.WizardTarget
                     {
                         var result = MessageBox.Show(
                         string.Format(Resources.IDS_UPN_NOT_FOUND_IN_AD, upn)
-                        , CProductConfig.ProductName
+                        , ApplicationInfo.Name
                         , MessageBoxButtons.YesNoCancel
                         , MessageBoxIcon.Exclamation
                         , MessageBoxDefaultButton.Button2
@@ -248,7 +249,7 @@ namespace ExchangeMigration.Forms.WizardTarget
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, ex.Message, CProductConfig.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, ex.Message, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         private void OnTextBoxUserPrincipalNameFocusLeave(object sender, EventArgs e)

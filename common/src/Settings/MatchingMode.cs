@@ -17,7 +17,6 @@ namespace C2ExchangeMigration.Common.Settings
         Manual,
         /// <summary>Found by the automatch process.</summary>
         Automatch,
-        Migrate,
         /// <summary>A new mailbox is created on the target.</summary>
         NewMailbox,
         /// <summary>Taken from a matching file.</summary>

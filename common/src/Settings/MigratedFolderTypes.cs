@@ -10,11 +10,20 @@ namespace C2ExchangeMigration.Common.Settings
     public class MigratedFolderTypes
     {
         /// <summary>
-        /// A new filter includes every folder type the job wizard offers.
+        /// A new filter includes every folder type the job wizard offers: the Exchange kinds of the
+        /// MAPI folder filter, then the IMAP folder roles.
         /// </summary>
         public MigratedFolderTypes()
             : this(new[]
             {
+                FolderDataType.MailItems,
+                FolderDataType.AppointmentItems,
+                FolderDataType.ContactItems,
+                FolderDataType.TaskItems,
+                FolderDataType.NoteItems,
+                FolderDataType.JournalItems,
+                FolderDataType.Outbox,
+                FolderDataType.RecoverableItems,
                 FolderDataType.Email,
                 FolderDataType.SentItems,
                 FolderDataType.DeleteItems,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace C2ExchangeMigration.Common.Settings
 {
@@ -16,6 +17,14 @@ namespace C2ExchangeMigration.Common.Settings
         public MigrationAssignments(IEnumerable<MigrationAssignment> assignments)
             : base(assignments)
         {
+        }
+
+        /// <summary>
+        /// The assignment with the given ID, or null when the job has none.
+        /// </summary>
+        public MigrationAssignment this[Guid assignmentID]
+        {
+            get { return this.FirstOrDefault(a => a.AssignmentID == assignmentID); }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace C2Common.Crypt
     /// <summary>
     /// ToString gives the plain text back.
     /// </summary>
-    [DataContract]
+    [DataContract, System.Serializable]
     public class EncryptedString
     {
         private static readonly byte[] s_entropy = Encoding.UTF8.GetBytes("C2Common.Crypt.EncryptedString");

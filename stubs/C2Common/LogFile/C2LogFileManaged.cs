@@ -41,6 +41,15 @@ namespace C2Common.LogFile
         protected abstract string GetLinePrefix();
 
         /// <summary>
+        /// Opens the log ahead of its first line: the derived class sets up where it writes.
+        /// </summary>
+        public void Open()
+        {
+            lock (m_cs)
+                EnsureLogFileManagerExists();
+        }
+
+        /// <summary>
         /// Writes the exception's type, message and stack trace, then those of each inner exception.
         /// </summary>
         public void LogException(Exception e)
@@ -55,6 +64,31 @@ namespace C2Common.LogFile
                     sb.AppendLine(ex.StackTrace);
             }
             WriteLine(sb.ToString().TrimEnd());
+        }
+
+        /// <summary>
+        /// As LogException(e), after a line saying where or while doing what it was caught.
+        /// </summary>
+        public void LogException(Exception e, string strContext)
+        {
+            WriteLine(strContext);
+            LogException(e);
+        }
+
+        /// <summary>
+        /// Writes an error line.
+        /// </summary>
+        public void LogErrorMessage(string strMessage)
+        {
+            WriteLine(strMessage);
+        }
+
+        /// <summary>
+        /// Writes an error line formatted as string.Format(strFormat, args).
+        /// </summary>
+        public void LogErrorMessageV(string strFormat, params object[] args)
+        {
+            WriteLine(string.Format(strFormat, args));
         }
 
         private void WriteLine(string strText)

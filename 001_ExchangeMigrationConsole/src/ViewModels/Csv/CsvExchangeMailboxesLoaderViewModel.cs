@@ -12,7 +12,6 @@ using C2ExchangeMigration.Common;
 using C2Common.LogFile;
 using C2Common.Patterns;
 using C2WinUI;
-using Organization = ExchangeMigration.Console.Models.Organization;
 using Microsoft.Exchange.WebServices.Data;
 using C2ExchangeMigration.Common.Settings.Automatch;
 

@@ -317,7 +317,7 @@ namespace ExchangeMigration.Console.ViewModels.Csv
 			{
 				m_dialogService.MessageBoxService.ShowError(ExchangeMigration.Console.Properties.Resources.IDS_IMPORT_MAILBOXES_FROM_CSV_FILE_FAILED_TO_READ_FROM_FILE);
 
-				C2LogFile.Instance.LogException(ex);
+				C2LogFileManaged.Instance.LogException(ex);
 			}
 		}
 
@@ -410,7 +410,7 @@ namespace ExchangeMigration.Console.ViewModels.Csv
 			}
 			catch (Exception exc)
 			{
-				C2LogFile.Instance.LogException(exc);
+				C2LogFileManaged.Instance.LogException(exc);
 			}
 		}
 
@@ -446,7 +446,7 @@ namespace ExchangeMigration.Console.ViewModels.Csv
 			}
 			catch (Exception exc)
 			{
-				C2LogFile.Instance.LogException(exc);
+				C2LogFileManaged.Instance.LogException(exc);
 			}
 		}
 
@@ -498,7 +498,7 @@ namespace ExchangeMigration.Console.ViewModels.Csv
 			{
 				m_dialogService.MessageBoxService.ShowError(Resources.IDS_IMPORT_MAILBOXES_FROM_CSV_FILE_FAILED_TO_READ_FROM_FILE);
 
-				C2LogFile.Instance.LogErrorMessageV("Csv file parsing error: {0}, {1}", exc.Message, exc);
+				C2LogFileManaged.Instance.LogErrorMessageV("Csv file parsing error: {0}, {1}", exc.Message, exc);
 			}
 		}
 

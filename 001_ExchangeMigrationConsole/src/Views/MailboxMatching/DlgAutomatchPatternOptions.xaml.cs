@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using ExchangeMigration.Console.Interop;
+using C2ExchangeMigration.Native.Interop;
 using ExchangeMigration.Console.ViewModels;
 using System.Windows.Controls;
 
@@ -18,8 +18,8 @@ namespace ExchangeMigration.Console.Views.MailboxMatching {
         /// this throws.
         /// </summary>
         protected override void OnSourceInitialized(EventArgs e) {
-            Interop.WindowStyle.HideWindowIcon(this);
-            Interop.WindowStyle.HideMinimizeAndMaximizeButtons(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.HideWindowIcon(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.HideMinimizeAndMaximizeButtons(this);
             (DataContext as DlgAutomatchPatternOptionsViewModel).ActionFinish = () => {
                 DialogResult = true;
                 Close();

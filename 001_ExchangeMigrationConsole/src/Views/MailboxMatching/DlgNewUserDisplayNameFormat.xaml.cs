@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
-using ExchangeMigration.Console.Interop;
+using C2ExchangeMigration.Native.Interop;
 using ExchangeMigration.Console.ViewModels.Csv;
 
 namespace ExchangeMigration.Console.Views.MailboxMatching
@@ -27,8 +27,8 @@ namespace ExchangeMigration.Console.Views.MailboxMatching
         /// </summary>
         protected override void OnSourceInitialized(EventArgs e)
         {
-            WindowStyle.HideWindowIcon(this);
-            WindowStyle.HideMinimizeAndMaximizeButtons(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.HideWindowIcon(this);
+            C2ExchangeMigration.Native.Interop.WindowStyle.HideMinimizeAndMaximizeButtons(this);
 
             if (DataContext is PlaceholdersBuilderViewModel viewModel)
             {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ExchangeMigration.Console.Interop;
+using C2ExchangeMigration.Native.Interop;
 using ExchangeMigration.Console.Models.MailboxMatching;
 using ExchangeMigration.Console.ViewModels.MailboxMatching;
 using C2ExchangeMigration.Common;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using C2Common;
 using C2ExchangeMigration.Common.Settings.Connections;
 
 namespace C2ExchangeMigration.Common.Settings.Reporting
@@ -27,5 +29,13 @@ namespace C2ExchangeMigration.Common.Settings.Reporting
         public List<string> CcRecipients { get; private set; }
 
         public List<string> BccRecipients { get; private set; }
+
+        /// <summary>
+        /// The recipients that are no valid e-mail address: those of To, then Cc, then Bcc.
+        /// </summary>
+        public List<string> GetInvalidAddresses()
+        {
+            return ToRecipients.Concat(CcRecipients).Concat(BccRecipients).Where(x => !new CEmailAddress(x).IsValidFormat()).ToList();
+        }
     }
 }

@@ -10,13 +10,35 @@ namespace C2Wpf.Controls.ViewModels
     public class ListItemModel : BindableBase
     {
         /// <summary>
-        /// The text shown in the list.
+        /// The text shown; a derived entry may work it out in its constructor.
         /// </summary>
-        public string Text { get; }
+        protected string m_strText;
+
+        public ListItemModel()
+        {
+        }
 
         public ListItemModel(string strText)
         {
-            Text = strText;
+            m_strText = strText;
         }
+
+        /// <summary>
+        /// The text shown in the list.
+        /// </summary>
+        public string Text => m_strText;
+    }
+
+    /// <summary>
+    /// A list entry standing for Value.
+    /// </summary>
+    public class ListItemModel<T> : ListItemModel
+    {
+        public ListItemModel(T value)
+        {
+            Value = value;
+        }
+
+        public T Value { get; }
     }
 }

@@ -1,15 +1,12 @@
 using C2ExchangeMigration.Common.Services;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
-using ExchangeMigration.Console.Utils;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using EVVEREL.Console.Services;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Connections;
-using C2Wpf.Common.Dialogs;
 using ExchangeMigration.Console.Services;
 using C2ExchangeMigration.Common.Certificates;
 

@@ -1,4 +1,4 @@
-using EVVEREL.Patterns;
+using C2Common;
 using C2Common.AD;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
@@ -21,7 +21,6 @@ using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.MailboxSearching;
 using C2ExchangeMigration.Common.Settings.Connections;
 using C2ExchangeMigration.Common.Certificates;
-using C2Wpf.Common.Resources;
 using C2Wpf.Controls.ViewModels;
 
 namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
@@ -176,7 +175,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
             exchangeConfiguration.SourceConnection = this.ServiceConnections.SourceConnections.FirstOrDefault(x => x.ID == connection.ConnectionID);
             // Leaving is blocked when the chosen connection cannot serve archive mailboxes while
             // the job type requests them.
-            if (!this.CheckConnectionMatchArchiveMailboxes(exchangeConfiguration.MigrationType.HasFlag(MigrationType.ImportArchiveMailbox), exchangeConfiguration.SourceConnection))
+            if (!this.CheckConnectionMatchArchiveMailboxes(exchangeConfiguration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes), exchangeConfiguration.SourceConnection))
                 return false;
 
             return base.OnPageLeaving();

@@ -167,11 +167,11 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
         private void RefreshMailboxCreationFormats(IEnumerable<MailboxGridColumns> columns)
         {
             MailboxCreationSettings mailboxSettings = Configuration.MailboxCreationSettings;
-            mailboxSettings.IsFirstNameAvailable = columns.Contains(MailboxGridColumns.ColumnFirstName);
-            mailboxSettings.IsLastNameAvailable = columns.Contains(MailboxGridColumns.ColumnLastName);
-            mailboxSettings.IsDisplayNameAvailable = columns.Contains(MailboxGridColumns.ColumnDisplayName);
+            mailboxSettings.IsFirstNameAvailable = columns.Contains(MailboxGridColumns.FirstName);
+            mailboxSettings.IsLastNameAvailable = columns.Contains(MailboxGridColumns.LastName);
+            mailboxSettings.IsDisplayNameAvailable = columns.Contains(MailboxGridColumns.DisplayName);
 
-            if (columns.Contains(MailboxGridColumns.ColumnFirstName) && columns.Contains(MailboxGridColumns.ColumnLastName))
+            if (columns.Contains(MailboxGridColumns.FirstName) && columns.Contains(MailboxGridColumns.LastName))
             {
                 mailboxSettings.EmailFormat = new PlaceholderEmail(new PlaceholdersCollection()
                 {
@@ -190,7 +190,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
                     new PlaceholderTargetDomain()
                 });
 
-                if (columns.Contains(MailboxGridColumns.ColumnDisplayName))
+                if (columns.Contains(MailboxGridColumns.DisplayName))
                 {
                     mailboxSettings.DisplayNameFormat = new PlaceholderDisplayName(new[] { new PlaceholderCreateExactDisplayName() });
                 }
@@ -208,7 +208,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
             {
                 // Without both name columns, addresses fall back to the exact source email value
                 // followed by "@" and the target domain.
-                if (columns.Contains(MailboxGridColumns.ColumnDisplayName))
+                if (columns.Contains(MailboxGridColumns.DisplayName))
                 {
                     mailboxSettings.EmailFormat = new PlaceholderEmail(new List<IPlaceholder>() { new PlaceholderCreateExactEmail(), new PlaceholderExactText("@"), new PlaceholderTargetDomain() });
                     mailboxSettings.UserPrincipalNameFormat = new PlaceholderEmail(new List<IPlaceholder>() { new PlaceholderCreateExactEmail(), new PlaceholderExactText("@"), new PlaceholderTargetDomain() });

@@ -216,7 +216,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
       if(configuration.MigrateFromOffice365)
       {
         C2ExchangeMigration.Common.Settings.Connections.Office365Connection connection = configuration.SourceConnection as C2ExchangeMigration.Common.Settings.Connections.Office365Connection;
-        EWSConnectionResult result = await m_serviceExchange.ConnectEwsAsync(connection, cancellation).ConfigureAwait(false);
+        EVVEREL.Ews.Client.Abstractions.IEwsClient result = await m_serviceExchange.ConnectEwsAsync(connection, cancellation).ConfigureAwait(false);
         await C2ExchangeMigration.Common.EwsConnectionVerifier.VerifyConnectionAccount(result, connection, false, cancellation).ConfigureAwait(false);
       }
 

@@ -1,5 +1,5 @@
 #region Using References
-using EVVEREL.Patterns;
+using C2Common;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Common;
@@ -15,9 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using C2Wpf.Common.Windows;
 using ExchangeMigration.Console.Model;
-using ExchangeMigration.Console.Views.Wizard;
 using ExchangeMigration.Console.ViewModels.Csv;
 using ExchangeMigration.Console.ViewModels.Wizards.Connections;
 #endregion
@@ -347,7 +345,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
                 if (m_bSourceIsOnPrem)
                 {
                     dlg = new DlgSourceExchangeConnectionWizardViewModel(true,
-                            !m_configuration.MigrationType.HasFlag(MigrationType.MailboxArchive),
+                            !m_configuration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes),
                             m_serviceExchange,
                             ServiceDialogs,
                             ServiceMessageBox,
@@ -433,9 +431,9 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
                 // rejected with a warning.
                 if (m_bSourceIsOnPrem && (dlg.SelectedConnection.Data is MapiConnection || dlg.SelectedConnection.Data is ExchangeConnection))
                 {
-                    if(m_configuration.MigrationType.HasFlag(MigrationType.MailboxArchive) && dlg.SelectedConnection.Data is MapiConnection)
+                    if(m_configuration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes) && dlg.SelectedConnection.Data is MapiConnection)
                     {
-                        CheckConnectionMatchArchiveMailboxes(m_configuration.MigrationType.HasFlag(MigrationType.MailboxArchive), dlg.SelectedConnection.Data);
+                        CheckConnectionMatchArchiveMailboxes(m_configuration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes), dlg.SelectedConnection.Data);
                     }
                     else if (dlg.SelectedConnection.Data.UseNoDomain == m_configuration.UseNoDomain)
                     {
@@ -548,7 +546,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
                 }
                 else
                 {
-                    if (!m_configuration.MigrationType.HasFlag(MigrationType.MailboxArchive))
+                    if (!m_configuration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes))
                     {
                         sourceConnections.AddRange(m_serviceConnections.SourceConnections.OfType<MapiConnection>());
                     }
@@ -614,7 +612,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
 
                 // Archive columns are expected only when the job migrates both primary and archive
                 // mailboxes; an archive-only job uses the plain layout.
-                bool bIsCsvWithArchiveMailbox = Configuration.MigrationType.HasFlag(MigrationType.Mailbox) && Configuration.MigrationType.HasFlag(MigrationType.MailboxArchive);
+                bool bIsCsvWithArchiveMailbox = Configuration.MigrationType.HasFlag(MigrationType.PrimaryMailboxes) && Configuration.MigrationType.HasFlag(MigrationType.ArchiveMailboxes);
                 // Create csv parsing settings model
                 CsvExchangeMailboxesLoaderViewModel csvMailboxLoaderVM
                     = new CsvExchangeMailboxesLoaderViewModel(dlgViewModel.FileName,

@@ -84,7 +84,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
         public PageSourceTypeViewModel(MigrationJobConfigurationModel configuration, ExchangeMigration.Console.Services.IServiceMigrationJobs serviceMigrationJobs, IDialogService serviceDialogs, IMessageBoxService serviceMessageBox)
             : base("Mailbox types", configuration, serviceDialogs, serviceMessageBox)
         {
-            C2.Patterns.Ensure.ParamNotNull(serviceMigrationJobs, nameof(serviceMigrationJobs));
+            Ensure.ParamNotNull(serviceMigrationJobs, nameof(serviceMigrationJobs));
 
             m_serviceMigrationJobs = serviceMigrationJobs;
             // The three selections are derived from the stored flags so that at most one is true.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
-using C2.Patterns;
+using C2Common;
 using C2ExchangeMigration.Common.Certificates;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings;

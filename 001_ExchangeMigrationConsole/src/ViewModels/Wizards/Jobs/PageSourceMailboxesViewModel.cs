@@ -3,7 +3,6 @@ using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Connections;
-using C2ExchangeMigration.Common.Settings.EwsDiagnostics;
 using C2ExchangeMigration.Common.Settings.MailboxSearching;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;

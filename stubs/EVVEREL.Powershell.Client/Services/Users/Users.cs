@@ -1,0 +1,32 @@
+// Stand-in for the maker's EVVEREL.Powershell.Client.Services.Users: Get-User.
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MailServers;
+
+namespace EVVEREL.Powershell.Client.Services.Users
+{
+    public interface IUsersService
+    {
+        /// <summary>
+        /// The user the identity names, or null.
+        /// </summary>
+        Task<UserDesc> GetUserAsync(string strIdentity, CancellationToken cancellation);
+    }
+
+    public class UserDesc
+    {
+        internal UserDesc(OrgUser user)
+        {
+            Guid = user.Id;
+            Name = user.DisplayName;
+            UserPrincipalName = user.UserPrincipalName;
+            DistinguishedName = user.DistinguishedName;
+        }
+
+        public Guid Guid { get; private set; }
+        public string Name { get; private set; }
+        public string UserPrincipalName { get; private set; }
+        public string DistinguishedName { get; private set; }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using ExchangeMigration.Console.ActiveDirectory;
+using ExchangeMigration.Console.Services;
+using Microsoft.Graph;
+using Microsoft.Identity.Client;
+using Xunit;
+
+namespace ExchangeMigration.Tests.MailServers
+{
+    public class ApplicationCheckerTests
+    {
+        [Fact]
+        public async Task ARegisteredApplicationIsReadyForEwsAndGraph()
+        {
+            var checker = new ApplicationChecker(Organizations.NewService(), Organizations.Fabrikam());
+
+            await checker.WaitEwsReady(CancellationToken.None);
+            await checker.WaitGraphReady(CancellationToken.None);
+        }
+
+        [Fact]
+        public async Task SignInAloneMakesTheApplicationReadyThoughEwsRefusesIt()
+        {
+            // The reader application has no EWS permission: EWS answers 403 once signed in.
+            var reader = Organizations.Fabrikam(Organizations.NorthwindReaderApp, "Northwind-Reader-Secret", Organizations.NorthwindTenant, "admin@northwind.onmicrosoft.com");
+
+            await new ApplicationChecker(Organizations.NewService(), reader).WaitApplicationReady(CancellationToken.None);
+        }
+
+        [Fact]
+        public async Task ErrorsOtherThanPendingPermissionsFailAtOnce()
+        {
+            var service = Organizations.NewService();
+
+            var missingUser = await Assert.ThrowsAsync<ServiceException>(() => new ApplicationChecker(service, Organizations.Fabrikam(strAdmin: "nobody@fabrikam.com")).WaitGraphReady(CancellationToken.None));
+            Assert.Equal(HttpStatusCode.NotFound, missingUser.StatusCode);
+            var wrongSecret = await Assert.ThrowsAsync<MsalServiceException>(() => new ApplicationChecker(service, Organizations.Fabrikam(strSecret: "wrong")).WaitEwsReady(CancellationToken.None));
+            Assert.Equal("invalid_client", wrongSecret.ErrorCode);
+        }
+    }
+}

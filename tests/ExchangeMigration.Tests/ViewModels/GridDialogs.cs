@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using C2Wpf.Common.Mvvm;
+using C2Wpf.Controls.ViewModels;
+using ExchangeMigration.Console.Services;
+
+namespace ExchangeMigration.Tests.ViewModels
+{
+    /// <summary>
+    /// The dialog and message box services as the mailbox grid's dialogs see them: records what is shown and answers
+    /// every dialog with Answer.
+    /// </summary>
+    internal class GridDialogs : IDialogServiceEx, IMessageBoxService
+    {
+        public readonly List<ViewModelBase> Shown = new List<ViewModelBase>();
+        public readonly List<string> Messages = new List<string>();
+        public bool? Answer = true;
+
+        public bool? ShowDialog(ViewModelBase vm) { Shown.Add(vm); return Answer; }
+        public IMessageBoxService MessageBoxService => this;
+        public IPickerService PickerService => null;
+        public IReportDialogService ReportDialogService => null;
+        public void Show(Exception exception, string strMessage = null) => Messages.Add(strMessage);
+        public void ShowError(string strMessage) => Messages.Add(strMessage);
+        public void ShowInfo(string strMessage) => Messages.Add(strMessage);
+        public MessageBoxResult ShowWarning(string strMessage, MessageBoxButton buttons = MessageBoxButton.OK) { Messages.Add(strMessage); return MessageBoxResult.OK; }
+        public MessageBoxResult ShowQuestion(string strMessage, MessageBoxButton buttons) { Messages.Add(strMessage); return MessageBoxResult.Yes; }
+
+        /// <summary>
+        /// Runs command and returns the result the dialog closed with; none if it stayed open.
+        /// </summary>
+        public static bool? Close(DialogViewModel dialog, Action command)
+        {
+            bool? result = null;
+            dialog.OnViewModelClose += (s, e) => result = e.DialogResult;
+            command();
+            return result;
+        }
+    }
+}
