@@ -5,7 +5,7 @@ using System.Threading;
 using System;
 using System.Threading.Tasks;
 
-using CLogFile = C2Common.LogFile.C2LogFile;
+using CLogFile = ExchangeMigration.Console.CLogFile;
 
 namespace ExchangeMigration.Console
 {
@@ -45,7 +45,7 @@ namespace ExchangeMigration.Console
             }
             catch (Exception e)
             {
-                CLogFile logFile = CSingleton<CLogFile>.Instance;
+                CLogFile logFile = CSingletonT<CLogFile>.Instance;
                 logFile.LogException(e, "Unable to access target Public Folders mailbox");
                 // A failed probe is cached as false, so it is not retried for the life of this
                 // instance.

@@ -11,17 +11,23 @@ namespace C2Common
     public struct Bytes
     {
         private const long MB = 1024L * 1024L;
+        private const long GB = 1024L * MB;
 
         private readonly long m_nBytes;
 
-        private Bytes(long nBytes)
+        public Bytes(long nBytes)
         {
             m_nBytes = nBytes;
         }
 
-        public static Bytes FromMB(long nMegabytes)
+        public static Bytes FromMB(decimal nMegabytes)
         {
-            return new Bytes(checked(nMegabytes * MB));
+            return new Bytes(checked((long)(nMegabytes * MB)));
+        }
+
+        public static Bytes FromGB(decimal nGigabytes)
+        {
+            return new Bytes(checked((long)(nGigabytes * GB)));
         }
 
         public static Bytes FromBytes(long nBytes)
@@ -35,6 +41,11 @@ namespace C2Common
         public decimal ToMB()
         {
             return (decimal)m_nBytes / MB;
+        }
+
+        public decimal ToGB()
+        {
+            return (decimal)m_nBytes / GB;
         }
 
         public static explicit operator long(Bytes bytes)

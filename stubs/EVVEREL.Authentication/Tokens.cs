@@ -38,6 +38,11 @@ namespace EVVEREL.Authentication
         public string TenantId { get; private set; }
 
         public DateTimeOffset ExpiresOn { get; private set; }
+
+        /// <summary>
+        /// The signed-in user of an interactive sign-in; null for an application's token.
+        /// </summary>
+        public string AccountName { get; set; }
     }
 
     public interface ITokensProvider

@@ -111,6 +111,11 @@ namespace EVVEREL.Powershell.Client
             }, cancellation);
         }
 
+        public Task<IList<UserDesc>> GetUsersAsync(CancellationToken cancellation)
+        {
+            return Run(o => (IList<UserDesc>)o.Users.Select(u => new UserDesc(u)).ToList(), cancellation);
+        }
+
         public Task<bool> HasManagementRoleAssignmentAsync(Role role, string strAssignee, CancellationToken cancellation)
         {
             return Run(o => o.FindUser(strAssignee)?.Roles.Contains(role.DisplayName, StringComparer.OrdinalIgnoreCase) == true, cancellation);

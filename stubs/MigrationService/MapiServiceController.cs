@@ -21,6 +21,14 @@ namespace C2ExchangeMigration.MAPI
         public string ServiceName => "ExchangeMigration.Service.MAPI";
 
         /// <summary>
+        /// The account the running service logs on with; null while it is not running.
+        /// </summary>
+        internal static string RunningAccount
+        {
+            get { lock (s_lock) return s_bRunning ? s_strAccount : null; }
+        }
+
+        /// <summary>
         /// Whether the service has been installed.
         /// </summary>
         public bool Exists

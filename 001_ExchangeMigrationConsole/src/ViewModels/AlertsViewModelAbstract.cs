@@ -33,10 +33,10 @@ namespace ExchangeMigration.Console.ViewModels
         // A simple "enum" of alert types for which we generate 'cumulative' alerts
         protected List<AlertType> CumulativeAlertTypes = new List<AlertType>
                 {
-                    AlertType.ALERT_TYPE_MAILBOX_MIGRATION_FAILURE,
+                    AlertType.MailboxFailed,
                     AlertType.ALERT_TYPE_ITEM_MIGRATION_FAILURE,
                     AlertType.ALERT_TYPE_FOLDER_MIGRATION_FAILURE,
-                    AlertType.ALERT_TYPE_LICENSE_EXPIRED,
+                    AlertType.LicenseExpired,
                     AlertType.ALERT_TYPE_LICENSE_EXPIRATION_WARNING
                 };
 
@@ -206,7 +206,7 @@ namespace ExchangeMigration.Console.ViewModels
 
                 new AlertCumulativeFacade(AlertType.ALERT_TYPE_FOLDER_MIGRATION_FAILURE, alertFacades, Resources.IDS_ALERT_FAILED_FOLDER_ACCESS_DENIED, Resources.IDS_ALERT_FAILED_FOLDER_ACCESS_DENIED_DETAILS_SIGNULAR, Resources.IDS_ALERT_FAILED_FOLDER_ACCESS_DENIED_DETAILS_PLURAL),
 
-                new AlertCumulativeFacade(AlertType.ALERT_TYPE_MAILBOX_MIGRATION_FAILURE, alertFacades, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_SING, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_PLURAL),
+                new AlertCumulativeFacade(AlertType.MailboxFailed, alertFacades, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_SING, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_PLURAL),
                 
                 new AlertLicensesExceededCumulativeFacade(alertFacades, TryGetMaxSeatsCount()),
             }.Where(a => a.AggregatedAlerts.Any());
@@ -239,9 +239,9 @@ namespace ExchangeMigration.Console.ViewModels
             if (license == null)
             {
                 return new AlertFacadePermanent(
-                    title: Resources.IDS_ALERTS_PERMANENT_LICENSE_EMPTY_TITLE,
-                    description: Resources.IDS_LICENSE_CANNOT_DOWNLOAD,
-                    isGoodNews: false,
+                    strTitle: Resources.IDS_ALERTS_PERMANENT_LICENSE_EMPTY_TITLE,
+                    strDescription: Resources.IDS_LICENSE_CANNOT_DOWNLOAD,
+                    bIsGoodNews: false,
                     occurrenceTime: DateTime.Now,
                     alertType: AlertType.ALERT_TYPE_SYSTEM
                 );
@@ -257,9 +257,9 @@ namespace ExchangeMigration.Console.ViewModels
                 var description = string.Format(Resources.IDS_ALERTS_PERMANENT_TRIAL_DESCRIPTION, Urls.UrlLicensingPricing);
 
                 return new AlertFacadePermanent(
-                    title: Resources.IDS_ALERTS_PERMANENT_TRIAL_TITLE,
-                    description: description,
-                    isGoodNews: false,
+                    strTitle: Resources.IDS_ALERTS_PERMANENT_TRIAL_TITLE,
+                    strDescription: description,
+                    bIsGoodNews: false,
                     occurrenceTime: DateTime.Now,
                     alertType: AlertType.ALERT_TYPE_LICENSE_EXPIRATION_WARNING
                 );
@@ -267,9 +267,9 @@ namespace ExchangeMigration.Console.ViewModels
             if (isExpired)
             {
                 return new AlertFacadePermanent(
-                    title: Resources.IDS_ALERTS_PERMANENT_LICENSE_RETAIL_EXPIRED_TITLE,
-                    description: Resources.IDS_ALERTS_PERMANENT_LICENSE_RETAIL_EXPIRED_DESC,
-                    isGoodNews: false,
+                    strTitle: Resources.IDS_ALERTS_PERMANENT_LICENSE_RETAIL_EXPIRED_TITLE,
+                    strDescription: Resources.IDS_ALERTS_PERMANENT_LICENSE_RETAIL_EXPIRED_DESC,
+                    bIsGoodNews: false,
                     occurrenceTime: DateTime.Now,
                     alertType: AlertType.ALERT_TYPE_SYSTEM
                 );

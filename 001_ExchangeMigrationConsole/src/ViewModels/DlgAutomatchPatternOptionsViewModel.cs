@@ -2,8 +2,6 @@ using C2Common.LogFile;
 using C2Common.Patterns;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Automatch;
-using C2ExchangeMigration.MAPI.Customer;
-using C2ExchangeMigration.MAPI.Customer.CsvParsers;
 using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Services;

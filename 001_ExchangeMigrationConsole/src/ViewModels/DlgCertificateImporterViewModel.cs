@@ -48,7 +48,7 @@ namespace ExchangeMigration.Console.ViewModels
             ICertificateStore certificateStore) : base(dialogService, messageBoxService)
         {
             // Ensure
-            EVVEREL.Patterns.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
+            C2Common.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
 
             // Members initialization
             m_certificateStore = certificateStore;

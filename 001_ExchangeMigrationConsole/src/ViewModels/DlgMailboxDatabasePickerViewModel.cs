@@ -6,7 +6,7 @@ using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Data.Exchange;
 using ExchangeMigration.Console.Services;
-using C2.Powershell.Client.Services.Mailboxes;
+using EVVEREL.Powershell.Client.Services.Mailboxes;
 
 using System;
 using System.Collections.Generic;

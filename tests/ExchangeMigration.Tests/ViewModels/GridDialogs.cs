@@ -16,15 +16,20 @@ namespace ExchangeMigration.Tests.ViewModels
         public readonly List<ViewModelBase> Shown = new List<ViewModelBase>();
         public readonly List<string> Messages = new List<string>();
         public bool? Answer = true;
+        /// <summary>
+        /// When set, answers in place of Answer, e.g. by running the shown wizard.
+        /// </summary>
+        public Func<ViewModelBase, bool?> OnShow;
+        public MessageBoxResult WarningAnswer = MessageBoxResult.OK;
 
-        public bool? ShowDialog(ViewModelBase vm) { Shown.Add(vm); return Answer; }
+        public bool? ShowDialog(ViewModelBase vm) { Shown.Add(vm); return OnShow != null ? OnShow(vm) : Answer; }
         public IMessageBoxService MessageBoxService => this;
         public IPickerService PickerService => null;
         public IReportDialogService ReportDialogService => null;
         public void Show(Exception exception, string strMessage = null) => Messages.Add(strMessage);
         public void ShowError(string strMessage) => Messages.Add(strMessage);
         public void ShowInfo(string strMessage) => Messages.Add(strMessage);
-        public MessageBoxResult ShowWarning(string strMessage, MessageBoxButton buttons = MessageBoxButton.OK) { Messages.Add(strMessage); return MessageBoxResult.OK; }
+        public MessageBoxResult ShowWarning(string strMessage, MessageBoxButton buttons = MessageBoxButton.OK) { Messages.Add(strMessage); return WarningAnswer; }
         public MessageBoxResult ShowQuestion(string strMessage, MessageBoxButton buttons) { Messages.Add(strMessage); return MessageBoxResult.Yes; }
 
         /// <summary>

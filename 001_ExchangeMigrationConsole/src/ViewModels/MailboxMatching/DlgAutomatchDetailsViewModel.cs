@@ -1,5 +1,4 @@
 using C2Wpf.Controls.ViewModels;
-using C2Wpf.Interfaces;
 
 namespace ExchangeMigration.Console.ViewModels.MailboxMatching
 {

@@ -266,8 +266,8 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
                 ex.InnerException is ConnectionDiscrepancyException)
             {
                 DlgTemplateMessageBoxViewModel dlgException = new(
-                    message: ex.Message,
-                    helpUrl: Urls.HelpConfigurationEwsServerConnectionFailedMismatch);
+                    strDescription: ex.Message,
+                    strUrl: Urls.HelpConfigurationEwsServerConnectionFailedMismatch);
 
                 DialogService.ShowDialog(dlgException);
                 return;

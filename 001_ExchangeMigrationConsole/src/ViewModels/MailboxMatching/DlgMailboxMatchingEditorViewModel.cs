@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using System.Management.Automation;
 using System.Threading;
 using System.Windows;
 using EVVEREL.Ews.Client.Abstractions;
@@ -29,7 +28,6 @@ using ExchangeMigration.Console.Models.Office365;
 using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.Services;
 using ExchangeMigration.Console.Services.Office365;
-using ExchangeMigration.Console.ViewModels.Office365;
 
 namespace ExchangeMigration.Console.ViewModels.MailboxMatching
 {
@@ -204,7 +202,7 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
         {
             get
             {
-                return CurrentAssignments.Count(item => item.TargetMatching.Mode == MatchingMode.Auto);
+                return CurrentAssignments.Count(item => item.TargetMatching.Mode == MatchingMode.Automatch);
             }
         }
 

@@ -1,20 +1,11 @@
 using C2Common;
 using C2Common.LogFile;
 using C2ExchangeMigration.Common;
-using C2ExchangeMigration.Common.Settings.MigrationSettings.Contexts;
-using C2ExchangeMigration.Common.Types;
-using C2ExchangeMigration.Engine.Configuration;
-using C2ExchangeMigration.Engine.Migration;
-using C2ExchangeMigration.Engine.Migration.MigrationObjects;
-using C2ExchangeMigration.Engine.Providers;
-using C2ExchangeMigration.Engine.Utilities;
 using EVVEREL.Ews.Client.Abstractions;
 using EVVEREL.Ews.Client.Abstractions.Services.Mailboxes;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Models.MailboxMatching;
 using ExchangeMigration.Console.Services;
-using ExchangeMigration.Console.UserControls;
-using ExchangeMigration.Exchange.Client.Abstractions.Services;
 using System;
 using System.Linq;
 using System.Threading;
@@ -210,7 +201,7 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
                 }
                 catch (Exception ex)
                 {
-                    C2LogFile.Instance.LogErrorMessage("Cannot find target archive mailbox " + matching.EmailAddress + ". " + ex.Message);
+                    C2LogFileManaged.Instance.LogErrorMessage("Cannot find target archive mailbox " + matching.EmailAddress + ". " + ex.Message);
                 }
 
                 if (matchedMailbox)

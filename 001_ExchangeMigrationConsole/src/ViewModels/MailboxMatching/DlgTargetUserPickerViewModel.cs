@@ -7,26 +7,15 @@ using C2ExchangeMigration.Common.Exceptions;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings.Automatch;
 using C2ExchangeMigration.Common.Settings.Connections;
-using C2ExchangeMigration.Common.Types;
-using C2ExchangeMigration.Common.Utilities;
-using C2ExchangeMigration.Engine.Migration;
-using C2ExchangeMigration.Engine.Providers;
-using C2ExchangeMigration.Engine.Utilities;
-using C2ExchangeMigration.Engine.Utilities.PowerShell;
 using C2Wpf.Common;
-using C2Wpf.Common.Controls;
 using C2Wpf.Common.Mvvm;
 using C2Wpf.Controls.ViewModels;
 using ExchangeMigration.Console.Common;
-using ExchangeMigration.Console.Controls.Common.Dialogs;
 using ExchangeMigration.Console.Data;
 using ExchangeMigration.Console.Models;
 using ExchangeMigration.Console.Models.MailboxMatching;
 using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.Services;
-using ExchangeMigration.Console.Utilities;
-using ExchangeMigration.Exchange.Client.Abstractions;
-using ExchangeMigration.Exchange.Client.Abstractions.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -484,7 +473,7 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
                 return true;
             }
 
-            return officeConnection.Cloud != CloudType.Germany;
+            return officeConnection.Cloud != CloudType.ExchangeOnlineGermany;
         }
     }
 }

@@ -1,4 +1,3 @@
-using ExchangeMigration.Console.Controls;
 using C2ExchangeMigration.Common.Settings.Automatch;
 using ExchangeMigration.Console.Services;
 

@@ -73,6 +73,14 @@ namespace C2Wpf.Controls.ViewModels
             if (OnClosing(dialogResult))
                 OnViewModelClose?.Invoke(this, new ViewModelCloseEventArgs(dialogResult));
         }
+
+        /// <summary>
+        /// Closes with dialogResult once the running handler is done (the view closes on its dispatcher; here at once).
+        /// </summary>
+        protected void PostViewModelClose(bool? dialogResult)
+        {
+            Close(dialogResult);
+        }
     }
 
     public class ViewModelCloseEventArgs : EventArgs

@@ -32,13 +32,14 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
         #region Overrides of ConnectionConfigurationModel
 
         /// <summary>
-        /// The stored ID is not passed on. UseNoDomain is always false, whatever the loaded
+        /// UseNoDomain is always false, whatever the loaded
         /// connection held.
         /// </summary>
         protected override Connection OnConfigureConnection(Guid id)
         {
             return new MapiConnection
             {
+                ID = id,
                 EnableAutodiscover = UseAutodiscover,
                 ServerInfo = ServerInfo,
                 Username = Username,

@@ -1,6 +1,5 @@
 using System;
 using C2ExchangeMigration.Common.Settings.Connections;
-using C2ExchangeMigration.Common.Utils;
 using C2Common;
 using EVVEREL.Authentication;
 using Microsoft.Identity.Client;
@@ -144,7 +143,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
             var connection = new Office365Connection(
                 ID,
                 config.UserEmailAddress,
-                 CloudType.O365,
+                 CloudType.Public,
                 IsManualConfiguration, 
                 app)
             {

@@ -3,7 +3,6 @@ using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
 using C2Wpf.Controls.ViewModels;
 using ExchangeMigration.Console.Properties;
-using ExchangeMigration.Console.Utils;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Input;
@@ -20,7 +19,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
         public DlgCheckApplicationImpersonationForUserViewModel(IEwsClient ewsClient, IDialogService serviceDialog, IMessageBoxService serviceMessageBox) :
             base(serviceDialog, serviceMessageBox)
         {
-            EVVEREL.Patterns.Ensure.ParamNotNull(ewsClient, "ewsClient");
+            C2Common.Ensure.ParamNotNull(ewsClient, "ewsClient");
 
             m_ewsClient = ewsClient;
 

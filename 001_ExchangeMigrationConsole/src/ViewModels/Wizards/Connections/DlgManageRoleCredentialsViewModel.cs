@@ -3,7 +3,6 @@ using C2Wpf.Common.Mvvm;
 using C2Wpf.Controls.ViewModels;
 using ExchangeMigration.Console.Exceptions;
 using ExchangeMigration.Console.Properties;
-using ExchangeMigration.Console.Utils;
 using System;
 using System.Diagnostics.CodeAnalysis;
 

@@ -1,12 +1,11 @@
+using C2Common.Extensions;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using EVVEREL.Common.Extensions;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings.Connections;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
-using C2Common = EVVEREL.Common;
 using ExchangeMigration.Console.Properties;
 
 namespace ExchangeMigration.Console.ViewModels.Wizards.Connections

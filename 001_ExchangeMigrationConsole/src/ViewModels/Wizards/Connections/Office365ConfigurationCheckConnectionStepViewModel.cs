@@ -1,10 +1,10 @@
+using C2Common;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings.Connections;
 using C2Wpf.Common;
 using System.Threading;
 using System.Threading.Tasks;
-using EVVEREL.Patterns;
 using ExchangeMigration.Console.ActiveDirectory;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Models;

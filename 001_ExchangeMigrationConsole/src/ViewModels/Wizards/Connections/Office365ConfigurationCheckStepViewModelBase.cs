@@ -1,5 +1,5 @@
+using C2Common;
 using EVVEREL.Ews.Client.Abstractions;
-using EVVEREL.Patterns;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Services;
 using C2Wpf.Common;

@@ -1,10 +1,10 @@
+using C2Common;
 using EVVEREL.Graph.Client.Services.Applications;
 using C2Wpf.Common;
 using System;
 using System.Data.Services.Client;
 using System.Threading;
 using System.Threading.Tasks;
-using EVVEREL.Patterns;
 using C2ExchangeMigration.Common;
 using ExchangeMigration.Console.ActiveDirectory;
 using ExchangeMigration.Console.Models;

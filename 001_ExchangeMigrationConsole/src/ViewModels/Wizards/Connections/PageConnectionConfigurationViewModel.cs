@@ -7,7 +7,6 @@ using C2Wpf.Common.Mvvm;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings.Connections;
-using C2Common = EVVEREL.Common;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Models;
 using ExchangeMigration.Console.Properties;

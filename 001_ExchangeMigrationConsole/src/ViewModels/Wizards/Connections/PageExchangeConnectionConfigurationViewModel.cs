@@ -7,9 +7,7 @@ using C2ExchangeMigration.Common.Services;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Common;
-using ExchangeMigration.Console.DataModels;
 using ExchangeMigration.Console.Exceptions;
-using ExchangeMigration.Console.ManualClientConfig.Models;
 using ExchangeMigration.Console.Models;
 using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.RBAC;
@@ -315,10 +313,10 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
             // If the role assignee differs from the stored super user (case-insensitive), a hint
             // variant with a failure message is used. In verification mode the dialog asks for
             // credentials instead of only hinting.
-            var type = fNeedAdminPasswordResolved ? DlgManageRoleCredentialsViewModel.Mode.ShowFailureHint : DlgManageRoleCredentialsViewModel.Mode.ShowHint;
+            var type = fNeedAdminPasswordResolved ? DlgManageRoleCredentialsViewModel.Mode.AssignExchangeSuperAdmin : DlgManageRoleCredentialsViewModel.Mode.AssignExchange;
             if ( bIsInVerificationMode )
             {
-                type = fNeedAdminPasswordResolved ? DlgManageRoleCredentialsViewModel.Mode.AskFailed : DlgManageRoleCredentialsViewModel.Mode.Ask;
+                type = fNeedAdminPasswordResolved ? DlgManageRoleCredentialsViewModel.Mode.VerifySuperAdmin : DlgManageRoleCredentialsViewModel.Mode.Verify;
             }
 
             var dlg = new DlgManageRoleCredentialsViewModel(type, !m_bIsTargetConnection, RoleAssignee, SuperUserPrincipalName, ServiceDialogs, ServiceMessageBox);

@@ -1,6 +1,5 @@
 using C2Common;
 using ExchangeMigration.Console.Common;
-using ExchangeMigration.Console.DataModels;
 using ExchangeMigration.Console.Exceptions;
 using ExchangeMigration.Console.Models;
 using ExchangeMigration.Console.Properties;

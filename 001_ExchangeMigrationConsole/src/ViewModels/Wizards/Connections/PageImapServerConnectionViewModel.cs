@@ -1,4 +1,3 @@
-using C2.Common;
 using C2ExchangeMigration.Common.Settings.Connections;
 using ExchangeMigration.Console.Common;
 using ExchangeMigration.Console.Data;

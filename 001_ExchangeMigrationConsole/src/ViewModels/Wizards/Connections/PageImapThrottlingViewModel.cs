@@ -1,4 +1,3 @@
-using C2.Common;
 using ExchangeMigration.Console.Exceptions;
 using ExchangeMigration.Console.Properties;
 using C2Wpf.Common;

@@ -1,5 +1,4 @@
 using EVVEREL.Authentication;
-using EVVEREL.Ews.Client.Trace;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Services;
 using C2ExchangeMigration.Common.Settings.Connections;

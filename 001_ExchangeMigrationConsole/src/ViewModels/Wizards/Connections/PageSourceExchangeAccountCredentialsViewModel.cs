@@ -1,14 +1,13 @@
+using C2Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.DirectoryServices;
 using System.DirectoryServices.AccountManagement;
 using System.Windows;
-using EVVEREL.Common.Extensions;
 using C2Wpf.Common;
 using C2Wpf.Common.Mvvm;
 using C2Interop = EVVEREL.Interop;
-using C2Common = EVVEREL.Common;
 using ExchangeMigration.Console.Exceptions;
 using ExchangeMigration.Console.Properties;
 

@@ -32,8 +32,8 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
                   serviceMessageBox
               )
         {
-            EVVEREL.Patterns.Ensure.ParamNotNull(applicationSetup, nameof(applicationSetup));
-            EVVEREL.Patterns.Ensure.ParamNotNull(exchangeService, nameof(exchangeService));
+            C2Common.Ensure.ParamNotNull(applicationSetup, nameof(applicationSetup));
+            C2Common.Ensure.ParamNotNull(exchangeService, nameof(exchangeService));
             m_applicationSetup = applicationSetup;
             m_exchangeService = exchangeService;
         }

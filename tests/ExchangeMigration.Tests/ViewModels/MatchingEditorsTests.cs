@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using C2Common.Crypt;
+using C2ExchangeMigration.Common.Settings.Connections;
+using C2ExchangeMigration.Common.Settings;
+using C2ExchangeMigration.Common.Settings.Automatch;
+using C2Wpf.Common.Mvvm;
+using ExchangeMigration.Console.Models.MailboxMatching;
+using ExchangeMigration.Console.Services;
+using ExchangeMigration.Console.ViewModels;
+using ExchangeMigration.Console.ViewModels.MailboxMatching;
+using ExchangeMigration.Tests.MailServers;
+using Xunit;
+using static ExchangeMigration.Tests.Services.ServicesCollection;
+
+namespace ExchangeMigration.Tests.ViewModels
+{
+    /// <summary>
+    /// The matching editor's dialogs for targets to be made: a new mailbox and its name formats, a mailbox for
+    /// an existing user, and the automatch patterns; and the editor itself over a stored job.
+    /// </summary>
+    [Collection("Services")]
+    public class MatchingEditorsTests
+    {
+        /// <summary>
+        /// Answers each dialog by letting the test fill it in first.
+        /// </summary>
+        private class FillingDialogs : IDialogServiceEx
+        {
+            public readonly GridDialogs Inner = new GridDialogs();
+            public Func<ViewModelBase, bool?> Fill = vm => true;
+            public bool? ShowDialog(ViewModelBase vm) { Inner.Shown.Add(vm); return Fill(vm); }
+            public IMessageBoxService MessageBoxService => Inner;
+            public IPickerService PickerService => null;
+            public IReportDialogService ReportDialogService => null;
+        }
+
+        static ExchangeConnection Contoso()
+        {
+            var connection = Organizations.Contoso();
+            connection.UserPrincipalName = "migadmin@contoso.com";
+            return connection;
+        }
+
+        static MigrationSourceMailbox Jane()
+        {
+            return new MigrationSourceMailboxExchange(Guid.NewGuid(), "jane.doe@source.com") { FirstName = "Jane", LastName = "Doe" };
+        }
+
+        [Fact]
+        public void NewMailboxTakesItsNamesFromTheCreationFormats()
+        {
+            var dialogs = new GridDialogs();
+            var settings = new MailboxCreationSettings { Password = new EncryptedString("Pa55word!") };
+            var editor = new DlgNewUserEditorViewModel(dialogs, Organizations.NewService(), settings, Contoso(), Jane());
+
+            Assert.Equal("Jane Doe", editor.DisplayName);
+            Assert.Equal("j.doe@contoso.com", editor.EmailAddress, StringComparer.OrdinalIgnoreCase);
+            Assert.True(GridDialogs.Close(editor, () => editor.CommandOk.Execute(null)));
+            Assert.Equal(MatchingMode.NewMailbox, editor.Result.Description.Mode);
+
+            editor.Password = "";
+            Assert.Null(GridDialogs.Close(editor, () => editor.CommandOk.Execute(null)));
+        }
+
+        [Theory]
+        [InlineData("{FirstName}_{LastName}@contoso.com", true)]
+        [InlineData("{FirstName}{LastName}", false)]
+        public void EmailFormatIsTakenOnlyWhenItGivesAnAddress(string strPattern, bool bTaken)
+        {
+            var dialogs = new FillingDialogs();
+            var format = new DlgNewUserEmailFormatViewModel(dialogs, (PlaceholderEmail)new MailboxCreationSettings().EmailFormat);
+            bool bFinished = false;
+            format.ActionFinish = () => bFinished = true;
+
+            format.PlaceholderText = strPattern;
+            format.CommandButtonOk.Execute(null);
+
+            Assert.Equal(bTaken, bFinished);
+            Assert.Equal(bTaken ? strPattern : null, format.PlaceholderComplex?.Format.ToString());
+        }
+
+        [Fact]
+        public void ExistingUserGetsAMailboxAddressFromTheFormat()
+        {
+            var target = new TargetMatchingUserModel { UserPrincipalName = "dave.brown@contoso.com", Name = "Dave Brown" };
+            var editor = new DlgExistingUserEditorViewModel(new GridDialogs(), Organizations.NewService(), new MailboxCreationSettings(), Contoso(), Jane(), target, true);
+
+            Assert.True(GridDialogs.Close(editor, () => editor.CommandOk.Execute(null)));
+            Assert.Equal("j.doe@contoso.com", editor.Result.EmailAddress, StringComparer.OrdinalIgnoreCase);
+        }
+
+        [Fact]
+        public void CustomPatternsAreAddedEditedAndRequired()
+        {
+            var dialogs = new FillingDialogs();
+            var options = new DlgAutomatchPatternOptionsViewModel(dialogs, new AutomatchSettings(), MigrationType.PrimaryMailboxes);
+            options.CommandOk.Execute(null);
+            Assert.Null(options.Settings);
+
+            var sentences = new Queue<string>(new[] { "{FirstName}.{LastName}", "{FirstName}{LastName}" });
+            dialogs.Fill = vm =>
+            {
+                var editor = (AutomatchPatternEditorViewModel)vm;
+                editor.SourceSentence = editor.TargetSentence = sentences.Dequeue();
+                return true;
+            };
+            options.CommandAddCustomPattern.Execute(null);
+            options.CommandEditPattern.Execute(null);
+            options.CommandOk.Execute(null);
+
+            Assert.Equal("{FirstName}{LastName}", options.Settings.Patterns.Single().SentenceTarget.ToString());
+        }
+
+        [Fact]
+        public void UnmatchedAndTypedTargetsAreSavedToTheJob()
+        {
+            var job = new MigrationJobExchange(Guid.NewGuid());
+            var jobs = NewJobs();
+            jobs.StoreMigrationJob(job, new MigrationAssignments(new[] { Assignment("anna.smith@contoso.com", "anna.smith@contoso.com"), Assignment("bob.jones@contoso.com", null) }), false);
+            var stored = jobs.DownloadMigrationAssignments(job.UniqueID);
+            var dialogs = new FillingDialogs { Fill = vm => { ((DlgTargetMailboxAddressEditorViewModel)vm).EmailAddress = "bob.jones@contoso.com"; return true; } };
+            var editor = new DlgMailboxMatchingEditorViewModel(MigrationType.PrimaryMailboxes, new MailboxCreationSettings(), new AutomatchSettings(), stored,
+                Contoso(), new ExchangeConnection(), jobs, Organizations.NewService(), dialogs, job.UniqueID, null, stored, new ConsoleSettingsService(null), "job", false);
+
+            editor.Selection = editor.CurrentAssignments.Take(1).ToList();
+            editor.CommandUnmatchTarget.Execute(null);
+            editor.Selection = editor.CurrentAssignments.Skip(1).ToList();
+            editor.CommandEnterAddressManually.Execute(null);
+            editor.CommandSave.Execute(null);
+
+            var saved = NewJobs().DownloadMigrationAssignments(job.UniqueID).ToList();
+            Assert.IsType<MigrationTargetNone>(saved[0].MigrationTarget);
+            Assert.Equal("bob.jones@contoso.com", ((MigrationTargetSmtpMailbox)saved[1].MigrationTarget).EmailAddress);
+        }
+
+        [Fact]
+        public void AutomatchPairsSourcesWithTargetUsersByPattern()
+        {
+            var pattern = new AutomatchPattern();
+            pattern.SentenceSource.AddRange(new ExchangeMigration.Console.Automatch.PlaceholdersExtractor().ExtractPlaceholdersFromText("{FirstName}{LastName}"));
+            pattern.SentenceTarget.AddRange(pattern.SentenceSource);
+            var automatch = new AutomatchSettings();
+            automatch.Patterns.Clear();
+            automatch.Patterns.Add(pattern);
+            var data = new ExchangeMigration.Console.Automatch.AutomatchProcessingData(new MailboxCreationSettings(), automatch, Organizations.Contoso(), true);
+            var anna = new MailboxMatchingEntryModel(new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.NewGuid(), "anna@source.com") { FirstName = "Anna", LastName = "Smith" }));
+            var zed = new MailboxMatchingEntryModel(new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.NewGuid(), "zed@source.com") { FirstName = "Zed", LastName = "Nobody" }));
+            data.SourceMailboxes.AddRange(new[] { anna, zed });
+
+            using (var process = new DlgMailboxAutomatchingProcessViewModel(data, Organizations.NewService(), new FillingDialogs(), MigrationType.PrimaryMailboxes))
+            {
+                process.ExecuteOperation();
+                SpinWait.SpinUntil(() => !process.IsRunnning && (process.IsOkVisible || process.IsCloseVisible), 20000);
+
+                Assert.Equal(1, process.MailboxesAutomatchedCount);
+                var results = process.MatchingResult.ToDictionary(r => ((MigrationSourceMailbox)r.MigrationSource).EmailAddress, r => r.TargetMailbox);
+                Assert.Equal("anna.smith@contoso.com", results["anna@source.com"].EmailAddress);
+                Assert.IsType<TargetMatchingNoneModel>(results["zed@source.com"]);
+            }
+        }
+    }
+}
