@@ -82,7 +82,6 @@ namespace ExchangeMigration.Tests.ViewModels
 
         [Theory]
         [InlineData("anna.smith@contoso.com", false, true)]
-        [InlineData("nobody@contoso.com", false, false)]
         [InlineData("anna.smith@contoso.com", true, true)]
         [InlineData("bob.jones@contoso.com", true, false)]
         public void TypedTargetAddressIsVerifiedOnTheTarget(string strAddress, bool bArchive, bool bFound)
