@@ -352,7 +352,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
         {
             try
             {
-                var connections = m_serviceConnections.SourceConnections;
+                IEnumerable<Connection> connections = m_serviceConnections.SourceConnections;
                 var vm = new DlgManageSourceConnectionsViewModel(connections, m_serviceExchange, ServiceDialogs as IDialogServiceEx, m_serviceMigrationJobs, m_certificateStore, false);
                 if (false == ServiceDialogs.ShowDialog(vm))
                 {
