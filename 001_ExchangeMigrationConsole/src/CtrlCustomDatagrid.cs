@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using C2Wpf.Common.Mvvm;
 
-using ExchangeMigration.Console.Viewmodels.Mailboxes;
+using ExchangeMigration.Console.ViewModels;
 
 namespace ExchangeMigration.Console
 {
@@ -13,7 +13,7 @@ namespace ExchangeMigration.Console
 	{
 		public CtrlCustomDatagrid()
 		{
-			// SelectedItems is not bindable, so every selection change copies its reference into
+			// SelectedItems is not bindable, so every selection change copies it into
 			// SelectedItemsList for view-model binding.
 			SelectionChanged += OnEventDataGridSelectionChanged;
 
@@ -42,7 +42,7 @@ namespace ExchangeMigration.Console
 
 		private void OnEventDataGridSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			SelectedItemsList = SelectedItems;
+			SelectedItemsList = new ArrayList(SelectedItems);
 		}
 
 		private void OnEventKeyPressed(object sender, KeyEventArgs e)

@@ -4,10 +4,10 @@ using System.Windows.Media;
 using C2Common;
 using ExchangeMigration.Licensing;
 using C2Wpf.Common.Mvvm;
-using ExchangeMigration.Console.Models.Licensing;
-using ExchangeMigration.Console.Models.Licensing.Enums;
-using ExchangeMigration.Console.Viewmodels;
-using ExchangeMigration.Console.Viewmodels.Licensing;
+using EVVEREL.Licensing.Models;
+using EVVEREL.Licensing.Models.Exceptions;
+using ExchangeMigration.Console.ViewModels;
+using EVVEREL.Licensing.PublicClient.UI.ViewModels;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Configuration;
 namespace ExchangeMigration.Console

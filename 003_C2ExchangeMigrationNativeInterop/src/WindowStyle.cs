@@ -53,7 +53,7 @@ namespace C2ExchangeMigration.Native.Interop
         /// and use (IntPtr)1 for IconType.ICON_BIG for taskbar icon (left side).
         /// </summary>
         /// <param name="window"></param>
-        public static void HideWindowIcon(Window window)
+        public static void HideWindowIcon(this Window window)
         {
             var WindowInteropHelper = new WindowInteropHelper(window);
             var hwnd = WindowInteropHelper.Handle;
@@ -75,7 +75,7 @@ namespace C2ExchangeMigration.Native.Interop
                          SWP_NOZORDER | SWP_NOMOVE | SWP_NOSIZE | SWP_FRAMECHANGED);
         }
 
-        public static void HideMinimizeAndMaximizeButtons(Window window)
+        public static void HideMinimizeAndMaximizeButtons(this Window window)
         {
             var WindowInteropHelper = new WindowInteropHelper(window);
             var hwnd = WindowInteropHelper.Handle;
@@ -89,7 +89,7 @@ namespace C2ExchangeMigration.Native.Interop
                          SWP_NOZORDER | SWP_NOMOVE | SWP_NOSIZE | SWP_FRAMECHANGED);
         }
 
-        public static void DisableMinimizeButton(Window window)
+        public static void DisableMinimizeButton(this Window window)
         {
             var WindowInteropHelper = new WindowInteropHelper(window);
             var hwnd = WindowInteropHelper.Handle;

@@ -5,7 +5,8 @@ namespace C2ExchangeMigration.Common
 {
     /// <summary>
     /// State of a migration job or of one mailbox migration; the description is the text shown
-    /// to the user.
+    /// to the user. A migrating job is read as Idle by the jobs list, Active by the job summary, Running by the
+    /// grid and the licence dialog and Migrating by the status image: one state under four names.
     /// </summary>
     [Serializable]
     public enum MigrationStatus
@@ -21,11 +22,8 @@ namespace C2ExchangeMigration.Common
         [Description("Initializing")] Initializing,
         [Description("Enumerating")] Enumerating,
         [Description("Preparing")] Preparing,
-        [Description("Idle")] Idle,
+        [Description("Migrating")] Idle,
         [Description("Notice")] Notice,
-        [Description("Active")] Active,
-        [Description("Running")] Running,
-        [Description("Migrating")] Migrating,
         [Description("In progress")] InProgress,
         [Description("Staged")] Staged,
         [Description("Final sync in progress")] FinalSyncInProgress,
@@ -41,5 +39,8 @@ namespace C2ExchangeMigration.Common
         [Description("Completed with errors")] CompletedWithErrors,
         [Description("Ended")] End,
         [Description("Error")] Error,
+        [Description("Migrating")] Active = Idle,
+        [Description("Migrating")] Running = Idle,
+        [Description("Migrating")] Migrating = Idle,
     }
 }

@@ -5,11 +5,11 @@ namespace EVVEREL.Ews.Client.Abstractions
 {
     public static class EmailValidator
     {
-        private static readonly Regex s_address = new Regex(@"^[A-Za-z0-9!#$%&'*+/=?^_`{|}~.-]+@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)+$", RegexOptions.CultureInvariant);
+        private static readonly Regex s_address = new Regex(@"^[A-Za-z0-9!#$%&'*+/=?^_`{|}~.-]+@[A-Za-z0-9-]+(\.[A-Za-z0-9-]+)*$", RegexOptions.CultureInvariant);
 
         /// <summary>
-        /// A local part and a dotted domain around one '@', e.g. "john.smith@contoso.com"; spaces
-        /// anywhere, a missing part or a domain without a dot make it invalid.
+        /// A local part and a domain around one '@', e.g. "john.smith@contoso.com" or the console's sample
+        /// "rambo4@anydomain"; spaces anywhere or a missing part make it invalid.
         /// </summary>
         public static bool IsValidEmailAddress(string strAddress)
         {

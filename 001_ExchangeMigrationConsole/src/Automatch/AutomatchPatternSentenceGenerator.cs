@@ -203,6 +203,10 @@ namespace ExchangeMigration.Console.Automatch
                 {
                     sb.Append("Rocky III");
                 }
+                else if (placeholder is PlaceholderTargetDomain)
+                {
+                    sb.Append("anydomain");
+                }
 
             }
 

@@ -105,6 +105,8 @@ namespace ExchangeMigration.Console.ViewModels
 			CommandRemovePattern = new RelayCommand(OnCommandRemovePattern);
 			CommandAddCustomPattern = new RelayCommand(OnCommandAddCustomPattern);
 			CommandOpenLearnMoreWebsite = new RelayCommand(OnLearnMoreClicked);
+			CommandPatternsWorkMode = new RelayCommand(() => { UseAutomatchPatterns = true; UseFileMatching = false; });
+			CommandFileWorkMode = new RelayCommand(() => { UseFileMatching = true; UseAutomatchPatterns = false; });
 		}
 
 		#region Implementation

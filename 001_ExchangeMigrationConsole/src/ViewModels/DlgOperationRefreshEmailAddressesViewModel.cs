@@ -64,7 +64,7 @@ namespace ExchangeMigration.Console.ViewModels
             var progress = new ProgressEx<Pair<int, int>>(x => { Processed = x.Left + 1; Total = x.Right; });
             var sources = m_assignments.Select(x => x.MigrationSource).OfType<MigrationSourceMailboxExchange>().ToList();
             var sourceIds = sources.Select(x => Guid.TryParse(x.SourceID, out var id) ? id : Guid.Empty).ToList();
-            var sourceFound = await ResolveAsync(m_sourceConnection, sourceIds.Where(x => x != Guid.Empty).Distinct().ToList(), progress).ConfigureAwait(false);
+            var sourceFound = await ResolveAsync(m_sourceConnection, sourceIds.Where(x => x != Guid.Empty).Distinct().ToList(), progress);
 
             var sourceRefreshed = new Dictionary<string, string>();
             var sourceNotChanged = new List<string>();
@@ -98,7 +98,7 @@ namespace ExchangeMigration.Console.ViewModels
                 else if (assignment.MigrationTarget is MigrationTargetMailboxExchange target)
                     targets.Add(target);
             }
-            var targetFound = await ResolveAsync(m_targetConnection, targets.Select(x => x.MailboxID).Where(x => x != Guid.Empty).Distinct().ToList(), progress).ConfigureAwait(false);
+            var targetFound = await ResolveAsync(m_targetConnection, targets.Select(x => x.MailboxID).Where(x => x != Guid.Empty).Distinct().ToList(), progress);
             foreach (var target in targets)
             {
                 if (!targetFound.TryGetValue(target.MailboxID, out var strAddress))
@@ -135,8 +135,8 @@ namespace ExchangeMigration.Console.ViewModels
 
         protected override void OnCommandCancel()
         {
+            // The running resolve ends with OperationCanceledException, and the view closes with false.
             m_cts.Cancel();
-            base.OnCommandCancel();
         }
     }
 }

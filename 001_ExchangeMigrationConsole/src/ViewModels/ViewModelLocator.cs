@@ -44,12 +44,9 @@ namespace ExchangeMigration.Console.ViewModels
                 return;
             }
 
-            // Runtime initialization must run first, because MainWindow needs the dispatcher it
-            // creates.
             RuntimeInitialization();
-            MainWindow = new MainWindowViewModel(m_dataDispatcher.DialogService);
 
-            if (CProductConfig.IsOffice365)
+            if (C2ExchangeMigration.Common.ApplicationInfo.IsOffice365)
             {
                 SetMSOnlineEnviromentVariable();
             }
@@ -61,7 +58,7 @@ namespace ExchangeMigration.Console.ViewModels
             // design jobs list
             var jobs = new DesignJobsService();
             var ds = new DesignDialogService();
-            DashboardJobsBox = new JobsBoxViewModel(jobs, ds);
+            DashboardJobsBox = new JobsBoxViewModel(null, null, jobs, ds, null, null, new C2ExchangeMigration.Common.Certificates.CertificateStore(StoreName.My, StoreLocation.CurrentUser));
         }
 
         /// <summary>
@@ -75,43 +72,26 @@ namespace ExchangeMigration.Console.ViewModels
 
             m_dataDispatcher = new ServiceDispatcher();
 
-            SourceConnectionsBox = new SourceConnectionsBoxViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.DialogService, m_dataDispatcher.JobsService);
-            TargetConnectionsBox = new TargetConnectionsBoxViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.DialogService);
-            MailboxesList = new MigrationAssignmentsListViewModel(m_dataDispatcher.DialogService, m_dataDispatcher.JobsService, m_dataDispatcher.MailboxMigrationsService, m_dataDispatcher.ConsoleSettingsService, m_dataDispatcher.ConnectionsService, m_dataDispatcher.AlertsService);
-            JobSummary = new JobSummaryViewModel(m_dataDispatcher.DialogService, m_dataDispatcher.ConnectionsService);
+            // The main window builds the tabs' view models on the dispatcher's services; the
+            // locator hands out those same instances.
+            MainWindow = new MainWindowViewModel(m_dataDispatcher.ExchangeService, m_dataDispatcher.ConnectionsService, m_dataDispatcher.AlertsService, m_dataDispatcher.JobsService, m_dataDispatcher.MailboxMigrationsService, m_dataDispatcher.ConsoleSettingsService, m_dataDispatcher.DialogService, m_dataDispatcher.LicensingServiceConsole, m_dataDispatcher.CertificateStore);
+            var dashboard = MainWindow.CtrlDashboardTabVM;
+            var jobsTab = MainWindow.CtrlJobsTabVM;
+
+            SourceConnectionsBox = dashboard.SourceConnectionsBoxVM;
+            TargetConnectionsBox = dashboard.TargetConnectionsBoxVM;
+            MailboxesList = jobsTab.MigrationAssignmentsListVM;
+            JobSummary = jobsTab.JobSummaryVM;
           
-            GlobalBadAlerts = new AlertsBadNewsGlobalViewModel(
-                m_dataDispatcher.ConnectionsService, 
-                m_dataDispatcher.DialogService, 
-                m_dataDispatcher.AlertsService,
-                Properties.Resources.IDS_BAD_NEWS
-            );
-
-            GlobalGoodAlerts = new AlertsGoodNewsGlobalViewModel(
-                m_dataDispatcher.ConnectionsService, 
-                m_dataDispatcher.DialogService, 
-                m_dataDispatcher.AlertsService,
-                Properties.Resources.IDS_GOOD_NEWS
-            );
-
-            JobGoodAlerts = new AlertsGoodNewsJobViewModel(
-                m_dataDispatcher.ConnectionsService, 
-                m_dataDispatcher.DialogService, 
-                m_dataDispatcher.AlertsService,
-                Properties.Resources.IDS_JOB_GOOD_NEWS
-            );
-
-            JobBadAlerts = new AlertsBadNewsJobViewModel(
-                m_dataDispatcher.ConnectionsService, 
-                m_dataDispatcher.DialogService, 
-                m_dataDispatcher.AlertsService,
-                Properties.Resources.IDS_JOB_BAD_NEWS
-            );
+            GlobalBadAlerts = dashboard.AlertsBadNewsGlobalVM;
+            GlobalGoodAlerts = dashboard.AlertsGoodNewsGlobalVM;
+            JobGoodAlerts = jobsTab.AlertsGoodNewsJobVM;
+            JobBadAlerts = jobsTab.AlertsBadNewsJobVM;
             
-            DashboardJobsBox = new JobsBoxViewModel(m_dataDispatcher.JobsService, m_dataDispatcher.DialogService);
-            JobsList = new MigrationJobsListViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.JobsService, m_dataDispatcher.DialogService, m_dataDispatcher.ConsoleSettingsService);
-            HowToStartBox = new HowToStartBoxViewModel(m_dataDispatcher.ConnectionsService, m_dataDispatcher.JobsService, m_dataDispatcher.DialogService, m_dataDispatcher.ConsoleSettingsService);
-            HelpBox = new HelpBoxViewModel(m_dataDispatcher.DialogService);
+            DashboardJobsBox = dashboard.JobsBoxVM;
+            JobsList = jobsTab.MigrationJobsListVM;
+            HowToStartBox = dashboard.HowToStartBoxVM;
+            HelpBox = dashboard.HelpBoxVM;
 
             CLogFile.Instance.LogInfoMessage("Initialization finished");
         }

@@ -76,6 +76,14 @@ namespace C2Common.LogFile
         }
 
         /// <summary>
+        /// Writes an information line.
+        /// </summary>
+        public void LogInfoMessage(string strMessage)
+        {
+            WriteLine(strMessage);
+        }
+
+        /// <summary>
         /// Writes an error line.
         /// </summary>
         public void LogErrorMessage(string strMessage)

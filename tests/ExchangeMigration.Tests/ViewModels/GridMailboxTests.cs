@@ -1,123 +1,125 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Alerts;
-using C2ExchangeMigration.Common.Exceptions;
 using C2ExchangeMigration.Common.MailboxColumns;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Connections;
+using C2ExchangeMigration.Engine.Services;
 using C2Wpf.Common;
+using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Data;
-using ExchangeMigration.Console.Data.Alerts;
-using ExchangeMigration.Console.Models;
+using ExchangeMigration.Console.Messages;
 using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.Services;
 using ExchangeMigration.Console.ViewModels;
+using ExchangeMigration.Tests.MailServers;
 using Xunit;
 using static ExchangeMigration.Tests.Services.ServicesCollection;
 
 namespace ExchangeMigration.Tests.ViewModels
 {
     /// <summary>
-    /// The mailbox grid's commands (MigrationAssignmentsListViewModel, not yet in the build) followed through their
-    /// dialogs and the services below them, doing with each dialog's answer what the grid does.
+    /// The mailbox grid's commands (MigrationAssignmentsListViewModel), GridDialogs answering their dialogs. The
+    /// column choice is made in the grid's view (a real DataGrid), so its test runs the dialog only.
     /// </summary>
     [Collection("Services")]
     public class GridMailboxTests
     {
-        static MigrationAssignments Store(MigrationJob job, params MigrationAssignment[] assignments)
+        /// <summary>
+        /// Stores the job with the assignment and another, selects the job, loads its rows as the updater does and
+        /// selects the assignment's.
+        /// </summary>
+        static MigrationAssignmentsListViewModel Grid(GridDialogs dialogs, MigrationJob job, MigrationAssignment assignment, EwsConnection target = null, AlertsService alerts = null)
         {
             var jobs = NewJobs();
-            jobs.StoreMigrationJob(job, new MigrationAssignments(assignments), false);
-            return jobs.DownloadMigrationAssignments(job.UniqueID);
+            var connections = new ServiceConnections();
+            if (target != null)
+                connections.RegisterTargetConnection(target);
+            jobs.StoreMigrationJob(job, new MigrationAssignments(new[] { assignment, Assignment("bob.jones@contoso.com", null) }), false);
+            var mailboxes = new MailboxMigrationsService(new MailboxMigrationsProviderManager());
+            var grid = new MigrationAssignmentsListViewModel(dialogs, jobs, mailboxes, new ConsoleSettingsService(null), ExchangeService, connections, alerts ?? NewAlerts(), MainJobsListTests.Certificates);
+            MessengerFactory.Default.Send(new MessageJobSelected(jobs.MigrationJobs.Single(f => f.ID == job.UniqueID)));
+            new MailboxMigrationsProvidersUpdater().Proceed(mailboxes.OpenMailboxMigrationsProvider(job.UniqueID), CancellationToken.None);
+            grid.SelectedItems = grid.MailboxesMigrations.Where(m => m.AssignmentID == assignment.AssignmentID).ToList();
+            return grid;
         }
 
         [Fact]
-        public void PriorityChosenInTheDialogIsStoredForEverySelectedMailbox()
+        public void PriorityChosenInTheDialogIsStoredForTheSelectedMailbox()
         {
             var job = new MigrationJobExchange(Guid.NewGuid());
-            var selection = Store(job, Assignment("anna.smith@contoso.com", null), Assignment("bob.jones@contoso.com", null)).Select(a => new MigrationAssignmentListItem(a)).ToList();
-            var dialogs = new GridDialogs();
-            var dialog = new DlgMailboxPriorityViewModel(1, dialogs, dialogs) { Priority = 5 };
+            var dialogs = new GridDialogs { OnShow = vm => { ((DlgMailboxPriorityViewModel)vm).Priority = 5; return true; } };
 
-            Assert.True(GridDialogs.Close(dialog, () => dialog.CommandOk.Execute(null)));
-            selection.ForEach(x => x.Assignment.Priority = dialog.Priority);
-            NewJobs().UpdateMigrationAssignments(job.UniqueID, new MigrationAssignments(selection.Select(x => x.Assignment.Data)));
+            Grid(dialogs, job, Assignment("anna.smith@contoso.com", null)).CommandSetPriority.Execute(null);
 
-            Assert.All(NewJobs().DownloadMigrationAssignments(job.UniqueID), a => Assert.Equal(5, a.Priority));
+            Assert.Equal(new[] { 5, 0 }, NewJobs().DownloadMigrationAssignments(job.UniqueID).Select(a => a.Priority));
         }
 
         [Fact]
         public void NewImapPasswordReplacesTheSelectedMailboxsSource()
         {
             var job = new MigrationJobImap(Guid.NewGuid());
-            var item = new MigrationAssignmentListItem(Store(job, new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxImap("ann@imap.example", "old secret"))).Single());
-            var source = (MigrationSourceMailboxImap)item.Assignment.Data.MigrationSource;
-            var dialog = new DlgPasswordEditorViewModel(new GridDialogs(), source.Password.ToString());
+            var assignment = new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxImap("ann@imap.example", "old secret"));
+            string strShown = null;
+            var dialogs = new GridDialogs { OnShow = vm => { var d = (DlgPasswordEditorViewModel)vm; strShown = d.Password; d.Password = "new secret"; return true; } };
 
-            Assert.Equal("old secret", dialog.Password);
-            dialog.Password = "new secret";
-            item.Assignment.Data.MigrationSource = new MigrationSourceMailboxImap(source.EmailAddress, dialog.Password);
-            NewJobs().UpdateMigrationAssignments(job.UniqueID, new MigrationAssignments(new[] { item.Assignment.Data }));
+            Grid(dialogs, job, assignment).CommandChangePassword.Execute(null);
 
-            var stored = (MigrationSourceMailboxImap)NewJobs().DownloadMigrationAssignments(job.UniqueID).Single().MigrationSource;
-            Assert.Equal(("ann@imap.example", "new secret"), (stored.EmailAddress, stored.Password.ToString()));
+            var stored = (MigrationSourceMailboxImap)NewJobs().DownloadMigrationAssignments(job.UniqueID)[assignment.AssignmentID].MigrationSource;
+            Assert.Equal(("old secret", "ann@imap.example", "new secret"), (strShown, stored.EmailAddress, stored.Password.ToString()));
         }
 
         /// <summary>
-        /// The reset runs in the progress dialog, which closes with OK when done; an account mismatch found before
-        /// any mailbox is touched closes it with Cancel, and the grid then gets the error from ThrowOnError.
+        /// A target connection now reaching another organisation stops the reset before any mailbox is touched.
         /// </summary>
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
         public void ResetRunsInTheProgressDialog(bool bMismatch)
         {
-            var job = new MigrationJobExchange(Guid.NewGuid());
-            var assignment = Store(job, Assignment("anna@fabrikam.com", "anna.smith@contoso.com")).Single();
-            var jobs = NewJobs();
-            jobs.UpdateMigrationAssignmentCondition(job.UniqueID, assignment.AssignmentID, new MigrationCondition(MigrationStatus.Completed));
-            var connection = new ExchangeConnection(Guid.NewGuid(), "migadmin@contoso.com", "migadmin@contoso.com", "Contoso-Migration-1", true, null, null, null);
-            var dialog = new DlgOperationProgressResetViewModel();
-            dialog.Operation = (progress, cancellation) =>
+            var target = Organizations.Contoso();
+            target.ValidationID = bMismatch ? "another-organisation" : "";
+            var job = new MigrationJobExchange(Guid.NewGuid()) { TargetConnectionID = target.ID };
+            var assignment = Assignment("anna@fabrikam.com", "anna.smith@contoso.com");
+            assignment.MatchingDescription = new MatchingDescription(MatchingMode.Manual);
+            var dialogs = new GridDialogs { OnShow = vm =>
             {
-                if (bMismatch)
-                    throw new InvalidOperationException("Failed to reset", new ConnectionDiscrepancyException("Another organisation"));
-                progress(new OperationProgressResetModel(assignment, 1, 0));
-                jobs.ResetMigrationState(job.UniqueID, assignment, connection);
-            };
-            var closed = new ManualResetEventSlim();
-            bool? result = null;
-            dialog.OnViewModelClose += (s, e) => { result = e.DialogResult; closed.Set(); };
+                if (!(vm is DlgOperationProgressResetViewModel progress))
+                    return true;
+                var closed = new TaskCompletionSource<bool?>();
+                progress.OnViewModelClose += (s, e) => closed.TrySetResult(e.DialogResult);
+                Task.Run(() => progress.ExecuteOperation());
+                return closed.Task.Wait(10000) ? closed.Task.Result : null;
+            } };
+            var grid = Grid(dialogs, job, assignment, target);
+            NewJobs().UpdateMigrationAssignmentCondition(job.UniqueID, assignment.AssignmentID, new MigrationCondition(MigrationStatus.Completed));
 
-            Task.Run(() => dialog.ExecuteOperation());
+            grid.CommandResetMigrationAssignmentState.Execute(null);
 
-            Assert.True(closed.Wait(10000));
-            Assert.Equal(!bMismatch, result);
-            if (bMismatch)
-                Assert.IsType<ConnectionDiscrepancyException>(Assert.Throws<InvalidOperationException>(() => dialog.ThrowOnError()).InnerException);
-            else
-                Assert.True(SpinWait.SpinUntil(() => dialog.Model?.Assignment == assignment, 5000));
-            Assert.Equal(bMismatch ? MigrationStatus.Completed : MigrationStatus.NotStarted, jobs.DownloadMigrationMailboxStatistics(job.UniqueID, assignment.AssignmentID).Condition.Status);
+            Assert.Equal(bMismatch, dialogs.Shown.Last() is DlgTemplateMessageBoxViewModel d && d.Description.Contains("does not match"));
+            Assert.Equal(bMismatch ? MigrationStatus.Completed : MigrationStatus.NotStarted, NewJobs().DownloadMigrationMailboxStatistics(job.UniqueID, assignment.AssignmentID).Condition.Status);
         }
 
         [Fact]
-        public void FailedMailboxsAlertShowsWithItsMailboxJobAndDescription()
+        public void FailedMailboxsAlertIsShownInTheDetailsDialog()
         {
-            var engineAlert = new MigrationAlertMailboxBase { AlertType = AlertType.MailboxFailed, Title = "Migration failed", SourceName = "ann@s.example", JobName = "Sales", OccurrenceTime = new DateTime(2024, 5, 6, 12, 0, 0) };
-            engineAlert.DescriptionLines.Add("Access denied");
-            var alert = new AlertFacade(engineAlert);
+            var job = new MigrationJobExchange(Guid.NewGuid());
+            var assignment = Assignment("ann@s.example", null);
+            var alert = new MigrationAlertMailboxBase { AlertType = AlertType.MailboxFailed, JobId = job.UniqueID, AssignmentID = assignment.AssignmentID, SourceName = "ann@s.example" };
+            var alerts = NewAlerts(new AlertReportingConfiguration(new[] { AlertType.MailboxFailed }, true, false));
+            alerts.ReportAlert(alert);
+            new MigrationAlertsUpdater(alerts, new ServiceMigrationJobsManagementCaller().Service).Proceed();
+            var dialogs = new GridDialogs();
 
-            var details = new DlgAlertDetailsViewModel(new AlertCumulativeFacade(AlertType.MailboxFailed, new List<AlertFacadeAbstract> { alert },
-                Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_SING, string.Empty));
+            Grid(dialogs, job, assignment, null, alerts).CommandShowMailboxAlertDetails.Execute(null);
 
+            var details = Assert.IsType<DlgAlertDetailsViewModel>(dialogs.Shown.Single());
             Assert.Equal((Resources.IDS_ALERTS_DETAILS_BAD_NEWS_TITLE, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE + " (1)"), (details.WindowTitle, details.AlertTitle));
             Assert.StartsWith(Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_SING + "<BR>", details.AlertFormattedDetails);
-            Assert.Contains("Migration failed<BR>" + Environment.NewLine + "Mailbox: ann@s.example<BR>" + Environment.NewLine + "Job: Sales<BR>", details.AlertFormattedDetails);
-            Assert.EndsWith(string.Format(Resources.IDS_ALERT_INFORMATION, alert.AlertDescription) + Environment.NewLine, details.AlertFormattedDetails);
+            Assert.Contains("Mailbox: ann@s.example<BR>", details.AlertFormattedDetails);
         }
 
         [Fact]

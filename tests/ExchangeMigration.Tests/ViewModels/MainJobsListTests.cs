@@ -110,7 +110,13 @@ namespace ExchangeMigration.Tests.ViewModels
             var jobs = Store("Running");
             var list = List(new Dialogs(), jobs);
             list.SelectedItem = list.MigrationJobs.Single(f => f.JobName == "Running");
+            var updater = new ThreadMigrationJobStatusUpdater(jobs);
+            updater.Start();
             MigrationServiceStore.Instance.StartMigrationJob(list.SelectedItem.ID);
+            // The service's running state reaches the list as a running job's.
+            Services.UpdatersTests.WaitFor(() => list.IsControlEnabledDuringMigration && !list.IsControlEnabledWhenMigrationStop);
+            updater.Stop(2000);
+            updater.Dispose();
 
             list.CommandStopMigrationJob.Execute(null);
 

@@ -67,6 +67,7 @@ namespace ExchangeMigration.Tests.ViewModels
 
         [Theory]
         [InlineData("{FirstName}_{LastName}@contoso.com", true)]
+        [InlineData("{FirstLetterFirstName}.{LastName}@{TargetDomain}", true)]
         [InlineData("{FirstName}{LastName}", false)]
         public void EmailFormatIsTakenOnlyWhenItGivesAnAddress(string strPattern, bool bTaken)
         {

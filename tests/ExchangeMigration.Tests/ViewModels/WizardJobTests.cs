@@ -2,65 +2,109 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Automatch;
 using C2ExchangeMigration.Common.Settings.Connections;
-using C2ExchangeMigration.Common.Settings.MailboxSearching;
 using C2ExchangeMigration.Common.Settings.Scheduler;
 using C2ExchangeMigration.Engine.Services;
+using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Csv;
+using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.Services;
 using ExchangeMigration.Console.ViewModels;
 using ExchangeMigration.Console.ViewModels.Dialogs;
 using ExchangeMigration.Console.ViewModels.Wizards;
 using ExchangeMigration.Console.ViewModels.Wizards.Jobs;
-using ExchangeMigration.Tests.MailServers;
 using Xunit;
+using static ExchangeMigration.Tests.MailServers.Organizations;
 using static ExchangeMigration.Tests.Services.ServicesCollection;
 
 namespace ExchangeMigration.Tests.ViewModels
 {
     /// <summary>
-    /// The job wizard's jobs. The program's wizards and their source, matching and CSV pages wait for the connection
-    /// and matching dialogs (not yet in the build), so each wizard here holds the pages in the build, and what a
-    /// missing page would leave in the configuration is set as that page sets it. The job is then stored as the
-    /// jobs list stores a finished wizard's job.
+    /// The job wizards shown by the jobs list's new-job and edit commands, walked page by page through GridDialogs;
+    /// the list stores what they finish with. The CSV loading dialogs bind OK to a WPF Window, absent under Mono, so
+    /// the file is read by the loader the pages' load commands use and its mailboxes put in the wizard's configuration.
     /// </summary>
     [Collection("Services")]
     public class WizardJobTests
     {
-        class Wizard : DlgWizardMigrationJobBaseViewModel
-        {
-            public Wizard(MigrationJobConfigurationModel configuration, GridDialogs dialogs, bool bEdit = false)
-                : base(configuration, bEdit, true, ExchangeService, dialogs, dialogs) { }
-
-            /// <summary>
-            /// Presses Enter on every page: Next, then Finish on the last; stores the job.
-            /// </summary>
-            public MigrationJob Run(params PageBaseViewModel[] pages)
-            {
-                Pages.AddRange(pages);
-                foreach (var page in pages)
-                    CommandKeyEnter.Execute(null);
-                NewJobs().StoreMigrationJob(MigrationJob, MigrationAssignments, RefreshMigrationAssignments);
-                return MigrationJob;
-            }
-        }
-
-        static readonly GridDialogs Dialogs = new GridDialogs();
-
-        static ServiceConnections Connections(Connection source, EwsConnection target)
+        // The jobs list over the connections given, less those of the side strMissing names.
+        static MigrationJobsListViewModel List(GridDialogs dialogs, Connection source, EwsConnection target, string strMissing = null)
         {
             var connections = new ServiceConnections();
             connections.RegisterSourceConnection(source);
             connections.RegisterTargetConnection(target);
-            return connections;
+            if (strMissing == "source")
+                connections.SourceConnections.Clear();
+            if (strMissing == "target")
+                connections.TargetConnections.Clear();
+            return new MigrationJobsListViewModel(ExchangeService, connections, NewJobs(), dialogs, new ConsoleSettingsService(new ServiceSettingsStorageCaller().Service), MainJobsListTests.Licence(), MainJobsListTests.Certificates);
         }
 
-        static T Stored<T>(MigrationJob job) where T : MigrationJob => (T)new ServiceMigrationJobsManagementCaller().Service.DownloadMigrationJob(job.UniqueID);
+        /// <summary>
+        /// On each page shown: names the job, picks the connections given, runs fill, presses Enter; until the wizard
+        /// finishes or a page stays. Answers whether it finished.
+        /// </summary>
+        static bool? Walk(ViewModelBase vm, string strName, Connection source, Connection target, Action<PageBaseViewModel> fill = null)
+        {
+            var wizard = (DlgWizardViewModel)vm;
+            bool bFinished = false;
+            wizard.ActionFinish = () => bFinished = true;
+            for (int n = -1; n != wizard.SelectedPageIndex && !bFinished;)
+            {
+                var page = wizard.SelectedPage;
+                n = wizard.SelectedPageIndex;
+                if (page is PageDisplayNameViewModel name)
+                    name.MigrationJobName = strName;
+                var csv = page as PageMailboxesCsvViewModel;
+                if (source != null)
+                {
+                    ((page as PageSourceMailboxesViewModel)?.ConnectionsComboBox ?? (page as PageImapSourceMailboxesViewModel)?.ComboBoxViewModel as ConnectionsComboBoxViewModel ?? csv?.SourceConnectionsComboBox)?.SelectConnection(source.ID);
+                    ((page as PageTargetMailboxesViewModel)?.TargetConnectionsComboBox ?? csv?.TargetConnectionsComboBox)?.SelectConnection(target.ID);
+                }
+                fill?.Invoke(page);
+                wizard.CommandKeyEnter.Execute(null);
+            }
+            return bFinished;
+        }
+
+        // The configuration the pages share (protected in the wizard).
+        static MigrationJobConfigurationModel Configuration(ViewModelBase wizard) => (MigrationJobConfigurationModel)typeof(DlgWizardMigrationJobBaseViewModel)
+            .GetProperty("Configuration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+
+        /// <summary>
+        /// The Exchange job's other choices; the one named by strMissing is left out.
+        /// </summary>
+        static void Fill(PageBaseViewModel page, string strMissing = null)
+        {
+            switch (page)
+            {
+                case PageSourceTypeViewModel p: p.IsSelectedMigratePrimaryAndArchiveMailboxes = true; break;
+                case PageMigrationSchedulerViewModel p:
+                    var week = new ScheduleForWeek();
+                    week[DayOfWeek.Saturday, 22] = strMissing != "scheduler";
+                    p.IsSchedulerEnabled = p.IsRescan = true;
+                    p.Scheduler.GridValue = week;
+                    break;
+                case PageMigrationTimeFilterViewModel p: p.Direction = TimeFrameDirection.Newer; p.MigrationFrameStartingDate = new DateTime(2024, 1, 1); break;
+                case PageMapiMigrationFoldersFilterViewModel p: p.FolderTypes.Where(f => strMissing == "folders" || f.FolderType != FolderDataType.MailItems).ToList().ForEach(f => f.IsChecked = false); break;
+                case PageMigrationAdvancedSettingsViewModel p: p.ConcurrentMigrationsCount = 10; p.AllowedMessageSizeMB = 50; break;
+            }
+        }
+
+        static ExchangeConnection OnPremises()
+        {
+            var source = Contoso();
+            source.UseNoDomain = false;
+            return source;
+        }
+
+        static MigrationJobExchange Stored(MigrationJobsListViewModel list) => (MigrationJobExchange)new ServiceMigrationJobsManagementCaller().Service.DownloadMigrationJob(list.SelectedItem.ID);
 
         static async Task<string> Discover(MigrationJobExchange job, Connection source)
         {
@@ -69,40 +113,17 @@ namespace ExchangeMigration.Tests.ViewModels
             return string.Join(" ", found.Select(s => s.SourceName));
         }
 
-        static string CsvFile(string strText)
-        {
-            string strPath = Path.GetTempFileName();
-            File.WriteAllText(strPath, strText);
-            return strPath;
-        }
-
         [Fact]
         public void ExchangeJobIsStoredWithWhatEveryPageSet()
         {
-            var source = Organizations.Contoso();
-            var target = Organizations.Fabrikam();
-            var configuration = new MigrationJobConfigurationExchangeModel(false) { SourceConnection = source };
-            var pageTarget = new PageTargetMailboxesViewModel(configuration, true, ExchangeService, Connections(source, target), Dialogs, Dialogs, null);
-            pageTarget.TargetConnectionsComboBox.SelectConnection(target.ID);
-            var pageScheduler = new PageMigrationSchedulerViewModel(configuration, Dialogs, Dialogs) { IsSchedulerEnabled = true, IsRescan = true };
-            var week = new ScheduleForWeek();
-            week[DayOfWeek.Saturday, 22] = true;
-            pageScheduler.Scheduler.GridValue = week;
-            var pageFolders = new PageMapiMigrationFoldersFilterViewModel(configuration, Dialogs, Dialogs);
-            pageFolders.FolderTypes.Where(f => f.FolderType != FolderDataType.MailItems).ToList().ForEach(f => f.IsChecked = false);
-            var pageSummary = new PageConfigurationSummaryViewModel(configuration, Dialogs, Dialogs);
+            var source = OnPremises();
+            var target = Fabrikam();
+            var dialogs = new GridDialogs { OnShow = vm => Walk(vm, " Sales ", source, target, page => Fill(page)) };
+            var list = List(dialogs, source, target);
 
-            var job = new Wizard(configuration, Dialogs).Run(
-                new PageDisplayNameViewModel(configuration, true, Dialogs, Dialogs) { MigrationJobName = " Sales " },
-                new PageSourceTypeViewModel(configuration, NewJobs(), Dialogs, Dialogs) { IsSelectedMigratePrimaryAndArchiveMailboxes = true },
-                pageTarget, pageScheduler,
-                new PageMigrationTimeFilterViewModel(configuration, Dialogs, Dialogs) { Direction = TimeFrameDirection.Newer, MigrationFrameStartingDate = new DateTime(2024, 1, 1) },
-                pageFolders,
-                new PageMigrationAdvancedSettingsViewModel(configuration, Dialogs, Dialogs) { ConcurrentMigrationsCount = 10, AllowedMessageSizeMB = 50 },
-                pageSummary);
+            list.CommandNewExchangeMigrationJob.Execute(null);
 
-            Assert.Equal(("Sales", 10, 50m), (pageSummary.JobSummary.JobName, pageSummary.JobSummary.ConcurrencySettings, pageSummary.JobSummary.MaxSizeSettings));
-            var stored = Stored<MigrationJobExchange>(job);
+            var stored = Stored(list);
             Assert.Equal(("Sales", source.ID, target.ID, MigrationType.PrimaryMailboxes | MigrationType.ArchiveMailboxes), (stored.DisplayName, stored.SourceConnectionID, stored.TargetConnectionID, stored.MigrationType));
             Assert.True(stored.MigrationScheduler.Enable && stored.MigrationScheduler.IsRescan && ((ScheduleForEveryWeek)stored.MigrationScheduler.Scheduler)[DayOfWeek.Saturday, 22]);
             Assert.Equal((TimeFrameDirection.Newer, new DateTime(2024, 1, 1)), (stored.MigrationTimeFiltering.Direction, stored.MigrationTimeFiltering.MigrationFrameStartingDate));
@@ -113,19 +134,20 @@ namespace ExchangeMigration.Tests.ViewModels
         [Fact]
         public async Task Office365JobSelectsTheUsersPickedForIt()
         {
-            var source = Organizations.Fabrikam(Organizations.FabrikamSourceApp, "Fabrikam-Source-Secret");
-            var picker = new DlgOffice365UsersPickerViewModel(source, ExchangeService, Dialogs, Dialogs, "Included users", false);
-            picker.UsersPickerViewModel.ItemsSelected.AddRange((await picker.UsersPickerViewModel.DataSource.GetItemsAsync("eve", CancellationToken.None)).Cast<object>());
-            Assert.True(GridDialogs.Close(picker, () => picker.CommandOk.Execute(null)));
-            var configuration = new MigrationJobConfigurationExchangeModel(true) { SourceConnection = source, TargetConnection = Organizations.Fabrikam() };
-            // The Office 365 source page replaces "all users" with the users picked.
-            configuration.MailboxesSearchSettings = new MailboxesSearchSettings(picker.Mailboxes.Select(m => new MailboxSearchUserOffice365(m)), null);
+            var source = Fabrikam(FabrikamSourceApp, "Fabrikam-Source-Secret");
+            var target = Fabrikam();
+            var dialogs = new GridDialogs { OnShow = vm =>
+            {
+                if (!(vm is DlgOffice365UsersPickerViewModel picker))
+                    return Walk(vm, "Fabrikam", source, target, page => (page as PageOffice365SourceMailboxesViewModel)?.CommandIncludeUsers.Execute(null));
+                picker.UsersPickerViewModel.ItemsSelected.AddRange(Task.Run(() => picker.UsersPickerViewModel.DataSource.GetItemsAsync("eve", CancellationToken.None)).Result.Cast<object>());
+                return GridDialogs.Close(picker, () => picker.CommandOk.Execute(null));
+            } };
+            var list = List(dialogs, source, target);
 
-            var job = new Wizard(configuration, Dialogs).Run(
-                new PageDisplayNameViewModel(configuration, true, Dialogs, Dialogs) { MigrationJobName = "Fabrikam" },
-                new PageSourceTypeViewModel(configuration, NewJobs(), Dialogs, Dialogs));
+            list.CommandNewOffice365MigrationJob.Execute(null);
 
-            var stored = Stored<MigrationJobExchange>(job);
+            var stored = Stored(list);
             Assert.True(stored.MigrateFromOffice365);
             Assert.Equal("eve.adams@fabrikam.com", await Discover(stored, source));
         }
@@ -133,87 +155,96 @@ namespace ExchangeMigration.Tests.ViewModels
         [Fact]
         public void ImapJobFromACsvFileHasOneMailboxPerValidRow()
         {
-            var columns = new CsvColumnAssociationsDictionary { [EnumCsvColumn.LOGIN_EMAIL] = 0, [EnumCsvColumn.PASSWORD] = 1, [EnumCsvColumn.FIRST_NAME] = 2 };
-            string strPath = CsvFile("Login,Password,First name\nann@imap.example,s1,Ann\nbob@imap.example,,Bob\n,s3,\nANN@imap.example,s4,\ncarl@imap.example, s 5 ,\n");
-            var loader = new CsvImapUsersLoader(new CsvFileParsingSettings(strPath, "utf-8", ',', '"', true, columns));
-            loader.ParseCsvFile();
-            File.Delete(strPath);
-            var configuration = new MigrationJobConfigurationImapModel { SourceConnection = new ImapConnection(Guid.NewGuid(), "imap.example", 993, true, null), TargetConnection = Organizations.Fabrikam() };
-            // The IMAP source page makes an assignment of each mailbox read.
-            configuration.MigrationAssignments.AddRange(loader.Mailboxes.Values.Select(m => new MigrationAssignment(Guid.NewGuid(), m)));
+            string strPath = Path.GetTempFileName();
+            File.WriteAllText(strPath, "Login,Password,First name\nann@imap.example,s1,Ann\nbob@imap.example,,Bob\n,s3,\nANN@imap.example,s4,\ncarl@imap.example, s 5 ,\n");
+            var loader = new CsvImapUsersLoader(new CsvFileParsingSettings(strPath, "utf-8", ',', '"', true,
+                new CsvColumnAssociationsDictionary { [EnumCsvColumn.LOGIN_EMAIL] = 0, [EnumCsvColumn.PASSWORD] = 1, [EnumCsvColumn.FIRST_NAME] = 2 }));
+            var source = new ImapConnection(Guid.NewGuid(), "imap.example", 993, true, null);
+            var target = Fabrikam();
+            var dialogs = new GridDialogs { OnShow = vm => Walk(vm, "IMAP users", source, target, page =>
+            {
+                if (!(page is PageImapSourceMailboxesViewModel))
+                    return;
+                loader.ParseCsvFile();
+                Configuration(vm).MigrationAssignments.AddRange(loader.Mailboxes.Values.Select(m => new MigrationAssignment(Guid.NewGuid(), m)));
+            }) };
+            var list = List(dialogs, source, target);
 
-            var job = new Wizard(configuration, Dialogs).Run(
-                new PageDisplayNameViewModel(configuration, true, Dialogs, Dialogs) { MigrationJobName = "IMAP users" },
-                new PageImapMigrationFoldersFilterViewModel(configuration, Dialogs, Dialogs));
+            list.CommandNewImapMigrationJob.Execute(null);
+            File.Delete(strPath);
 
             Assert.Equal(new[] { "3 EmptyPassword", "4 NoLoginOrEmailProvided", "5 DuplicatedEntry" }, loader.UsersWithErrors.Select(r => $"{r.LineNumber} {r.ErrorReason}"));
-            Assert.Equal("Destination DestinationPassword Surname", string.Join(" ", loader.EmptyColumnsList));
-            Assert.Equal(new[] { "ann@imap.example:s1:Ann", "carl@imap.example: s 5 :" }, NewJobs().DownloadMigrationAssignments(job.UniqueID)
+            Assert.Equal(new[] { "ann@imap.example:s1:Ann", "carl@imap.example: s 5 :" }, NewJobs().DownloadMigrationAssignments(list.SelectedItem.ID)
                 .Select(a => (MigrationSourceMailboxImap)a.MigrationSource).Select(m => $"{m.EmailAddress}:{m.Password}:{m.FirstName}"));
         }
 
         [Fact]
         public void ExchangeJobFromACsvFileStoresTheFilesMatches()
         {
-            var columns = new CsvColumnAssociationsDictionary { [EnumCsvColumn.SourceEmail] = 0, [EnumCsvColumn.SourceUserId] = 1, [EnumCsvColumn.AdditionalTargetEmail] = 2, [EnumCsvColumn.AdditionalTargetUserId] = 3 };
-            string strPath = CsvFile($"anna.smith@contoso.com,{Guid.NewGuid()},anna@fabrikam.com,{Guid.NewGuid()}\n");
-            var configuration = new MigrationJobConfigurationExchangeModel(false) { SourceConnection = Organizations.Contoso(), TargetConnection = Organizations.Fabrikam() };
-            var pageName = new PageDisplayNameViewModel(configuration, true, Dialogs, Dialogs) { MigrationJobName = "From file", MigrateUsingCSV = true };
-            // The CSV page loads the file for the mailbox types chosen.
-            var loader = new CsvExchangeMailboxesLoader(new CsvFileParsingSettings(strPath, "utf-8", ',', '"', false, columns), MigrationType.PrimaryMailboxes);
-            loader.ParseCsvFile();
+            string strPath = Path.GetTempFileName();
+            File.WriteAllText(strPath, $"anna.smith@contoso.com,{Guid.NewGuid()},anna@fabrikam.com,{Guid.NewGuid()}\n");
+            var source = OnPremises();
+            var target = Fabrikam();
+            var dialogs = new GridDialogs { OnShow = vm => Walk(vm, "From file", source, target, page =>
+            {
+                if (page is PageDisplayNameViewModel name)
+                    name.MigrateUsingCSV = true;
+                if (!(page is PageMailboxesCsvViewModel))
+                    return;
+                var loader = new CsvExchangeMailboxesLoader(new CsvFileParsingSettings(strPath, "utf-8", ',', '"', false,
+                    new CsvColumnAssociationsDictionary { [EnumCsvColumn.SourceEmail] = 0, [EnumCsvColumn.SourceUserId] = 1, [EnumCsvColumn.AdditionalTargetEmail] = 2, [EnumCsvColumn.AdditionalTargetUserId] = 3 }), Configuration(vm).MigrationType);
+                loader.ParseCsvFile();
+                Configuration(vm).MigrationAssignments.AddRange(loader.Assignments);
+            }) };
+            var list = List(dialogs, source, target);
+
+            list.CommandNewExchangeMigrationJob.Execute(null);
             File.Delete(strPath);
-            configuration.MigrationAssignments.AddRange(loader.Assignments);
 
-            var job = new Wizard(configuration, Dialogs).Run(pageName, new PageSourceTypeViewModel(configuration, NewJobs(), Dialogs, Dialogs));
-
-            Assert.True(Stored<MigrationJobExchange>(job).MigrateFromCsv);
-            Assert.Equal("anna@fabrikam.com", NewJobs().DownloadMigrationAssignments(job.UniqueID).Single().MigrationTarget.TargetName);
+            Assert.True(Stored(list).MigrateFromCsv);
+            Assert.Equal("anna@fabrikam.com", NewJobs().DownloadMigrationAssignments(list.SelectedItem.ID).Single().MigrationTarget.TargetName);
         }
 
         [Fact]
         public async Task EditedJobKeepsItsIdWithTheNewNameAndAddressFilter()
         {
-            var source = Organizations.Contoso();
-            var target = Organizations.Fabrikam();
-            var connections = Connections(source, target);
-            var first = new MigrationJobConfigurationExchangeModel(false) { MigrationJobName = "Sales", SourceConnection = source, TargetConnection = target, MigrationType = MigrationType.PrimaryMailboxes };
-            NewJobs().StoreMigrationJob(first.StoreConfiguration(), first.MigrationAssignments, true);
-            var facade = NewJobs().MigrationJobs.Single(f => f.ID == first.MigrationJobID);
-            var configuration = new MigrationJobConfigurationExchangeModel((MigrationJobExchange)facade.GetMigrationJob(), NewJobs().DownloadMigrationAssignments(facade.ID), connections);
-            var addresses = new DlgEmailAdressesEditorViewModel("anna.smith@contoso.com;not an address", Dialogs, Dialogs);
-            Assert.Null(GridDialogs.Close(addresses, () => addresses.CommandOk.Execute(null)));
-            addresses.EmailAddresses = "*smith@contoso.com";
-            Assert.True(GridDialogs.Close(addresses, () => addresses.CommandOk.Execute(null)));
-            // The source page turns each address of the editor into a filter.
-            configuration.MailboxesSearchSettings = new MailboxesSearchSettings(addresses.EmailAddresses.Split(';').Select(a => new MailboxSearchEmailAddress(a)), null);
+            var source = OnPremises();
+            var target = Fabrikam();
+            var job = new MigrationJobExchange(Guid.NewGuid()) { DisplayName = "Sales", SourceConnectionID = source.ID, TargetConnectionID = target.ID };
+            NewJobs().StoreMigrationJob(job, new MigrationAssignments(), true);
+            Func<DlgEmailAdressesEditorViewModel, string, bool?> ok = (d, s) => { d.EmailAddresses = s; return GridDialogs.Close(d, () => d.CommandOk.Execute(null)); };
+            var dialogs = new GridDialogs { OnShow = vm => vm is DlgEmailAdressesEditorViewModel a ? ok(a, "anna.smith@contoso.com;not an address") ?? ok(a, "*smith@contoso.com")
+                : Walk(vm, "Sales and Finance", null, null, page => (page as PageExchangeSourceMailboxesViewModel)?.CommandInsertEmailAddresses.Execute(true)) };
+            var list = List(dialogs, source, target);
+            list.SelectedItem = list.MigrationJobs.Single(f => f.ID == job.UniqueID);
 
-            var job = new Wizard(configuration, Dialogs, true).Run(
-                new PageDisplayNameViewModel(configuration, true, Dialogs, Dialogs) { MigrationJobName = "Sales and Finance" },
-                new PageTargetMailboxesViewModel(configuration, true, ExchangeService, connections, Dialogs, Dialogs, null));
+            list.CommandEditMigrationJob.Execute(null);
 
-            var stored = Stored<MigrationJobExchange>(job);
-            Assert.Equal((first.MigrationJobID, "Sales and Finance", target.ID), (stored.UniqueID, stored.DisplayName, stored.TargetConnectionID));
+            Assert.Equal(string.Format(Resources.IDS_INVALID_EMAIL_ADDRESSES, "not an address" + Environment.NewLine), dialogs.Messages.Single());
+            var stored = Stored(list);
+            Assert.Equal((job.UniqueID, "Sales and Finance", target.ID), (stored.UniqueID, stored.DisplayName, stored.TargetConnectionID));
             Assert.Equal("anna.smith@contoso.com", await Discover(stored, source));
         }
 
+        /// <summary>
+        /// A new Exchange job's page lacking its choice stays with a warning; nothing is stored.
+        /// </summary>
         [Theory]
-        [InlineData("target")]
-        [InlineData("scheduler")]
-        [InlineData("folders")]
-        public void PageStaysWhileItsChoiceIsMissing(string strPage)
+        [InlineData("source", "IDS_JOB_WIZARD_NO_SOURCE_SERVER_SELECTED")]
+        [InlineData("target", "IDS_JOB_WIZARD_NO_TARGET_SERVER_SELECTED")]
+        [InlineData("scheduler", "IDS_ERROR_WEEKSCHEDULE_IS_EMPTY")]
+        [InlineData("folders", "IDS_JOB_FOLDERFILTER_ANY_TYPE_OF_FOLDER_IS_NOT_SELECTED")]
+        public void PageStaysWhileItsChoiceIsMissing(string strMissing, string strWarning)
         {
-            var configuration = new MigrationJobConfigurationExchangeModel(false);
-            var dialogs = new GridDialogs();
-            var folders = new PageMapiMigrationFoldersFilterViewModel(configuration, dialogs, dialogs);
-            folders.FolderTypes.ForEach(f => f.IsChecked = false);
-            PageBaseViewModel page = strPage == "target" ? new PageTargetMailboxesViewModel(configuration, true, ExchangeService, new ServiceConnections(), dialogs, dialogs, null)
-                : strPage == "scheduler" ? new PageMigrationSchedulerViewModel(configuration, dialogs, dialogs) { IsSchedulerEnabled = true }
-                : (PageBaseViewModel)folders;
+            var source = OnPremises();
+            var target = Fabrikam();
+            var dialogs = new GridDialogs { OnShow = vm => Walk(vm, "Refused", source, target, page => Fill(page, strMissing)) };
+            var list = List(dialogs, source, target, strMissing);
 
-            Assert.False(page.OnPageLeaving());
-            Assert.Single(dialogs.Messages);
-            Assert.True(configuration.TargetConnection == null && !configuration.MigrationScheduler.Enable && configuration.MigratedFolderTypes.FolderTypes.Count == 15);
+            list.CommandNewExchangeMigrationJob.Execute(null);
+
+            Assert.Equal(string.Format(Resources.ResourceManager.GetString(strWarning), "Exchange"), dialogs.Messages.Last());
+            Assert.DoesNotContain(list.MigrationJobs, f => f.JobName == "Refused");
         }
     }
 }

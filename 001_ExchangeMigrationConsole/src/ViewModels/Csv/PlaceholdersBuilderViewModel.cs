@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using C2ExchangeMigration.Common.Settings.Automatch;
 using C2Wpf.Common.Mvvm;
@@ -76,6 +77,30 @@ namespace ExchangeMigration.Console.ViewModels.Csv
         {
             get { return m_strDescription; }
             private set { SetProperty(ref m_strDescription, value); }
+        }
+
+        /// <summary>
+        /// The placeholders the view's insert menu offers: those of the names that are available.
+        /// </summary>
+        public IEnumerable<PlaceholderModel> Placeholders
+        {
+            get
+            {
+                var placeholders = new List<PlaceholderModel>();
+                if (IsFirstNameAvailable)
+                {
+                    placeholders.Add(new PredefinedPlaceholderModel(Resources.IDS_AUTOMATCH_FORMAT_PLACEHOLDER_FIRST_NAME, new PlaceholderFirstName().Name));
+                    placeholders.Add(new PredefinedPlaceholderModel(Resources.IDS_AUTOMATCH_FORMAT_PLACEHOLDER_FIRST_NAME_LETTER, new PlaceholderFirstLetterFirstName().Name));
+                }
+                if (IsLastNameAvailable)
+                {
+                    placeholders.Add(new PredefinedPlaceholderModel(Resources.IDS_AUTOMATCH_FORMAT_PLACEHOLDER_LAST_NAME, new PlaceholderLastName().Name));
+                    placeholders.Add(new PredefinedPlaceholderModel(Resources.IDS_AUTOMATCH_FORMAT_PLACEHOLDER_LAST_NAME_LETTER, new PlaceholderFirstLetterLastName().Name));
+                }
+                if (IsAnyTextAvailable)
+                    placeholders.Add(new PredefinedPlaceholderModel(Resources.IDS_AUTOMATCH_FORMAT_PLACEHOLDER_ANY_TEXT, new PlaceholderAnyText().Name));
+                return placeholders;
+            }
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace ExchangeMigration.Console.Views.MailboxMatching
                     }
                     break;
 
-                case C2ExchangeMigration.Common.Settings.MatchingMode.Automatic:
+                case C2ExchangeMigration.Common.Settings.MatchingMode.Automatch:
                     m_matchIcon.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"/Images/users_automatic_thin.png", UriKind.Relative));
                     m_matchIcon.ToolTip = Properties.Resources.IDS_TOOLTIP_IMAGE_MATCHING_AUTO;
                     break;

@@ -48,7 +48,7 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
             }
             catch (Exception exc)
             {
-                CSingleton<CLogFile>.Instance.LogException(exc);
+                CSingletonT<CLogFile>.Instance.LogException(exc);
             }
         }
 
@@ -84,7 +84,7 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
             }
             catch (Exception exc)
             {
-                CSingleton<CLogFile>.Instance.LogException(exc);
+                CSingletonT<CLogFile>.Instance.LogException(exc);
             }
         }
 
