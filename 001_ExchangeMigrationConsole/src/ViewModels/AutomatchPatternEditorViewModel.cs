@@ -20,6 +20,7 @@ namespace ExchangeMigration.Console.ViewModels
         {
             m_dialogService = dialogService;
             CommandOk = new RelayCommand(OnCommandOk);
+            CommandOpenLearnMoreWebsite = new RelayCommand(OnCommandOpenLearnMoreWebsite);
         }
 
         public AutomatchPatternEditorViewModel(IDialogServiceEx dialogService, AutomatchPattern pattern)
@@ -31,6 +32,8 @@ namespace ExchangeMigration.Console.ViewModels
         }
 
         public RelayCommand CommandOk { get; private set; }
+
+        public RelayCommand CommandOpenLearnMoreWebsite { get; private set; }
 
         /// <summary>
         /// Set by the view: closes it with true.
@@ -73,6 +76,22 @@ namespace ExchangeMigration.Console.ViewModels
             }
 
             ActionFinish?.Invoke();
+        }
+
+        /// <summary>
+        /// Opens the help on automatch patterns; a failure is logged and shown.
+        /// </summary>
+        private void OnCommandOpenLearnMoreWebsite()
+        {
+            try
+            {
+                C2Common.HyperlinkNavigator.Open(C2WinUI.CHelpConfigLoader<C2ExchangeMigration.Common.Configuration.HelpConfig>.Load().UrlHelpAutomatchPattern);
+            }
+            catch (Exception ex)
+            {
+                CLogFile.Instance.LogException(ex);
+                m_dialogService.MessageBoxService.ShowError(Properties.Resources.IDS_EXCEPTION_FAILED_OPEN_COMMAND);
+            }
         }
     }
 }

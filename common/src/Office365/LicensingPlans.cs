@@ -29,15 +29,16 @@ namespace C2ExchangeMigration.Common.Office365
         };
 
         /// <summary>
-        /// The known display name of the plan, the plan name itself when unknown, or an empty
-        /// string for none.
+        /// The known display name of the plan (by its SKU), the plan name itself when unknown, or an
+        /// empty string for none.
         /// </summary>
         public static string ResolveName(string strPlanName)
         {
             if (string.IsNullOrEmpty(strPlanName))
                 return string.Empty;
 
-            return s_names.TryGetValue(strPlanName, out string strName) ? strName : strPlanName;
+            // A tenant's plan is named "tenant:SKU" (its AccountSkuId); the SKU names the plan.
+            return s_names.TryGetValue(strPlanName.Substring(strPlanName.LastIndexOf(':') + 1), out string strName) ? strName : strPlanName;
         }
     }
 }

@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using C2Common.Crypt;
 using C2ExchangeMigration.Common.Settings.Connections;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Automatch;
 using C2Wpf.Common.Mvvm;
 using ExchangeMigration.Console.Models.MailboxMatching;
+using ExchangeMigration.Console.Models.Office365;
 using ExchangeMigration.Console.Services;
+using ExchangeMigration.Console.Services.Office365;
 using ExchangeMigration.Console.ViewModels;
 using ExchangeMigration.Console.ViewModels.MailboxMatching;
 using ExchangeMigration.Tests.MailServers;
@@ -67,7 +70,7 @@ namespace ExchangeMigration.Tests.ViewModels
 
         [Theory]
         [InlineData("{FirstName}_{LastName}@contoso.com", true)]
-        [InlineData("{FirstLetterFirstName}.{LastName}@{TargetDomain}", true)]
+        [InlineData("{FirstNameLetter}.{LastName}@{TargetDomain}", true)]
         [InlineData("{FirstName}{LastName}", false)]
         public void EmailFormatIsTakenOnlyWhenItGivesAnAddress(string strPattern, bool bTaken)
         {
@@ -161,6 +164,48 @@ namespace ExchangeMigration.Tests.ViewModels
                 Assert.Equal("anna.smith@contoso.com", results["anna@source.com"].EmailAddress);
                 Assert.IsType<TargetMatchingNoneModel>(results["zed@source.com"]);
             }
+        }
+
+        /// <summary>
+        /// On an Office 365 target, with the tenant licensing the job list gives the editor: a plan assigned to a
+        /// new mailbox takes one of its licences, "don't assign" gives it back and turns the row off, and a refresh
+        /// reads the tenant's counts again (in the progress dialog, as the view runs it).
+        /// </summary>
+        [Fact]
+        public void LicencePlanIsAssignedDroppedAndRefreshed()
+        {
+            var target = Organizations.Fabrikam();
+            var job = new MigrationJobExchange(Guid.NewGuid()) { TargetConnectionID = target.ID };
+            var jobs = NewJobs();
+            jobs.StoreMigrationJob(job, new MigrationAssignments(new[] { new MigrationAssignment(Guid.NewGuid(), Jane(), new MigrationTargetMailboxNew(true) { EmailAddress = "jane.doe@fabrikam.com" }) }), false);
+            var stored = jobs.DownloadMigrationAssignments(job.UniqueID);
+            var updater = new TenantLicensingUpdater(Organizations.NewService());
+            var licensing = updater.DownloadTenantLicenseInfoAsync(target, CancellationToken.None).Result;
+            updater.DiscoverMailboxCreations(licensing, jobs, CancellationToken.None);
+            var dialogs = new GridDialogs { OnShow = vm =>
+            {
+                var progress = (DlgOperationProgressSimpleViewModel)vm;
+                var closed = new TaskCompletionSource<bool?>();
+                progress.OnViewModelClose += (s, e) => closed.TrySetResult(e.DialogResult);
+                progress.ExecuteOperation();
+                return closed.Task.Wait(10000) ? closed.Task.Result : null;
+            } };
+            var editor = new DlgMailboxMatchingEditorViewModel(MigrationType.PrimaryMailboxes, new MailboxCreationSettings(), new AutomatchSettings(), stored,
+                target, new ExchangeConnection(), jobs, Organizations.NewService(), dialogs, job.UniqueID, licensing, stored, new ConsoleSettingsService(null), "job", false);
+            var row = editor.CurrentAssignments.Single();
+            var e3 = editor.TenantLicensing.Plans.Single(p => p.PlanName == "fabrikam:ENTERPRISEPACK");
+            editor.Selection = editor.CurrentAssignments;
+
+            LicensingOptionModel option = new LicensingOptionPlanModel(new LicensePlan(e3.PlanID, e3.PlanName));
+            editor.CommandLicenseChange.Execute(option);
+            Assert.Equal((option, "Office 365 E3", 9, true, 1), (row.TargetMatching.LicensingOption, row.TargetMatching.LicensingOption.DisplayName, e3.AvailableLicensesCount, row.IsActive, editor.TotalUserCreateCount));
+            editor.CommandLicenseChange.Execute(option = new LicensingOptionNoneModel());
+            Assert.Equal((option, 10, false, 1), (row.TargetMatching.LicensingOption, e3.AvailableLicensesCount, row.IsActive, editor.TotalNotMatchedCount));
+            editor.CommandRefreshLicense.Execute(null);
+
+            jobs.RemoveMigrationJob(job.UniqueID);
+            Assert.Equal((0, null), (dialogs.Messages.Count, ((DlgOperationProgressSimpleViewModel)dialogs.Shown.Single()).Exception));
+            Assert.Equal((17, 14, 10), (editor.TenantLicensing.TotalLicensesCount, editor.TenantLicensing.AvailableLicensesCount, e3.AvailableLicensesCount));
         }
     }
 }
