@@ -54,7 +54,8 @@ namespace ExchangeMigration.Console.Csv
                     {
                         LineNumber = number,
                         LoginOrEmail = GetValue(row, EnumCsvColumn.LOGIN_EMAIL),
-                        Password = GetValue(row, EnumCsvColumn.PASSWORD),
+                        // Spaces around a password are part of it.
+                        Password = GetValue(row, EnumCsvColumn.PASSWORD, false),
                         FirstName = GetValue(row, EnumCsvColumn.FIRST_NAME),
                         LastName = GetValue(row, EnumCsvColumn.LAST_NAME),
                         DisplayName = GetValue(row, EnumCsvColumn.DISPLAY_NAME),
@@ -81,9 +82,9 @@ namespace ExchangeMigration.Console.Csv
         }
 
         /// <summary>
-        /// An unmapped column or a short row gives an empty value.
+        /// An unmapped column or a short row gives an empty value; a value is trimmed unless bTrim is false.
         /// </summary>
-        private string GetValue(string[] row, EnumCsvColumn column)
+        private string GetValue(string[] row, EnumCsvColumn column, bool bTrim = true)
         {
             int index;
             if (!m_parsingSettings.CsvColumnsDicionary.TryGetValue(column, out index) || index < 0 || index >= row.Length)
@@ -91,7 +92,7 @@ namespace ExchangeMigration.Console.Csv
                 return string.Empty;
             }
 
-            return row[index].Trim();
+            return bTrim ? row[index].Trim() : row[index];
         }
     }
 }

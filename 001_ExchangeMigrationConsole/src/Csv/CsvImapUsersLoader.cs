@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 using C2Common;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings;
@@ -47,30 +45,10 @@ namespace ExchangeMigration.Console.Csv
         /// </summary>
         public void ParseCsvFile()
         {
-            List<CsvRowDescriptor> rows = new List<CsvRowDescriptor>();
-            if (!string.IsNullOrEmpty(m_parsingSettings.CsvFilePath) && File.Exists(m_parsingSettings.CsvFilePath))
-            {
-                using (FileStream fs = new FileStream(m_parsingSettings.CsvFilePath, FileMode.Open, FileAccess.Read))
-                {
-                    int firstLine = m_parsingSettings.FileHasHeaders ? 1 : 0;
-                    long number = firstLine;
-                    foreach (string[] row in new CsvReader(fs, Encoding.GetEncoding(m_parsingSettings.EncodingName), m_parsingSettings.DelimiterCharacter, m_parsingSettings.QualifierCharacter)
-                        .ReadCsv().Skip(firstLine).ToList())
-                    {
-                        rows.Add(new CsvRowDescriptor
-                        {
-                            LineNumber = ++number,
-                            LoginOrEmail = GetValue(row, EnumCsvColumn.LOGIN_EMAIL).Trim(),
-                            // Spaces around a password are part of it.
-                            Password = GetValue(row, EnumCsvColumn.PASSWORD),
-                            FirstName = GetValue(row, EnumCsvColumn.FIRST_NAME).Trim(),
-                            LastName = GetValue(row, EnumCsvColumn.LAST_NAME).Trim(),
-                            DisplayName = GetValue(row, EnumCsvColumn.DISPLAY_NAME).Trim(),
-                            MatchedToEmail = GetValue(row, EnumCsvColumn.MATCH_WITH).Trim()
-                        });
-                    }
-                }
-            }
+            // The rows are read as the already-matched users' file is: the same columns.
+            var reader = new CsvAlreadyMatchedUsersLoader(m_parsingSettings, MigrationType.PrimaryMailboxes);
+            reader.ParseCsvFile();
+            List<CsvRowDescriptor> rows = reader.Result;
 
             foreach (CsvRowDescriptor row in rows)
             {
@@ -102,16 +80,5 @@ namespace ExchangeMigration.Console.Csv
                 EmptyColumnsList.Add(column);
         }
 
-        /// <summary>
-        /// An unmapped column or a short row gives an empty value.
-        /// </summary>
-        private string GetValue(string[] row, EnumCsvColumn column)
-        {
-            int index;
-            if (!m_parsingSettings.CsvColumnsDicionary.TryGetValue(column, out index) || index < 0 || index >= row.Length)
-                return string.Empty;
-
-            return row[index];
-        }
     }
 }
