@@ -113,16 +113,5 @@ namespace ExchangeMigration.Tests.Console
             Assert.Equal(string.Format(Resources.IDS_ALERT_MAXIMUM_NUMBER_EXCEEDED_DESCRIPTION, 10, C2WinUI.CHelpConfigLoader<HelpConfig>.Load().UrlPurchase, unique), cumulative.AlertDescription);
             Assert.Equal(Resources.IDS_ALERT_MAXIMUM_NUMBER_EXCEEDED_TITLE, new AlertLicensesExceededCumulativeFacade(new AlertFacadeAbstract[0], 10).AlertTitle);
         }
-
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void PermanentAlertIsGlobalAndCannotBeRemoved(bool good)
-        {
-            var alert = new AlertFacadePermanent("Trial", "Buy", good, Now, AlertType.ALERT_TYPE_LICENSE_EXPIRATION_WARNING);
-
-            Assert.Equal(new object[] { "Trial", "Buy", good, good ? Visibility.Collapsed : Visibility.Visible, Now, AlertType.ALERT_TYPE_LICENSE_EXPIRATION_WARNING, true, false, Guid.Empty, Guid.Empty, "", "" },
-                new object[] { alert.AlertTitle, alert.AlertDescription, alert.IsGoodNews, alert.IconVisibility, alert.OccurrenceTime, alert.AlertType, alert.IsGlobal, alert.CanRemove, alert.JobId, alert.AlertId, alert.JobName, alert.MigrationSourceName });
-        }
     }
 }

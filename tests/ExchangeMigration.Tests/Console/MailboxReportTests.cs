@@ -96,15 +96,16 @@ namespace ExchangeMigration.Tests.Console
         {
             var facade = new MigrationJobStatisticsFacade(Guid.NewGuid());
             Assert.Equal("N/A", facade.BytesPerSecond);
+            var start = new DateTime(2026, 3, 2, 8, 0, 0);
 
             facade.Update(new MigrationsJobStatistics(Guid.NewGuid(), false)
             {
-                Condition = new MigrationJobCondition(MigrationStatus.InProgress, false) { StartTime = DateTime.Now.AddMinutes(-75) },
+                Condition = new MigrationJobCondition(MigrationStatus.InProgress, false) { StartTime = start, FinishTime = start.AddMinutes(75) },
                 MailboxesItemCount = 200, MigratedItemCount = 90, ExcludedItemCount = 5, FailedItemCount = 5,
                 CurrentBytesPerSecond = 2048, TimeLeft = new TimeSpan(1, 2, 30, 0),
             });
 
-            Assert.Equal(new object[] { 50, "2 KB/s", "1.02:30", "0 days 1 hours 15 minutes", "N/A" },
+            Assert.Equal(new object[] { 50, "2 KB/s", "1.02:30", "0 days 1 hours 15 minutes", start.AddMinutes(75).ToString() },
                 new object[] { facade.Percentage, facade.BytesPerSecond, facade.TimeLeft, facade.Duration, facade.FinishTime });
         }
 

@@ -41,7 +41,8 @@ namespace ExchangeMigration.Tests.Forms
                 var week = new ScheduleForWeek();
                 if (bHours)
                     ChooseAll(week);
-                weeks.Add((byte)weeks.GetWeekNumber(DateTime.Now), week);
+                for (byte number = 1; number <= 53; ++number)
+                    weeks.Add(number, week);
                 schedule = weeks;
             }
             var ctrl = new CCtrlWeeklySchedulerWithRecursion { Value = schedule };
@@ -61,13 +62,15 @@ namespace ExchangeMigration.Tests.Forms
             {
                 var schedule = new ScheduleForEveryWeek();
                 schedule[DayOfWeek.Monday, 9] = true;
+                DateTime stop = DateTime.Today.AddYears(1);
+                schedule.StopSchedule = stop;
                 dlg.Value = schedule;
                 var messages = Ui.Drive(() => dlg.ShowDialog(), DialogResult.OK, () => Ui.Field<Button>(dlg, "m_wndButtonOK").PerformClick());
                 Assert.Empty(messages);
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
                 var result = Assert.IsType<ScheduleForEveryWeek>(dlg.Value);
                 Assert.True(result[DayOfWeek.Monday, 9]);
-                Assert.Equal(new DateTime(DateTime.Today.AddYears(1).Year, DateTime.Today.AddYears(1).Month, DateTime.Today.AddYears(1).Day, 23, 59, 59), result.StopSchedule);
+                Assert.Equal(stop.AddHours(23).AddMinutes(59).AddSeconds(59), result.StopSchedule);
             }
         }
     }

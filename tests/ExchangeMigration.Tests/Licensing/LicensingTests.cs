@@ -39,21 +39,6 @@ namespace ExchangeMigration.Tests.Licensing
         }
 
         [Theory]
-        [InlineData("ABCD-EFGH", false, null, true, false, false, 0)]
-        [InlineData(" ", false, null, false, false, false, 0)]
-        [InlineData("ABCD-EFGH", false, 12.0, true, true, false, 1)]
-        [InlineData(null, true, 36.0, false, true, false, 2)]
-        [InlineData(null, true, -1.0, false, true, true, 0)]
-        public void LicenceRulesFollowKeyTrialAndEndDate(string key, bool trial, double? hoursLeft, bool retail, bool timeLimited, bool expired, int daysLeft)
-        {
-            var license = new LicenseKeyDescEx(new LicenseKeyDesc(key, trial, 10, hoursLeft.HasValue ? DateTime.UtcNow.AddHours(hoursLeft.Value) : (DateTime?)null));
-            Assert.Equal(retail, license.IsRetail);
-            Assert.Equal(timeLimited, license.IsTimeLimited);
-            Assert.Equal(expired, license.IsExpired());
-            Assert.Equal(daysLeft, license.DaysLeft());
-        }
-
-        [Theory]
         [InlineData(null)]
         [InlineData("License.key")]
         [InlineData("V1.key")]

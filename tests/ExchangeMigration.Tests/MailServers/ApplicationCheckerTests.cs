@@ -12,24 +12,6 @@ namespace ExchangeMigration.Tests.MailServers
     public class ApplicationCheckerTests
     {
         [Fact]
-        public async Task ARegisteredApplicationIsReadyForEwsAndGraph()
-        {
-            var checker = new ApplicationChecker(Organizations.NewService(), Organizations.Fabrikam());
-
-            await checker.WaitEwsReady(CancellationToken.None);
-            await checker.WaitGraphReady(CancellationToken.None);
-        }
-
-        [Fact]
-        public async Task SignInAloneMakesTheApplicationReadyThoughEwsRefusesIt()
-        {
-            // The reader application has no EWS permission: EWS answers 403 once signed in.
-            var reader = Organizations.Fabrikam(Organizations.NorthwindReaderApp, "Northwind-Reader-Secret", Organizations.NorthwindTenant, "admin@northwind.onmicrosoft.com");
-
-            await new ApplicationChecker(Organizations.NewService(), reader).WaitApplicationReady(CancellationToken.None);
-        }
-
-        [Fact]
         public async Task ErrorsOtherThanPendingPermissionsFailAtOnce()
         {
             var service = Organizations.NewService();

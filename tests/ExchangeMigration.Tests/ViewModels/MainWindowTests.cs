@@ -20,12 +20,13 @@ namespace ExchangeMigration.Tests.ViewModels
     public class MainWindowTests
     {
         /// <summary>
-        /// Hands the caption rule a licence built by the test (the console's own licensing always refuses).
+        /// Hands the start a licence built by the test (the console's own licensing always refuses) on reload only.
         /// </summary>
         class BuiltLicence : ILicensingServiceConsole
         {
-            public LicenseKeyDescEx License { get; set; }
-            public Task<LicenseKeyDescEx> ReloadLicense(CancellationToken cancellation) => Task.FromResult(License);
+            public LicenseKeyDescEx Reloaded;
+            public LicenseKeyDescEx License => null;
+            public Task<LicenseKeyDescEx> ReloadLicense(CancellationToken cancellation) => Task.FromResult(Reloaded);
             public Task<LicenseKeyDesc> RefreshLicense(CancellationToken cancellation) => throw new NotSupportedException();
             public Task<LicenseKeyDesc> ActivateLicenseKey(string licenseKey, CancellationToken cancellation) => throw new NotSupportedException();
         }
@@ -37,17 +38,25 @@ namespace ExchangeMigration.Tests.ViewModels
                 NewJobs(), new MailboxMigrationsService(new MailboxMigrationsProviderManager()), settings, dialogs, licensing, Certificates);
         }
 
-        static async Task<string> CaptionAtStart(ILicensingServiceConsole licensing)
+        /// <summary>
+        /// Loads the window as the view does; a fatal error at start would shut the console down.
+        /// </summary>
+        static async Task<string> CaptionAtStart(ILicensingServiceConsole licensing, Dialogs dialogs)
         {
-            var window = Window(licensing, new Dialogs());
+            var window = Window(licensing, dialogs);
+            bool bShutDown = false;
+            window.ShudownApplication = () => bShutDown = true;
             await window.OnWindowLoaded();
+            Assert.False(bShutDown, string.Join("\n", dialogs.Messages));
             return window.WindowCaption.Substring((ApplicationInfo.Name + " " + ApplicationInfo.Version).Length);
         }
 
         [Fact]
         public async Task RefusedLicenceLeavesTheWindowNotLicensed()
         {
-            Assert.Equal(Resources.IDS_CAPTION_MAIN_WINDOW_NOT_LICENSED, await CaptionAtStart(Licence()));
+            var dialogs = new Dialogs();
+            Assert.Equal(Resources.IDS_CAPTION_MAIN_WINDOW_NOT_LICENSED, await CaptionAtStart(Licence(), dialogs));
+            Assert.StartsWith(Resources.IDS_LICENSE_CANNOT_DOWNLOAD, Assert.Single(dialogs.Messages));
         }
 
         [Theory]
@@ -63,7 +72,7 @@ namespace ExchangeMigration.Tests.ViewModels
             var license = new LicenseKeyDescEx(new LicenseKeyDesc(key, key == null, 10, hoursLeft.HasValue ? DateTime.UtcNow.AddHours(hoursLeft.Value) : (DateTime?)null));
 
             string expected = caption == null ? "" : string.Format(Resources.ResourceManager.GetString(caption), 2);
-            Assert.Equal(expected, await CaptionAtStart(new BuiltLicence { License = license }));
+            Assert.Equal(expected, await CaptionAtStart(new BuiltLicence { Reloaded = license }, new Dialogs()));
         }
     
         /// <summary>
