@@ -6,6 +6,24 @@ namespace ExchangeMigration.Console.Properties {
     public partial class Resources {
         
         /// <summary>
+        ///   Looks up a localized string similar to Propose a new mailbox when no target user is found.
+        /// </summary>
+        public static string IDS_AUTOMATCH_OPTIONS_ENABLE_MAILBOX_CREATION {
+            get {
+                return ResourceManager.GetString("IDS_AUTOMATCH_OPTIONS_ENABLE_MAILBOX_CREATION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Match again mailboxes that already have a target.
+        /// </summary>
+        public static string IDS_AUTOMATCH_OPTIONS_REMATCH_MAILBOXES {
+            get {
+                return ResourceManager.GetString("IDS_AUTOMATCH_OPTIONS_REMATCH_MAILBOXES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Credentials.
         /// </summary>
         public static string IDS_CONNECTION_PAGE_EWS_CREDENTIALS_NAME {

@@ -167,6 +167,55 @@ namespace ExchangeMigration.Tests.ViewModels
         }
 
         /// <summary>
+        /// Automatch from the editor with the options dialog's two check boxes ticked (and its patterns dialog taken):
+        /// a matched row is matched again by the pattern and a row without a target user gets a new mailbox.
+        /// </summary>
+        [Fact]
+        public void AutomatchOptionsRematchAndProposeNewMailboxes()
+        {
+            var pattern = new AutomatchPattern();
+            pattern.SentenceSource.AddRange(new ExchangeMigration.Console.Automatch.PlaceholdersExtractor().ExtractPlaceholdersFromText("{FirstName}{LastName}"));
+            pattern.SentenceTarget.AddRange(pattern.SentenceSource);
+            var automatch = new AutomatchSettings();
+            automatch.Patterns.Add(pattern);
+            var job = new MigrationJobExchange(Guid.NewGuid());
+            var anna = new MigrationSourceMailboxExchange(Guid.NewGuid(), "anna@source.com") { FirstName = "Anna", LastName = "Smith" };
+            var zed = new MigrationSourceMailboxExchange(Guid.NewGuid(), "zed@source.com") { FirstName = "Zed", LastName = "Nobody" };
+            var jobs = NewJobs();
+            jobs.StoreMigrationJob(job, new MigrationAssignments(new[] { new MigrationAssignment(Guid.NewGuid(), anna, new MigrationTargetMailboxExchange(Guid.NewGuid(), "bob.jones@contoso.com")), new MigrationAssignment(Guid.NewGuid(), zed) }), false);
+            var stored = jobs.DownloadMigrationAssignments(job.UniqueID);
+            var dialogs = new FillingDialogs();
+            dialogs.Fill = vm =>
+            {
+                if (vm is DlgAutomatchOptionsViewModel options)
+                {
+                    options.RematchMailboxes = options.EnableMailboxCreation = true;
+                    options.CommandAutomatchPatternOptions.Execute(null);
+                }
+                else if (vm is DlgAutomatchPatternOptionsViewModel patterns)
+                    patterns.CommandOk.Execute(null);
+                else
+                {
+                    var process = (DlgMailboxAutomatchingProcessViewModel)vm;
+                    process.ExecuteOperation();
+                    SpinWait.SpinUntil(() => !process.IsRunnning && (process.IsOkVisible || process.IsCloseVisible), 20000);
+                }
+                return true;
+            };
+            var editor = new DlgMailboxMatchingEditorViewModel(MigrationType.PrimaryMailboxes, new MailboxCreationSettings(), automatch, stored,
+                Contoso(), new ExchangeConnection(), jobs, Organizations.NewService(), dialogs, job.UniqueID, null, stored, new ConsoleSettingsService(null), "job", false);
+
+            editor.CommandAutomatchAll.Execute(null);
+
+            jobs.RemoveMigrationJob(job.UniqueID);
+            Assert.Empty(dialogs.Inner.Messages);
+            Assert.Equal((true, true), (editor.AutomatchSettings.RematchMailboxes, editor.AutomatchSettings.EnableMailboxCreation));
+            var rows = editor.CurrentAssignments.ToDictionary(r => ((MigrationSourceMailbox)r.MigrationSource).EmailAddress, r => r.TargetMatching);
+            Assert.Equal("anna.smith@contoso.com", rows["anna@source.com"].EmailAddress);
+            Assert.Equal("z.nobody@contoso.com", Assert.IsType<TargetMatchingNewMailboxModel>(rows["zed@source.com"]).EmailAddress, StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// On an Office 365 target, with the tenant licensing the job list gives the editor: a plan assigned to a
         /// new mailbox takes one of its licences, "don't assign" gives it back and turns the row off, and a refresh
         /// reads the tenant's counts again (in the progress dialog, as the view runs it).

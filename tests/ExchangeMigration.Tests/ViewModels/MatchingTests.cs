@@ -6,6 +6,7 @@ using C2ExchangeMigration.Common.Exceptions;
 using C2ExchangeMigration.Common.Settings;
 using ExchangeMigration.Console;
 using ExchangeMigration.Console.Models.MailboxMatching;
+using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.ViewModels;
 using ExchangeMigration.Console.ViewModels.MailboxMatching;
 using ExchangeMigration.Tests.MailServers;
@@ -78,6 +79,34 @@ namespace ExchangeMigration.Tests.ViewModels
             Assert.Equal(bAccepted, error == null);
             if (!bAccepted)
                 Assert.IsType<ConnectionDiscrepancyException>(error.InnerException);
+        }
+
+        /// <summary>
+        /// Verify in the typed-address editor, its dialog played as its view plays it: the check runs when shown, a
+        /// warning stays on show with the dialog open, and the dialog's button closes it without an error message.
+        /// </summary>
+        [Fact]
+        public void VerifyShowsItsWarningUntilTheUserClosesTheDialog()
+        {
+            var shown = (CheckActionState.NotStarted, "", (bool?)null);
+            var dialogs = new GridDialogs { OnShow = vm =>
+            {
+                var verification = (DlgTargetMatchingVerificationViewModel)vm;
+                bool? result = null;
+                verification.OnViewModelClose += (s, e) => result = e.DialogResult;
+                verification.ExecuteOperation();
+                SpinWait.SpinUntil(() => !verification.IsRunnning && verification.OperationState == CheckActionState.Warning, 20000);
+                shown = (verification.OperationState, verification.OperationDescription, result);
+                verification.CommandCancel.Execute(null);
+                return result;
+            } };
+            var editor = new DlgTargetMailboxAddressEditorViewModel("bob.jones@contoso.com", Organizations.Contoso(), Organizations.NewService(), dialogs, dialogs, true);
+
+            editor.CommandVerifyUserData.Execute(null);
+
+            var warning = string.Format(Resources.IDS_TARGET_MATCHING_VERIFICATION_WARNING, Resources.IDS_ARCHIVE_MAILBOX_CAPITALIZED, "bob.jones@contoso.com");
+            Assert.Equal((CheckActionState.Warning, warning, (bool?)null), shown);
+            Assert.Empty(dialogs.Messages);
         }
 
         [Theory]

@@ -23,6 +23,8 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
         private readonly bool m_bCanEditAttributes;
         private MailboxCreationSettings m_settingsMailboxCreation;
         private AutomatchSettings m_settingsAutomatch;
+        private bool m_bRematchMailboxes;
+        private bool m_bEnableMailboxCreation;
 
         public DlgAutomatchOptionsViewModel(MigrationType migrationType, IDialogServiceEx dialogService,
             MailboxCreationSettings settingsMailboxCreation, AutomatchSettings settingsAutomatch, bool? bMigrateUsingCSV,
@@ -33,6 +35,8 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
             m_dialogService = dialogService;
             m_settingsMailboxCreation = new MailboxCreationSettings(settingsMailboxCreation);
             m_settingsAutomatch = settingsAutomatch;
+            m_bRematchMailboxes = settingsAutomatch.RematchMailboxes;
+            m_bEnableMailboxCreation = settingsAutomatch.EnableMailboxCreation;
             MigrateUsingCSV = bMigrateUsingCSV;
             m_connectionTarget = connectionTarget;
             m_exchangeService = exchangeService;
@@ -44,6 +48,18 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
 
         public bool? MigrateUsingCSV { get; private set; }
 
+        public bool RematchMailboxes
+        {
+            get { return m_bRematchMailboxes; }
+            set { SetProperty(ref m_bRematchMailboxes, value); }
+        }
+
+        public bool EnableMailboxCreation
+        {
+            get { return m_bEnableMailboxCreation; }
+            set { SetProperty(ref m_bEnableMailboxCreation, value); }
+        }
+
         public RelayCommand CommandMailboxCreationOptions { get; private set; }
 
         public RelayCommand CommandAutomatchPatternOptions { get; private set; }
@@ -53,8 +69,13 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
             return new MailboxCreationSettings(m_settingsMailboxCreation);
         }
 
+        /// <summary>
+        /// The patterns dialog builds a new settings object, so the two check boxes are put in here.
+        /// </summary>
         public AutomatchSettings GetSettingsAutomatach()
         {
+            m_settingsAutomatch.RematchMailboxes = m_bRematchMailboxes;
+            m_settingsAutomatch.EnableMailboxCreation = m_bEnableMailboxCreation;
             return m_settingsAutomatch;
         }
 
