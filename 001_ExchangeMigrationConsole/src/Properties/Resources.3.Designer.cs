@@ -620,7 +620,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} will be matched to Mail User named {1}.&lt;br /&gt;Name: {2}&lt;br /&gt;Primary Email Address: {3}&lt;br /&gt;Office 365 account {4} license ({5})&lt;br /&gt;Domain: {6}&lt;br /&gt;Organizational unit: {7}&lt;br /&gt;User principal name: {8}&lt;br /&gt;distinguished name: {9}&lt;br /&gt;Object Guid: {10}&lt;br /&gt; SMTP addresses: &lt;br /&gt;{11}.
+        ///   Looks up a localized string similar to Will be matched to Mail User.&lt;br /&gt;User principal name: {0}.
         /// </summary>
         public static string IDS_FMT_MATCHING_DESCRIPTION_MAIL_USER_MATCHED_EXCHANGE {
             get {
@@ -629,7 +629,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to the target mailbox will be matched to a mail user named {0}&lt;br /&gt;published in the Office365 account: {1}&lt;br /&gt;Office 365 account {2} license ({3})&lt;br /&gt;database: {4}&lt;br /&gt;Active directory domain: {5}&lt;br /&gt;Active directory organizational unit: {6}&lt;br /&gt;Office365 object Guid: {7}&lt;br /&gt;Office365 user principal name: {8}&lt;br /&gt;Active directory distinguished name: {9}&lt;br /&gt;Active directory user principal name: {10}&lt;br /&gt;Active directory SamAccountName: {11}&lt;br /&gt;Active directory SIP: {12}&lt;br /&gt;SMTP addresses &lt;br /&gt;{13}
+        ///   Looks up a localized string similar to the target mailbox will be matched to a mail user&lt;br /&gt;Office365 user principal name: {0}.
         /// </summary>
         public static string IDS_FMT_MATCHING_DESCRIPTION_MAIL_USER_MATCHED_OFFICE365 {
             get {
@@ -638,8 +638,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0} will be matched to Mail User named {1}.
-        ///{2}.
+        ///   Looks up a localized string similar to Will be matched to Mail User named {0}..
         /// </summary>
         public static string IDS_FMT_MATCHING_PREVIEW_MAIL_USER_MATCHED {
             get {
@@ -846,7 +845,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Please map Email Login column of CSV file to {0} field..
+        ///   Looks up a localized string similar to Please map Email Login column of CSV file to Target email field..
         /// </summary>
         public static string IDS_IMPORT_MAILBOXES_FROM_CSV_FILE_EMAIL_VALIDATE {
             get {
@@ -1027,7 +1026,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to System found {0} issues..
+        ///   Looks up a localized string similar to System found issues..
         /// </summary>
         public static string IDS_INFO_BAD_NEWS_DISPLAY_COUNT {
             get {

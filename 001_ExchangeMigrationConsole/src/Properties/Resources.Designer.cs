@@ -129,7 +129,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 2415 Failed folder access denied. To resolve this issue, grant the user {0} &quot;reviewer&quot; permissions in the Exchange System Manager. Find the Public Folders root folder, right-click the folder, and then click Properties. In the Properties dialog box, click the Administrative Rights tab. .
+        ///   Looks up a localized string similar to 2415 Failed folder access denied. To resolve this issue, grant the user &quot;reviewer&quot; permissions in the Exchange System Manager. Find the Public Folders root folder, right-click the folder, and then click Properties. In the Properties dialog box, click the Administrative Rights tab. .
         /// </summary>
         public static string IDS_ALERT_FAILED_FOLDER_ACCESS_DENIED {
             get {
@@ -142,7 +142,7 @@ namespace ExchangeMigration.Console.Properties {
         ///1. In the Exchange Management Console, navigate to Toolbox &gt; Public Folder Management Console
         ///2. On the &quot;View&quot; menu of the Exchange Management Console window, click &quot;Advanced Features&quot; so that it is selected. 
         ///3. Right click on Root &gt; Properties &gt; Security tab
-        ///4. Select User &quot;{0}&quot; from Groups or Users and give permissions: &quot;Modify Permissions&quot; and &quot;Inherit to Sub folders&quot;, click OK.
+        ///4. Select the user from Groups or Users and give permissions: &quot;Modify Permissions&quot; and &quot;Inherit to Sub folders&quot;, click OK.
         ///5. Next, go to the &quot;Toolbox &gt; Public folder management console &quot;&gt; Public folders &gt; Recover de [rest of string was truncated]&quot;;.
         /// </summary>
         public static string IDS_ALERT_FAILED_FOLDER_ACCESS_DENIED_DETAILS_PLURAL {
@@ -155,8 +155,8 @@ namespace ExchangeMigration.Console.Properties {
         ///   Looks up a localized string similar to Resolving this issue:
         ///   
         ///1. Run the Exchange Management Console, navigate to Toolbox &gt; Public Folder Recovery Tool. When you're prompted to connect to Exchange Server, click &quot;Yes&quot;.
-        ///2. When you're prompted to enter your credentials, type username &amp; password for Administrator account, like &quot;{0}&quot; and click OK.
-        ///3. If you have more than one Exchange Server in your organization, you will get a list of servers hosting the Public Folder database. Choose the server {1} and click OK.
+        ///2. When you're prompted to enter your credentials, type username &amp; password for Administrator account and click OK.
+        ///3. If you have more than one Exchange Server in your organization, you will get a list of servers hosting the Public Folder database. Choose the server and click OK.
         ///4. Right-click &quot;Public&quot; and select &quot;Manage Administrative Permissions&quot;
         ///5. Click &quot;Build list&quot; button.
         ///6. Click comple [rest of string was truncated]&quot;;.
@@ -294,7 +294,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Job completed with error(s), {0} item(s) failed to migrate.
+        ///   Looks up a localized string similar to Job completed with error(s), item(s) failed to migrate.
         /// </summary>
         public static string IDS_ALERTS_FAILED_ITEM_TO_MIGRATE {
             get {
@@ -303,8 +303,8 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Completed with error(s). {0} item(s) in {1} mailbox(es) failed to migrate. {2}
-        ///For the details, please check the job log file &apos;{3}&apos;..
+        ///   Looks up a localized string similar to Completed with error(s). Item(s) in {0} mailbox(es) failed to migrate.
+        ///For the details, please check the job log file..
         /// </summary>
         public static string IDS_ALERTS_FAILED_ITEM_TO_MIGRATE_DETAILS_PLURAL {
             get {
@@ -313,8 +313,8 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Completed with error(s). {0} item(s) in mailbox of the user {1} failed to migrate. {2}
-        ///For the details, please check the job log file &apos;{3}&apos;..
+        ///   Looks up a localized string similar to Completed with error(s). Item(s) in mailbox of the user failed to migrate.
+        ///For the details, please check the job log file..
         /// </summary>
         public static string IDS_ALERTS_FAILED_ITEM_TO_MIGRATE_DETAILS_SING {
             get {
@@ -323,7 +323,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Job completed with error(s), {0} mailbox(es) failed to migrate.
+        ///   Looks up a localized string similar to Job completed with error(s), mailbox(es) failed to migrate.
         /// </summary>
         public static string IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE {
             get {
@@ -332,8 +332,8 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Completed with error(s). {0} mailbox(es) failed to migrate. {1}
-        ///For the details, please check the job log file &apos;{2}&apos;..
+        ///   Looks up a localized string similar to Completed with error(s). {0} mailbox(es) failed to migrate.
+        ///For the details, please check the job log file..
         /// </summary>
         public static string IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_PLURAL {
             get {
@@ -342,8 +342,8 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Mailbox with target email {0} failed to migrate. {1}
-        ///For the details, please check the job log file &apos;{2}&apos;..
+        ///   Looks up a localized string similar to Mailbox failed to migrate.
+        ///For the details, please check the job log file..
         /// </summary>
         public static string IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_SING {
             get {
@@ -425,7 +425,7 @@ namespace ExchangeMigration.Console.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Count of failed {0}.
+        ///   Looks up a localized string similar to Count of failed items.
         /// </summary>
         public static string IDS_ALERTS_SETTINGS_ITEMS_FAILED_COUNT {
             get {
