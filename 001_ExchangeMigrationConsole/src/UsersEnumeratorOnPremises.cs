@@ -28,6 +28,7 @@ namespace C2ExchangeMigration.Common
                 FirstName = u.FirstName,
                 LastName = u.LastName,
                 PrimarySmtpAddress = u.PrimarySmtpAddress,
+                IsMailUser = u.IsMailUser,
                 HasMailbox = !string.IsNullOrEmpty(u.PrimarySmtpAddress)
             }).ToList();
         }

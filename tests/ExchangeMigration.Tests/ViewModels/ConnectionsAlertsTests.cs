@@ -47,6 +47,24 @@ namespace ExchangeMigration.Tests.ViewModels
         }
 
         /// <summary>
+        /// Two failed mailboxes make one alert in the box, its title counting them and its text formatted.
+        /// </summary>
+        [Fact]
+        public void TwoFailedMailboxesMakeOneAlertWithTheirCount()
+        {
+            var alerts = NewAlerts(new C2ExchangeMigration.Common.Settings.AlertReportingConfiguration(new[] { AlertType.MailboxFailed }, true, false));
+            var archive = new MigrationAlertsArchive();
+            archive.GlobalAlerts.AddRange(new[] { "ann", "bob" }.Select(n => new MigrationAlertMailboxBase { AlertType = AlertType.MailboxFailed, SourceName = n + "@s.example" }));
+            alerts.UpdateAlerts(archive);
+            var box = new AlertsBadNewsGlobalViewModel(Organizations.NewService(), new ServiceConnections(), new GridDialogs(), alerts, new NoLicence(), new ConnectionsSourceTests.NoCertificates());
+
+            var failed = box.Alerts.Single(a => a.AlertType == AlertType.MailboxFailed);
+            Assert.Equal(ExchangeMigration.Console.Properties.Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE + " (2)", failed.AlertTitle);
+            Assert.Contains("2 mailbox(es)", failed.AlertDescription);
+            Assert.DoesNotContain("{", failed.AlertTitle + failed.AlertDescription);
+        }
+
+        /// <summary>
         /// The notification settings opened from the box: the count of latest bad news and an alert type turned off
         /// are stored on OK, and the box then shows what they let through.
         /// </summary>

@@ -120,6 +120,7 @@ namespace ExchangeMigration.Tests.ViewModels
             Assert.Equal((Resources.IDS_ALERTS_DETAILS_BAD_NEWS_TITLE, Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE + " (1)"), (details.WindowTitle, details.AlertTitle));
             Assert.StartsWith(Resources.IDS_ALERTS_FAILED_MAILBOX_TO_MIGRATE_DETAILS_SING + "<BR>", details.AlertFormattedDetails);
             Assert.Contains("Mailbox: ann@s.example<BR>", details.AlertFormattedDetails);
+            Assert.DoesNotContain("{", details.AlertTitle + details.AlertFormattedDetails);
         }
 
         [Fact]

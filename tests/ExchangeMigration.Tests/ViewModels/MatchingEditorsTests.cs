@@ -152,7 +152,8 @@ namespace ExchangeMigration.Tests.ViewModels
             var data = new ExchangeMigration.Console.Automatch.AutomatchProcessingData(new MailboxCreationSettings(), automatch, Organizations.Contoso(), true);
             var anna = new MailboxMatchingEntryModel(new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.NewGuid(), "anna@source.com") { FirstName = "Anna", LastName = "Smith" }));
             var zed = new MailboxMatchingEntryModel(new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.NewGuid(), "zed@source.com") { FirstName = "Zed", LastName = "Nobody" }));
-            data.SourceMailboxes.AddRange(new[] { anna, zed });
+            var erin = new MailboxMatchingEntryModel(new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.NewGuid(), "erin@source.com") { FirstName = "Erin", LastName = "Green" }));
+            data.SourceMailboxes.AddRange(new[] { anna, zed, erin });
 
             using (var process = new DlgMailboxAutomatchingProcessViewModel(data, Organizations.NewService(), new FillingDialogs(), MigrationType.PrimaryMailboxes))
             {
@@ -163,6 +164,9 @@ namespace ExchangeMigration.Tests.ViewModels
                 var results = process.MatchingResult.ToDictionary(r => ((MigrationSourceMailbox)r.MigrationSource).EmailAddress, r => r.TargetMailbox);
                 Assert.Equal("anna.smith@contoso.com", results["anna@source.com"].EmailAddress);
                 Assert.IsType<TargetMatchingNoneModel>(results["zed@source.com"]);
+                // Erin is a mail user of the target: skipped, with its description.
+                Assert.Equal((MatchingMode.Skipped, string.Format(ExchangeMigration.Console.Properties.Resources.IDS_FMT_MATCHING_DESCRIPTION_MAIL_USER_MATCHED_EXCHANGE, "erin.green@contoso.com")),
+                    (results["erin@source.com"].Description.Mode, results["erin@source.com"].Description.Details));
             }
         }
 

@@ -31,6 +31,7 @@ namespace EVVEREL.Powershell.Client.Services.Users
             FirstName = user.FirstName;
             LastName = user.LastName;
             PrimarySmtpAddress = user.Mailbox ? user.PrimarySmtpAddress : null;
+            IsMailUser = !user.Mailbox && !string.IsNullOrEmpty(user.PrimarySmtpAddress);
         }
 
         public Guid Guid { get; private set; }
@@ -41,5 +42,7 @@ namespace EVVEREL.Powershell.Client.Services.Users
         public string LastName { get; private set; }
         /// <summary>Null for a user without a mailbox.</summary>
         public string PrimarySmtpAddress { get; private set; }
+        /// <summary>A mail user: an external address and no mailbox.</summary>
+        public bool IsMailUser { get; private set; }
     }
 }
