@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Alerts;
 using C2ExchangeMigration.Common.Services;
@@ -154,12 +155,12 @@ namespace C2ExchangeMigration.Engine.Services
         }
 
         /// <summary>
-        /// A rescan lists the job's mailboxes again and migrates what is new. Here the stored
-        /// assignments are that list, so the listing ends at once and the job runs again, its
-        /// migrated mailboxes too, for their new items.
+        /// A rescan lists the job's mailboxes again and migrates what is new: the job runs again,
+        /// its migrated mailboxes too, for their new items.
         /// </summary>
         public void RescanJob(Guid jobID)
         {
+            ListSourceMailboxes(jobID);
             SetJobState(jobID, MigrationStatus.Migrating, mailbox => mailbox != MigrationStatus.DontMigrate);
         }
 
@@ -297,15 +298,42 @@ namespace C2ExchangeMigration.Engine.Services
             }
         }
 
-        /// <summary>
-        /// The service lists the job's source again; here the stored assignments are that list,
-        /// so the listing ends at once and leaves the job as it was.
-        /// </summary>
         public void RefreshMigrationAssignments(MigrationJob job)
         {
+            ListSourceMailboxes(job.UniqueID);
+        }
+
+        /// <summary>
+        /// Lists the job's source mailboxes by its filter through the discovery over the mail servers,
+        /// at once: new ones are added unmatched, those no longer listed are dropped unless they have
+        /// started, the rest stay. A CSV or IMAP job's list is its own, and a job whose source
+        /// connection is not stored has none to list.
+        /// </summary>
+        private void ListSourceMailboxes(Guid jobID)
+        {
+            MigrationJobExchange job;
+            Connection connection;
             lock (m_lock)
             {
-                FindJob(job.UniqueID);
+                job = Copy(FindJob(jobID) as MigrationJobExchange);
+                connection = m_sourceConnections.FirstOrDefault(c => c.ID == job?.SourceConnectionID);
+            }
+            if (job == null || job.MigrateFromCsv || connection == null)
+            {
+                return;
+            }
+
+            var found = new List<MigrationSource>();
+            new ServiceSourceMailboxDiscoveryCaller().Service.QueryMailboxesAsync(job.MigrationType, connection, job.MailboxesSearchSettings, found.Add, false, CancellationToken.None).GetAwaiter().GetResult();
+            Func<MigrationSource, string> key = source => source.GetType().Name + "|" + source.SourceID;
+            var listed = new HashSet<string>(found.Select(key));
+            lock (m_lock)
+            {
+                var stored = m_assignments[jobID];
+                UnregisterMigrationAssignments(jobID, stored.Where(a => !listed.Contains(key(a.MigrationSource))
+                    && DownloadMailboxStatisticsLocked(a.AssignmentID).Condition.Status == MigrationStatus.NotStarted).Select(a => a.AssignmentID).ToList());
+                var kept = new HashSet<string>(stored.Select(a => key(a.MigrationSource)));
+                stored.AddRange(found.Where(source => !kept.Contains(key(source))).Select(source => new MigrationAssignment(Guid.NewGuid(), source)));
             }
         }
 
@@ -336,12 +364,14 @@ namespace C2ExchangeMigration.Engine.Services
             return statistics;
         }
 
+        /// <summary>
+        /// A mailbox of a job not stored yet (a new job's wizard asks so) has not started.
+        /// </summary>
         public MigrationAssignmentStatistics DownloadMailboxStatistics(Guid jobID, Guid assignmentID)
         {
             lock (m_lock)
             {
-                FindJob(jobID);
-                return Copy(DownloadMailboxStatisticsLocked(assignmentID));
+                return m_jobConditions.ContainsKey(jobID) ? Copy(DownloadMailboxStatisticsLocked(assignmentID)) : new MigrationAssignmentStatistics(assignmentID);
             }
         }
 

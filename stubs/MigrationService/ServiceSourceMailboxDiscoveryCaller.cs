@@ -112,7 +112,7 @@ namespace C2ExchangeMigration.Engine.Services
                 case MailboxSearchUserOffice365 user:
                     return users.Where(u => Same(u, user.Mailbox)).Select(u => Primary(organization, u));
                 case MailboxSearchArchiveOffice365 archive:
-                    return users.Where(u => u.Archive && Same(u, archive.Mailbox)).Select(Archive);
+                    return users.Where(u => u.Archive && Same(u, archive.Mailbox)).Select(u => Archive(organization, u));
             }
 
             IEnumerable<OrgUser> selected = users.Where(u => Selects(filter, organization, u));
@@ -122,7 +122,7 @@ namespace C2ExchangeMigration.Engine.Services
                 if (type.HasFlag(MigrationType.PrimaryMailboxes))
                     sources.Add(Primary(organization, u));
                 if (type.HasFlag(MigrationType.ArchiveMailboxes) && u.Archive)
-                    sources.Add(Archive(u));
+                    sources.Add(Archive(organization, u));
                 return sources;
             });
         }
@@ -151,14 +151,26 @@ namespace C2ExchangeMigration.Engine.Services
             }
         }
 
+        /// <summary>
+        /// Office 365 filters name the mailboxes the discovery gave, by their directory user id.
+        /// </summary>
         private static bool Same(OrgUser user, MigrationSourceMailbox mailbox)
         {
-            return mailbox != null && Guid.TryParse(mailbox.SourceID, out Guid id) && id == user.MailboxGuid;
+            return mailbox != null && Guid.TryParse(mailbox.SourceID, out Guid id) && id == user.Id;
+        }
+
+        /// <summary>
+        /// An Office 365 source goes by its directory (Graph) user id, as the console looks it up;
+        /// an Exchange one by its mailbox GUID.
+        /// </summary>
+        private static Guid SourceId(Organization organization, OrgUser user)
+        {
+            return organization.IsOffice365 ? user.Id : user.MailboxGuid;
         }
 
         private static MigrationSource Primary(Organization organization, OrgUser user)
         {
-            return new MigrationSourceMailboxExchange(user.MailboxGuid, user.PrimarySmtpAddress)
+            return new MigrationSourceMailboxExchange(SourceId(organization, user), user.PrimarySmtpAddress)
             {
                 DisplayName = user.DisplayName ?? string.Empty,
                 FirstName = user.FirstName ?? string.Empty,
@@ -170,9 +182,9 @@ namespace C2ExchangeMigration.Engine.Services
             };
         }
 
-        private static MigrationSource Archive(OrgUser user)
+        private static MigrationSource Archive(Organization organization, OrgUser user)
         {
-            return new MigrationSourceMailboxArchive(user.MailboxGuid, user.PrimarySmtpAddress)
+            return new MigrationSourceMailboxArchive(SourceId(organization, user), user.PrimarySmtpAddress)
             {
                 DisplayName = user.DisplayName ?? string.Empty,
                 FirstName = user.FirstName ?? string.Empty,

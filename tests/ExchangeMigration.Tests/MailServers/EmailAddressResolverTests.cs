@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using C2ExchangeMigration.Common;
+using C2ExchangeMigration.Common.Settings;
 using ExchangeMigration.Console.Services;
+using ExchangeMigration.Console.ViewModels;
 using Microsoft.Graph;
 using Xunit;
 
@@ -34,6 +37,22 @@ namespace ExchangeMigration.Tests.MailServers
 
             Assert.Equal(new Dictionary<Guid, string> { { eve, "eve.adams@fabrikam.com" } }, addresses);
             Assert.Equal(new[] { "0/4" }, progress.Values);
+        }
+
+        /// <summary>
+        /// An Office 365 source as the job wizard's user picker lists it is found by its id through Graph.
+        /// </summary>
+        [Fact]
+        public async Task Office365SourceAddressIsRefreshedThroughGraph()
+        {
+            var dialogs = new ViewModels.GridDialogs();
+            var picker = new DlgOffice365UsersPickerViewModel(Organizations.Fabrikam(), Organizations.NewService(), dialogs, dialogs, string.Empty, false);
+            var eve = (MigrationSourceMailbox)(await picker.UsersPickerViewModel.DataSource.GetItemsAsync("eve", CancellationToken.None)).Cast<object>().Single();
+
+            var addresses = await new ServiceEmailAddressResolver(Organizations.NewService())
+                .ResolveEmailAddressesAsync(Organizations.Fabrikam(), new[] { Guid.Parse(eve.SourceID) }, new Progress(), CancellationToken.None);
+
+            Assert.Equal("eve.adams@fabrikam.com", addresses[Guid.Parse(eve.SourceID)]);
         }
 
         [Fact]

@@ -9,6 +9,7 @@ using C2ExchangeMigration.Common;
 using C2ExchangeMigration.Common.Settings;
 using C2ExchangeMigration.Common.Settings.Automatch;
 using C2ExchangeMigration.Common.Settings.Connections;
+using C2ExchangeMigration.Common.Settings.MailboxSearching;
 using C2ExchangeMigration.Common.Settings.Scheduler;
 using C2ExchangeMigration.Engine.Services;
 using C2Wpf.Common.Mvvm;
@@ -17,6 +18,7 @@ using ExchangeMigration.Console.Properties;
 using ExchangeMigration.Console.Services;
 using ExchangeMigration.Console.ViewModels;
 using ExchangeMigration.Console.ViewModels.Dialogs;
+using ExchangeMigration.Console.ViewModels.MailboxMatching;
 using ExchangeMigration.Console.ViewModels.Wizards;
 using ExchangeMigration.Console.ViewModels.Wizards.Jobs;
 using Xunit;
@@ -106,12 +108,9 @@ namespace ExchangeMigration.Tests.ViewModels
 
         static MigrationJobExchange Stored(MigrationJobsListViewModel list) => (MigrationJobExchange)new ServiceMigrationJobsManagementCaller().Service.DownloadMigrationJob(list.SelectedItem.ID);
 
-        static async Task<string> Discover(MigrationJobExchange job, Connection source)
-        {
-            var found = new List<MigrationSource>();
-            await new ServiceSourceMailboxDiscoveryCaller().Service.QueryMailboxesAsync(job.MigrationType, source, job.MailboxesSearchSettings, found.Add, false, CancellationToken.None);
-            return string.Join(" ", found.Select(s => s.SourceName));
-        }
+        // The mailboxes of the selected job as its grid shows them: target by source.
+        static string Mailboxes(MigrationJobsListViewModel list) => string.Join(" ", NewJobs().DownloadMigrationAssignments(list.SelectedItem.ID)
+            .Select(a => a.MigrationSource.SourceName + (a.MigrationTarget is MigrationTargetNone ? "" : ">" + a.MigrationTarget.TargetName)));
 
         [Fact]
         public void ExchangeJobIsStoredWithWhatEveryPageSet()
@@ -131,8 +130,53 @@ namespace ExchangeMigration.Tests.ViewModels
             Assert.Equal((10, 50L << 20), (stored.ConcurrentMigrationsCount, stored.AllowedMessageSize));
         }
 
+        /// <summary>
+        /// The matching page lists the source's mailboxes for a job not stored yet; the one given a target there is
+        /// stored matched, the others unmatched.
+        /// </summary>
         [Fact]
-        public async Task Office365JobSelectsTheUsersPickedForIt()
+        public void ExchangeJobIsStoredWithTheMatchesOfItsMatchingPage()
+        {
+            var source = OnPremises();
+            var target = Fabrikam();
+            var dialogs = new GridDialogs();
+            dialogs.OnShow = vm =>
+            {
+                if (vm is DlgOperationProgressSimpleViewModel progress)
+                {
+                    var closed = new TaskCompletionSource<bool?>();
+                    progress.OnViewModelClose += (s, e) => closed.TrySetResult(e.DialogResult);
+                    progress.ExecuteOperation();
+                    return closed.Task.Wait(20000) ? closed.Task.Result : null;
+                }
+                if (vm is DlgMailboxMatchingEditorViewModel editor)
+                {
+                    editor.Selection = editor.CurrentAssignments.Where(m => m.MigrationSource.SourceName == "anna.smith@contoso.com").ToList();
+                    editor.CommandEnterAddressManually.Execute(null);
+                    editor.CommandSave.Execute(null);
+                    return true;
+                }
+                if (vm is DlgTargetMailboxAddressEditorViewModel address)
+                {
+                    address.EmailAddress = "anna@fabrikam.com";
+                    return true;
+                }
+                return Walk(vm, "Matched", source, target, page =>
+                {
+                    (page as PageExchangeSourceMailboxesViewModel)?.CommandInsertAllUsers.Execute(null);
+                    (page as PageMailboxMatchingViewModel)?.CommandMailboxMatching.Execute(null);
+                });
+            };
+            var list = List(dialogs, source, target);
+
+            list.CommandNewExchangeMigrationJob.Execute(null);
+
+            Assert.Empty(dialogs.Messages);
+            Assert.Equal("Public Folders migadmin@contoso.com anna.smith@contoso.com>anna@fabrikam.com bob.jones@contoso.com carol.white@contoso.com", Mailboxes(list));
+        }
+
+        [Fact]
+        public void Office365JobSelectsTheUsersPickedForIt()
         {
             var source = Fabrikam(FabrikamSourceApp, "Fabrikam-Source-Secret");
             var target = Fabrikam();
@@ -149,7 +193,7 @@ namespace ExchangeMigration.Tests.ViewModels
 
             var stored = Stored(list);
             Assert.True(stored.MigrateFromOffice365);
-            Assert.Equal("eve.adams@fabrikam.com", await Discover(stored, source));
+            Assert.Equal("eve.adams@fabrikam.com", Mailboxes(list));
         }
 
         [Fact]
@@ -205,16 +249,21 @@ namespace ExchangeMigration.Tests.ViewModels
             Assert.Equal("anna@fabrikam.com", NewJobs().DownloadMigrationAssignments(list.SelectedItem.ID).Single().MigrationTarget.TargetName);
         }
 
+        /// <summary>
+        /// A job of all users edited to exclude an address filter lists its mailboxes again when stored.
+        /// </summary>
         [Fact]
-        public async Task EditedJobKeepsItsIdWithTheNewNameAndAddressFilter()
+        public void EditedJobKeepsItsIdWithTheNewNameAndAddressFilter()
         {
             var source = OnPremises();
             var target = Fabrikam();
             var job = new MigrationJobExchange(Guid.NewGuid()) { DisplayName = "Sales", SourceConnectionID = source.ID, TargetConnectionID = target.ID };
+            job.MailboxesSearchSettings.Conditions.Add(new MailboxSearchAllUsers());
+            new ServiceConnectionsSettingsCaller().Service.RegisterSourceConnection(source);
             NewJobs().StoreMigrationJob(job, new MigrationAssignments(), true);
             Func<DlgEmailAdressesEditorViewModel, string, bool?> ok = (d, s) => { d.EmailAddresses = s; return GridDialogs.Close(d, () => d.CommandOk.Execute(null)); };
             var dialogs = new GridDialogs { OnShow = vm => vm is DlgEmailAdressesEditorViewModel a ? ok(a, "anna.smith@contoso.com;not an address") ?? ok(a, "*smith@contoso.com")
-                : Walk(vm, "Sales and Finance", null, null, page => (page as PageExchangeSourceMailboxesViewModel)?.CommandInsertEmailAddresses.Execute(true)) };
+                : Walk(vm, "Sales and Finance", null, null, page => (page as PageExchangeSourceMailboxesViewModel)?.CommandInsertEmailAddresses.Execute(false)) };
             var list = List(dialogs, source, target);
             list.SelectedItem = list.MigrationJobs.Single(f => f.ID == job.UniqueID);
 
@@ -223,7 +272,7 @@ namespace ExchangeMigration.Tests.ViewModels
             Assert.Equal(string.Format(Resources.IDS_INVALID_EMAIL_ADDRESSES, "not an address" + Environment.NewLine), dialogs.Messages.Single());
             var stored = Stored(list);
             Assert.Equal((job.UniqueID, "Sales and Finance", target.ID), (stored.UniqueID, stored.DisplayName, stored.TargetConnectionID));
-            Assert.Equal("anna.smith@contoso.com", await Discover(stored, source));
+            Assert.Equal("migadmin@contoso.com bob.jones@contoso.com carol.white@contoso.com", Mailboxes(list));
         }
 
         /// <summary>
