@@ -325,7 +325,7 @@ namespace C2ExchangeMigration.Engine.Services
 
             var found = new List<MigrationSource>();
             new ServiceSourceMailboxDiscoveryCaller().Service.QueryMailboxesAsync(job.MigrationType, connection, job.MailboxesSearchSettings, found.Add, false, CancellationToken.None).GetAwaiter().GetResult();
-            Func<MigrationSource, string> key = source => source.GetType().Name + "|" + source.SourceID;
+            Func<MigrationSource, string> key = SourceMailboxDiscovery.Key;
             var listed = new HashSet<string>(found.Select(key));
             lock (m_lock)
             {

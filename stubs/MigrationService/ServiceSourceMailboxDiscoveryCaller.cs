@@ -192,7 +192,7 @@ namespace C2ExchangeMigration.Engine.Services
             };
         }
 
-        private static string Key(MigrationSource source)
+        internal static string Key(MigrationSource source)
         {
             return source.GetType().Name + "|" + source.SourceID;
         }
