@@ -167,6 +167,32 @@ namespace ExchangeMigration.Tests.ViewModels
         }
 
         /// <summary>
+        /// A file of already matched users against Contoso: a user with a mailbox is reused, and Dave Brown, who
+        /// has none, gets a mailbox enabled.
+        /// </summary>
+        [Fact]
+        public void AlreadyMatchedUsersFileEnablesAMailboxForAUserWithoutOne()
+        {
+            string strCsv = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(strCsv, "anna@source.com;anna.smith@contoso.com\ndave@source.com;dave.brown@contoso.com\n");
+            var columns = new CsvColumnAssociationsDictionary { [EnumCsvColumn.LOGIN_EMAIL] = 0, [EnumCsvColumn.MATCH_WITH] = 1 };
+            var automatch = new AutomatchSettings { UseFileMatching = true, FileMatchingSettings = new CsvFileParsingSettings(strCsv, "utf-8", ';', '"', false, columns) };
+            var data = new ExchangeMigration.Console.Automatch.AutomatchProcessingData(new MailboxCreationSettings(), automatch, Organizations.Contoso(), true);
+            data.SourceMailboxes.AddRange(new[] { "anna@source.com", "dave@source.com" }.Select(x => new MailboxMatchingEntryModel(new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.NewGuid(), x)))));
+
+            using (var process = new DlgMailboxAutomatchingProcessViewModel(data, Organizations.NewService(), new FillingDialogs(), MigrationType.PrimaryMailboxes))
+            {
+                process.ExecuteOperation();
+                SpinWait.SpinUntil(() => !process.IsRunnning && (process.IsOkVisible || process.IsCloseVisible), 20000);
+                System.IO.File.Delete(strCsv);
+
+                Assert.Null(process.Exception);
+                Assert.Equal(new[] { "Mailbox", "User" }, process.MatchingResult.Select(r => r.TargetMailbox.GetType().Name.Replace("TargetMatching", "").Replace("Model", "")));
+                Assert.Equal("dave.brown@contoso.com", ((TargetMatchingUserModel)process.MatchingResult[1].TargetMailbox).UserPrincipalName);
+            }
+        }
+
+        /// <summary>
         /// On an Office 365 target, with the tenant licensing the job list gives the editor: a plan assigned to a
         /// new mailbox takes one of its licences, "don't assign" gives it back and turns the row off, and a refresh
         /// reads the tenant's counts again (in the progress dialog, as the view runs it).

@@ -87,8 +87,9 @@ namespace ExchangeMigration.Console.Services.MailboxMatching
                             TargetMatchingModel targetModel = null;
                             bool bArchive = (assignment.MigrationTarget is MigrationTargetSmtpArchive);
                             // The file address may hold either the primary SMTP address or the
-                            // UPN, so both are compared without regard to case.
-                            UserDescription targetUser = (bArchive ? archiveTargets : primaryTargets).FirstOrDefault(mailbox => mailbox.PrimarySmtpAddress.Equals(targetFound.EmailAddress, StringComparison.OrdinalIgnoreCase) || mailbox.UserPrincipalName.Equals(targetFound.EmailAddress, StringComparison.OrdinalIgnoreCase));
+                            // UPN, so both are compared without regard to case; a user without a
+                            // mailbox has no primary address.
+                            UserDescription targetUser = (bArchive ? archiveTargets : primaryTargets).FirstOrDefault(mailbox => String.Equals(mailbox.PrimarySmtpAddress, targetFound.EmailAddress, StringComparison.OrdinalIgnoreCase) || String.Equals(mailbox.UserPrincipalName, targetFound.EmailAddress, StringComparison.OrdinalIgnoreCase));
 
 
                             if (targetUser == null)
