@@ -1,7 +1,7 @@
 // Stand-in for the maker's interop wrapper of secur32.dll (EVVEREL.Interop.Secur32): GetUserNameEx of the
-// process's user, as Windows gives it; off Windows there is no such name and the call throws.
+// process's user, as Windows gives it; where the call fails (outside a domain there is no user principal
+// name, and off Windows there is no secur32.dll) the name is empty.
 using System;
-using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -21,8 +21,15 @@ namespace EVVEREL.Interop
         {
             uint size = 1024;
             var name = new StringBuilder((int)size);
-            if (!GetUserNameExW(format, name, ref size))
-                throw new Win32Exception(Marshal.GetLastWin32Error());
+            try
+            {
+                if (!GetUserNameExW(format, name, ref size))
+                    return string.Empty;
+            }
+            catch (DllNotFoundException)
+            {
+                return string.Empty;
+            }
             return name.ToString();
         }
     }

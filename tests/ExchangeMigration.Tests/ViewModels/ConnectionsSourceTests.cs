@@ -160,6 +160,38 @@ namespace ExchangeMigration.Tests.ViewModels
         }
 
         /// <summary>
+        /// A new Exchange connection on a machine outside a domain, where Windows gives no user principal name: the
+        /// EWS account page and the MAPI service account page open empty, and the typed account is added over MAPI.
+        /// </summary>
+        [Fact]
+        public void NewMapiConnectionIsAddedWithTheTypedServiceAccount()
+        {
+            var dialogs = new GridDialogs();
+            dialogs.OnShow = vm => RunWizard(vm, page =>
+            {
+                if (page is PageExchangeProtocolViewModel protocol)
+                {
+                    Assert.Equal("", ((DlgConnectionWizardViewModel)vm).Pages.OfType<PageSourceExchangeAccountCredentialsViewModel>().Single().UserPrincipalName);
+                    protocol.IsSelectedProtocolMapi = true;
+                }
+                if (page is PageMapiServerConnectionViewModel server)
+                    (server.UseManualConnection, server.ExchangeServerName, server.ExchangeServerVersion) = (true, "ex01.contoso.com", 15);
+                if (page is PageMapiServiceAccountViewModel account)
+                {
+                    Assert.Equal("", account.ServiceAccountLogin);
+                    (account.ServiceAccountLogin, account.ServiceAccountPassword) = ("migadmin@contoso.com", "Contoso-Migration-1");
+                }
+            });
+            var dialog = Dialog(dialogs, false);
+
+            dialog.CommandAddNewExchangeConnection.Execute(null);
+
+            Assert.Empty(dialogs.Messages);
+            Assert.DoesNotContain("Failure", Steps);
+            Assert.Equal(("migadmin@contoso.com", "ex01.contoso.com"), (((MapiConnection)dialog.Connections.Single().Data).Username, ((MapiConnection)dialog.Connections.Single().Data).ServerInfo.FQDN));
+        }
+
+        /// <summary>
         /// A MAPI connection opens on its server and service account pages (the service account page asks Windows for
         /// the user's name only when none is stored); the checks install and start the MAPI service stand-in, log on
         /// to the server and check the account's groups. An unknown server fails the logon and the wizard stays open.
