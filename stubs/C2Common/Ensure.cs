@@ -1,4 +1,5 @@
-// Stand-in for the maker's C2Common.Ensure (also imported as C2.Patterns / EVVEREL.Patterns):
+// Stand-in for the maker's C2Common.Ensure (the first commit's C2.Patterns and EVVEREL.Patterns references
+// to it now name C2Common; neither namespace is declared):
 // argument guards that throw the standard argument exceptions.
 using System;
 

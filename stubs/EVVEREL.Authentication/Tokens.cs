@@ -1,4 +1,5 @@
-// Stand-in for the maker's EVVEREL.Authentication (also imported as C2.Authentication): the
+// Stand-in for the maker's EVVEREL.Authentication (the first commit's C2.* usings of it now name EVVEREL.*;
+// no C2.* namespace is declared): the
 // clouds, the access token and the token providers; tokens come from the directory stand-in
 // (MailServers.MailServerHost) and its refusals surface as MSAL's exceptions, as MSAL throws them.
 using System;

@@ -1,4 +1,5 @@
-// Stand-in for the maker's EVVEREL.Graph.Client (also imported as C2.Graph.Client): the Graph
+// Stand-in for the maker's EVVEREL.Graph.Client (the first commit's C2.* usings of it now name EVVEREL.*;
+// no C2.* namespace is declared): the Graph
 // client the console gets from IMigrationExchangeService.ConnectGraph and the authentication
 // provider it builds Microsoft.Graph clients with. Each request is authenticated through the
 // client's provider and its bearer token checked by the directory stand-in

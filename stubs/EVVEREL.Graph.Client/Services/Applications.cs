@@ -1,5 +1,5 @@
-// Stand-in for the maker's EVVEREL.Graph.Client.Services.Applications (also imported as
-// C2.Graph.Client.Services.Applications): registering the migration application in a tenant,
+// Stand-in for the maker's EVVEREL.Graph.Client.Services.Applications (the first commit's C2.* usings of it
+// now name EVVEREL.*; no C2.* namespace is declared): registering the migration application in a tenant,
 // finding and removing it, through the directory stand-in (MailServers.MailServerHost).
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-// Stand-in for the maker's EVVEREL.Powershell.Client.Services.Mailboxes (also imported as
-// C2.Powershell.Client.Services.Mailboxes): Get-Mailbox and Get-MailboxDatabase -Status.
+// Stand-in for the maker's EVVEREL.Powershell.Client.Services.Mailboxes (the first commit's C2.* using of it
+// now names EVVEREL.*; no C2.* namespace is declared): Get-Mailbox and Get-MailboxDatabase -Status.
 using System;
 using System.Collections.Generic;
 using System.Threading;
