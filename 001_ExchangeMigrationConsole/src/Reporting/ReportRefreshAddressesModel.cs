@@ -1,7 +1,12 @@
 using ExchangeMigration.Console.Services;
 using C2Common;
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using ExchangeMigration.Console.Properties;
 
 namespace ExchangeMigration.Console.Reporting
 {
@@ -76,6 +81,35 @@ namespace ExchangeMigration.Console.Reporting
         public int TargetAddressesTotalCount
         {
             get { return TargetAddressesRefreshed.Count + TargetAddressesNotChanged.Length + TargetAddressesManuallyMatched.Length + TargetAddressesNotCreated.Length + TargetAddressesNotFound.Count; }
+        }
+
+        /// <summary>
+        /// Writes the report as an HTML file to the Reports folder, as the automatch report is, and gives its
+        /// path: a table of the source addresses and one of the target addresses, each row with its outcome.
+        /// </summary>
+        public string CreateHtmlReport()
+        {
+            var html = new StringBuilder($"<html><head><meta charset=\"utf-8\"/></head><body><h2>{WebUtility.HtmlEncode(MigrationJobName)}</h2>");
+            void Table(string strConnection, int nTotal, params IEnumerable<string[]>[] rows)
+            {
+                html.Append($"<h3>{WebUtility.HtmlEncode(Resources.IDS_REPORT_UPDATE_EMAILS_HEADER_REFRESHED_NEW + ": " + strConnection)}</h3><table border=\"1\">");
+                foreach (var row in new[] { new[] { Resources.IDS_REPORT_UPDATE_EMAILS_HEADER_EMAIL, Resources.IDS_REPORT_UPDATE_EMAILS_HEADER_REFRESHED_OLD, "" } }.Concat(rows.SelectMany(x => x)).Concat(new[] { new[] { Resources.IDS_REPORT_UPDATE_EMAILS_CELL_TOTAL, "", nTotal.ToString() } }))
+                    html.Append("<tr>" + string.Concat(row.Select(x => "<td>" + WebUtility.HtmlEncode(x) + "</td>")) + "</tr>");
+                html.Append("</table>");
+            }
+            IEnumerable<string[]> Rows(IEnumerable<string> addresses, string strCell) => addresses.Select(x => new[] { x, "", strCell });
+            IEnumerable<string[]> Refreshed(IDictionary<string, string> addresses) => addresses.Select(x => new[] { x.Value, x.Key, Resources.IDS_REPORT_UPDATE_EMAILS_CELL_REFRESHED });
+
+            Table(SourceConnectionName, SourceAddressesTotalCount, Refreshed(SourceAddressesRefreshed), Rows(SourceAddressesNotChanged, Resources.IDS_REPORT_UPDATE_EMAILS_CELL_NOT_CHANGED),
+                Rows(SourceAddressesNotFound, Resources.IDS_REPORT_UPDATE_EMAILS_CELL_NOT_CHANGED_MISSING_MAILBOX));
+            Table(TargetConnectionName, TargetAddressesTotalCount, Refreshed(TargetAddressesRefreshed), Rows(TargetAddressesNotChanged, Resources.IDS_REPORT_UPDATE_EMAILS_CELL_NOT_CHANGED),
+                Rows(TargetAddressesManuallyMatched, Resources.IDS_REPORT_UPDATE_EMAILS_CELL_NOT_CHANGED_MANUAL_SMTP_MATCHING), Rows(TargetAddressesNotCreated, Resources.IDS_REPORT_UPDATE_EMAILS_CELL_NOT_CHANGED_NOT_CREATED),
+                TargetAddressesNotFound.Select(x => new[] { x.Key, "", x.Value.Message + " " + x.Value.Details }));
+
+            Directory.CreateDirectory(C2ExchangeMigration.Common.Directories.Reports);
+            string strFile = Path.Combine(C2ExchangeMigration.Common.Directories.Reports, $"RefreshAddresses {DateTime.Now:yyyy.MM.dd HH.mm.ss}.html");
+            File.WriteAllText(strFile, html.Append("</body></html>").ToString());
+            return strFile;
         }
 
         public class Descriptor

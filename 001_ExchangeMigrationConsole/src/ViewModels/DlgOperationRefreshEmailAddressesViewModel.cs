@@ -49,9 +49,12 @@ namespace ExchangeMigration.Console.ViewModels
             m_serviceAlerts = serviceAlerts;
         }
 
-        public int Processed { get; private set; }
+        private int m_nProcessed;
+        private int m_nTotal;
 
-        public int Total { get; private set; }
+        public int Processed { get => m_nProcessed; private set => SetProperty(ref m_nProcessed, value); }
+
+        public int Total { get => m_nTotal; private set => SetProperty(ref m_nTotal, value); }
 
         public ReportRefreshAddressesModel Report { get; private set; }
 
@@ -87,7 +90,7 @@ namespace ExchangeMigration.Console.ViewModels
             var targetManual = new List<string>();
             var targetNotCreated = new List<string>();
             var targetNotFound = new Dictionary<string, ReportRefreshAddressesModel.Descriptor>();
-            var targets = new List<MigrationTargetMailboxExchange>();
+            var targets = new List<(MigrationTargetMailbox Mailbox, Guid MailboxID)>();
             foreach (var assignment in m_assignments)
             {
                 // Manually matched targets keep their address; new mailboxes have none yet.
@@ -96,12 +99,15 @@ namespace ExchangeMigration.Console.ViewModels
                 else if (assignment.MigrationTarget is MigrationTargetMailboxNew created)
                     targetNotCreated.Add(assignment.MigrationSource.SourceName);
                 else if (assignment.MigrationTarget is MigrationTargetMailboxExchange target)
-                    targets.Add(target);
+                    targets.Add((target, target.MailboxID));
+                // An archive is refreshed by the id of the mailbox it belongs to.
+                else if (assignment.MigrationTarget is MigrationTargetMailboxArchive archive)
+                    targets.Add((archive, archive.MailboxID));
             }
             var targetFound = await ResolveAsync(m_targetConnection, targets.Select(x => x.MailboxID).Where(x => x != Guid.Empty).Distinct().ToList(), progress);
-            foreach (var target in targets)
+            foreach (var (target, mailboxID) in targets)
             {
-                if (!targetFound.TryGetValue(target.MailboxID, out var strAddress))
+                if (!targetFound.TryGetValue(mailboxID, out var strAddress))
                     targetNotFound[target.EmailAddress] = new ReportRefreshAddressesModel.Descriptor(Properties.Resources.IDS_REPORT_UPDATE_EMAILS_CELL_NOT_CHANGED_MISSING_MAILBOX, m_targetConnection.DisplayName);
                 else if (string.Equals(strAddress, target.EmailAddress, StringComparison.OrdinalIgnoreCase))
                     targetNotChanged.Add(strAddress);

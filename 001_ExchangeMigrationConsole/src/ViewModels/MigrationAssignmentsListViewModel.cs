@@ -1260,8 +1260,10 @@ namespace ExchangeMigration.Console.ViewModels
                 if (false == DialogService.ShowDialog(dlgProgress))
                     return;
 
-                // After a completed refresh, the job is reselected to reload the grid.
+                // After a completed refresh, the job is reselected to reload the grid, and the report is
+                // written to the Reports folder and opened, as the automatch report is.
                 OnMessageJobSelected(new MessageJobSelected(m_job));
+                System.Diagnostics.Process.Start(dlgProgress.Report.CreateHtmlReport());
             }
             catch (Exception ex)
             {
