@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using C2ExchangeMigration.Common;
@@ -32,12 +34,14 @@ namespace ExchangeMigration.Tests.ViewModels
         /// Stores the job with the assignment and another, selects the job, loads its rows as the updater does and
         /// selects the assignment's.
         /// </summary>
-        static MigrationAssignmentsListViewModel Grid(GridDialogs dialogs, MigrationJob job, MigrationAssignment assignment, EwsConnection target = null, AlertsService alerts = null)
+        static MigrationAssignmentsListViewModel Grid(GridDialogs dialogs, MigrationJob job, MigrationAssignment assignment, EwsConnection target = null, AlertsService alerts = null, Connection source = null)
         {
             var jobs = NewJobs();
             var connections = new ServiceConnections();
             if (target != null)
                 connections.RegisterTargetConnection(target);
+            if (source != null)
+                connections.RegisterSourceConnection(source);
             jobs.StoreMigrationJob(job, new MigrationAssignments(new[] { assignment, Assignment("bob.jones@contoso.com", null) }), false);
             var mailboxes = new MailboxMigrationsService(new MailboxMigrationsProviderManager());
             var grid = new MigrationAssignmentsListViewModel(dialogs, jobs, mailboxes, new ConsoleSettingsService(null), ExchangeService, connections, alerts ?? NewAlerts(), MainJobsListTests.Certificates);
@@ -101,6 +105,33 @@ namespace ExchangeMigration.Tests.ViewModels
 
             Assert.Equal(bMismatch, dialogs.Shown.Last() is DlgTemplateMessageBoxViewModel d && d.Description.Contains("does not match"));
             Assert.Equal(bMismatch ? MigrationStatus.Completed : MigrationStatus.NotStarted, NewJobs().DownloadMigrationMailboxStatistics(job.UniqueID, assignment.AssignmentID).Condition.Status);
+        }
+
+        /// <summary>
+        /// Refreshing all the job's addresses runs in its dialog as the view runs it; the report is written to the
+        /// Reports folder with a row per address and handed to the shell to open (here, with no browser, refused).
+        /// </summary>
+        [Fact]
+        public void RefreshedAddressesAreReportedInAnHtmlFile()
+        {
+            var (source, target) = (Organizations.Contoso(), Organizations.Fabrikam());
+            var job = new MigrationJobExchange(Guid.NewGuid()) { SourceConnectionID = source.ID, TargetConnectionID = target.ID };
+            var assignment = new MigrationAssignment(Guid.NewGuid(), new MigrationSourceMailboxExchange(Guid.Parse("4789f8cf-0e6e-4e6d-9917-e3b098e7cceb"), "anna.old@contoso.com"));
+            var dialogs = new GridDialogs { OnShow = vm =>
+            {
+                bool? result = null;
+                ((DlgOperationRefreshEmailAddressesViewModel)vm).OnViewModelClose += (s, e) => result = e.DialogResult;
+                ((DlgOperationRefreshEmailAddressesViewModel)vm).ExecuteOperation().Wait();
+                return result;
+            } };
+            Grid(dialogs, job, assignment, target, null, source);
+            Directory.CreateDirectory(Directories.Reports);
+            var earlier = Directory.GetFiles(Directories.Reports);
+
+            MessengerFactory.Default.Send(new MessageRefreshEmailAddresses(true));
+
+            string strReport = File.ReadAllText(Assert.Single(Directory.GetFiles(Directories.Reports).Except(earlier)));
+            Assert.Contains($"<td>anna.smith@contoso.com</td><td>anna.old@contoso.com</td><td>{WebUtility.HtmlEncode(Resources.IDS_REPORT_UPDATE_EMAILS_CELL_REFRESHED)}</td>", strReport);
         }
 
         [Fact]
