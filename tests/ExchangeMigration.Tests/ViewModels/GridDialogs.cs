@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using C2Wpf.Common.Mvvm;
 using C2Wpf.Controls.ViewModels;
@@ -41,6 +43,21 @@ namespace ExchangeMigration.Tests.ViewModels
             dialog.OnViewModelClose += (s, e) => result = e.DialogResult;
             command();
             return result;
+        }
+    }
+
+    /// <summary>
+    /// Runs what a BackgroundWorker posts one at a time and in order, as the WPF dispatcher does; the thread pool,
+    /// which a test has otherwise, may run a later progress report before an earlier one.
+    /// </summary>
+    internal sealed class OrderedSynchronizationContext : SynchronizationContext
+    {
+        private Task m_last = Task.FromResult(0);
+
+        public override void Post(SendOrPostCallback callback, object state)
+        {
+            lock (this)
+                m_last = m_last.ContinueWith(_ => callback(state), TaskScheduler.Default);
         }
     }
 }

@@ -94,6 +94,7 @@ namespace ExchangeMigration.Tests.ViewModels
                 var verification = (DlgTargetMatchingVerificationViewModel)vm;
                 bool? result = null;
                 verification.OnViewModelClose += (s, e) => result = e.DialogResult;
+                SynchronizationContext.SetSynchronizationContext(new OrderedSynchronizationContext());
                 verification.ExecuteOperation();
                 SpinWait.SpinUntil(() => !verification.IsRunnning && verification.OperationState == CheckActionState.Warning, 20000);
                 shown = (verification.OperationState, verification.OperationDescription, result);
@@ -124,6 +125,7 @@ namespace ExchangeMigration.Tests.ViewModels
             using (var verification = new DlgTargetOnPremisesMatchingVerificationViewModel(new GridDialogs(), target,
                 service.ConnectEwsAsync(connection, CancellationToken.None).Result, service.ConnectPsAsync(connection, CancellationToken.None).Result))
             {
+                SynchronizationContext.SetSynchronizationContext(new OrderedSynchronizationContext());
                 verification.ExecuteOperation();
                 SpinWait.SpinUntil(() => !verification.IsRunnning && verification.OperationState != CheckActionState.InProgress && verification.OperationState != CheckActionState.NotStarted, 20000);
                 Assert.Equal(bFound ? CheckActionState.Finished : CheckActionState.Warning, verification.OperationState);
