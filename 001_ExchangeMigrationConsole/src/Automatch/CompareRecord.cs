@@ -76,10 +76,9 @@ namespace ExchangeMigration.Console.Automatch
             if (CheckExactComplexPlaceholder(other.Pattern) && CheckExactComplexPlaceholder(this.Pattern))
             {
                 // The dynamic cast picks the TakeExactValue overload from the runtime type of the
-                // first placeholder, so Pattern[0] must be an exact e-mail or display name
-                // placeholder.
-                string str1 = this.TakeExactValue((dynamic)other.Pattern[0], other);
-                string str2 = this.TakeExactValue((dynamic)this.Pattern[0], this);
+                // first exact e-mail or display name placeholder in each pattern.
+                string str1 = this.TakeExactValue((dynamic)other.Pattern.First(x => x is PlaceholderExactEmail || x is PlaceholderExactDisplayName), other);
+                string str2 = this.TakeExactValue((dynamic)this.Pattern.First(x => x is PlaceholderExactEmail || x is PlaceholderExactDisplayName), this);
                 bRet = TryToMatch(str2, str1);
             }
 
