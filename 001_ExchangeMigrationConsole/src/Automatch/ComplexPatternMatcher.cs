@@ -56,8 +56,8 @@ namespace ExchangeMigration.Console.Automatch
             CompareRecord against)
         {
             string toMatch = string.Empty;
-            // The built pattern always starts with "^", so this empty check never fires. A pattern
-            // whose fragments all failed is just "^" and matches any non-empty text.
+            // The built pattern always starts with "^", so it is empty only when a fragment failed,
+            // and then nothing is matched.
             string pattern = InternalPatternFormat(complex, against);
             if (String.IsNullOrEmpty(pattern))
             {
@@ -96,13 +96,14 @@ namespace ExchangeMigration.Console.Automatch
                     try
                     {
                         // The dynamic cast picks the overload from the runtime placeholder type. A
-                        // type with no overload throws, and the empty catch drops that fragment
-                        // without stopping the match.
+                        // type with no overload throws, and the catch then discards the whole
+                        // pattern so that no match is made.
                         string patternFragment = InternalGeneratePatternFragment(placeholder as dynamic, against);
                         regexBuilder.Append(patternFragment);
                     }
                     catch
                     {
+                        return string.Empty;
                     }
                 }
             }
@@ -151,16 +152,15 @@ namespace ExchangeMigration.Console.Automatch
 
             // Checked before the full first name, so a record with both only has to agree on the
             // first letter. An empty first name makes Substring throw here, and the caller then
-            // drops this fragment.
+            // discards the whole pattern.
             if (CollectionContainsPlaceholder<PlaceholderFirstLetterFirstName>(against.Pattern))
             {
                 return string.Format("({0}.*?)", Regex.Escape(firstName.Substring(0, 1)));
             }
             else if (CollectionContainsPlaceholder<PlaceholderFirstName>(against.Pattern))
             {
-                // The name is added without Regex.Escape, so any regex metacharacters in it keep
-                // their special meaning.
-                return firstName;
+                // The name is escaped, so any regex metacharacters in it match only themselves.
+                return Regex.Escape(firstName);
             }
 
             // When the other side has no first-name placeholder, any text is accepted in this
@@ -179,8 +179,8 @@ namespace ExchangeMigration.Console.Automatch
                 return string.Empty;
             }
 
-            // Only the first letter is used, and it is not escaped.
-            return firstName.Substring(0, 1);
+            // Only the first letter is used, escaped like the full name.
+            return Regex.Escape(firstName.Substring(0, 1));
         }
 
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "placeholder", Justification = "Używany jako argument wywołania 'as dynamic'")]
@@ -202,8 +202,8 @@ namespace ExchangeMigration.Console.Automatch
             }
             else if (CollectionContainsPlaceholder<PlaceholderLastName>(against.Pattern))
             {
-                // Added unescaped, like the full first name.
-                return lastName;
+                // Escaped, like the full first name.
+                return Regex.Escape(lastName);
             }
 
             return "(.*?)";
@@ -220,7 +220,7 @@ namespace ExchangeMigration.Console.Automatch
                 return string.Empty;
             }
 
-            return lastName.Substring(0, 1);
+            return Regex.Escape(lastName.Substring(0, 1));
         }
 
         [SuppressMessage("Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "placeholder", Justification = "Używany jako argument wywołania 'as dynamic'")]
