@@ -314,6 +314,7 @@ namespace ExchangeMigration.Forms
             if (m_grid.Enabled)
             {
                 m_grid.Select(1, 1, m_grid.Rows.Count - 1, m_grid.Cols.Count - 1, false);
+                m_grid.SetCellStyle(1, 1, m_grid.Styles[m_strStyleNameUnselected]);
                 SetSelectionBackground(false);
             }
         }
@@ -396,8 +397,10 @@ namespace ExchangeMigration.Forms
         {
             get
             {
-                // Built fresh from the grid on every read; user edits never update
-                // m_scheduleForWeek.
+                // Once loaded, built fresh from the grid on every read; user edits never update
+                // m_scheduleForWeek. Before load, the stored schedule is returned.
+                if (!m_bWindowLoaded)
+                    return m_scheduleForWeek;
                 ScheduleForWeek schedule = new ScheduleForWeek();
                 GetOrSetScheduleFromControlsOrToControls(schedule, true);
                 return schedule;

@@ -415,6 +415,7 @@ namespace ExchangeMigration.Console.Controls
             if (m_grid.Enabled)
             {
                 m_grid.Select(1, 1, m_grid.Rows.Count - 1, m_grid.Cols.Count - 1, false);
+                m_grid.SetCellStyle(1, 1, m_grid.Styles[m_strStyleNameUnselected]);
                 SetSelectionBackground(); // Causes "Value" attribute to be overwritted with this new selection
             }
         }
@@ -517,10 +518,15 @@ namespace ExchangeMigration.Console.Controls
 
         public ScheduleForWeek Value
         {
-            // Each read builds a new schedule from the grid. It does not return the stored
-            // m_scheduleForWeek, so user edits are never written back into that field.
+            // Once loaded, each read builds a new schedule from the grid, so user edits are never
+            // written back into m_scheduleForWeek. Before load, the stored schedule is returned.
             get
             {
+                if (!m_bWindowLoaded)
+                {
+                    return m_scheduleForWeek;
+                }
+
                 var scheduleForWeek = new ScheduleForWeek();
                 GetOrSetScheduleFromControlsOrToControls(scheduleForWeek, true);
                 return scheduleForWeek;

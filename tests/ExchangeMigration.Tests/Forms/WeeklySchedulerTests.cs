@@ -41,6 +41,7 @@ namespace ExchangeMigration.Tests.Forms
             before[DayOfWeek.Monday, 8] = true;
             before[DayOfWeek.Friday, 23] = true;
             ctrl.Value = before;
+            Assert.Equal(new[] { "Monday 8", "Friday 23" }, Chosen(ctrl.Value));
             using (Ui.Host(ctrl))
             {
                 Assert.Equal(new[] { "Monday 8", "Friday 23" }, Chosen(ctrl.Value));
@@ -92,6 +93,20 @@ namespace ExchangeMigration.Tests.Forms
             {
                 ClickCell(ctrl, 2, 0);
                 Assert.Equal(count, Chosen(ctrl.Value).Count());
+            }
+        }
+
+        [Fact]
+        public void SelectAllChoosesEveryHourAlsoWhenTheFirstIsChosen()
+        {
+            var ctrl = new CCtrlWeeklyScheduler();
+            var week = new ScheduleForWeek();
+            week[DayOfRow(1), 0] = true;
+            ctrl.Value = week;
+            using (Ui.Host(ctrl))
+            {
+                ctrl.SelectAll();
+                Assert.Equal(168, Chosen(ctrl.Value).Count());
             }
         }
 
