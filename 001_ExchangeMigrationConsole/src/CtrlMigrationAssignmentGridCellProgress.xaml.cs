@@ -39,6 +39,25 @@ namespace ExchangeMigration.Console
             // Detaches from the statistics change event when the cell unloads, so the row item no
             // longer holds this control through its handler.
             m_wndButton.Unloaded += OnControlUnload;
+            // Reattaches when the cell loads again with the same row item.
+            m_wndButton.Loaded += OnControlLoad;
+        }
+
+        private void OnControlLoad(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (m_mailbox != null)
+                {
+                    m_mailbox.Statistics.PropertyChanged -= OnPropertyChanged;
+                    m_mailbox.Statistics.PropertyChanged += OnPropertyChanged;
+                    UpdateControlState();
+                }
+            }
+            catch (Exception exc)
+            {
+                Trace.TraceError(exc.Message, exc);
+            }
         }
         
         private void OnControlUnload(object sender, RoutedEventArgs e)
@@ -54,8 +73,12 @@ namespace ExchangeMigration.Console
         {
             try
             {
-                // The handler on any earlier item is not removed here, so a reused cell keeps
-                // reacting to that item's changes as well.
+                // The handler on any earlier item is removed here, so a reused cell reacts only
+                // to the current item's changes.
+                if (m_mailbox != null)
+                {
+                    m_mailbox.Statistics.PropertyChanged -= OnPropertyChanged;
+                }
                 m_mailbox = e.NewValue as MigrationAssignmentListItem;
                 if (m_mailbox == null)
                 {
