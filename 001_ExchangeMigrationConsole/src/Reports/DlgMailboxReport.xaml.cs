@@ -128,9 +128,10 @@ namespace ExchangeMigration.Console.Reports
                 {
                     return;
                 }
-                // A child's container is generated only after its parent expands, which is why
-                // this is set before recursing.
+                // A child's container is generated only after its parent expands and layout runs,
+                // which is why this is set and layout is updated before recursing.
                 item.IsExpanded = bAction;
+                item.UpdateLayout();
                 ExpandAllNodes(item.Items, item.ItemContainerGenerator, bAction);
             }
         }
