@@ -31,7 +31,7 @@ namespace ExchangeMigration.Console.Services
 			SettingsLoader loader = new SettingsLoader(Path.Combine(Directories.ProgramData, "Migration.Jobs.Columns.Settings.2.xml"), true);
 			// TryLoad gives an empty dictionary if the file is missing or unreadable, so every column
 			// method below can use it at once.
-			m_migrationJobsColumnsSettings = loader.TryLoad<MigrationColumnsSettingsDictionary>();
+			m_migrationJobsColumnsSettings = loader.TryLoad<MigrationColumnsSettingsDictionary>() ?? new MigrationColumnsSettingsDictionary();
 		}
 
 		public void UploadAlertFilterSettings( AlertsReportingConfiguration alertFilterSettings )
