@@ -187,10 +187,10 @@ namespace ExchangeMigration.Console.Services {
             vmActual.ActiveDirectoryPath = selection.AdsPath;
             vmActual.UserPrincipalName = selection.UPN;
 
-            // The prefix test ignores case, so primary and secondary entries both match and the
-            // first one in list order is taken. For example, with "smtp:a@x" listed before
-            // "SMTP:b@x", "a@x" is used.
-            string proxyAddress = selection.DirectoryEntry.GetValuesOrDefault<string>("proxyAddresses").FirstOrDefault(element => element.StartsWith("SMTP:", StringComparison.OrdinalIgnoreCase));
+            // The prefix test is case-sensitive, so only the primary entry (upper-case prefix)
+            // matches, wherever it sits in the list. For example, with "smtp:a@x" listed before
+            // "SMTP:b@x", "b@x" is used.
+            string proxyAddress = selection.DirectoryEntry.GetValuesOrDefault<string>("proxyAddresses").FirstOrDefault(element => element.StartsWith("SMTP:", StringComparison.Ordinal));
             // With no SMTP entry the address is left as it was, while the path and sign-in name
             // are already overwritten.
             if (!string.IsNullOrEmpty(proxyAddress)) {
