@@ -114,6 +114,7 @@ namespace ExchangeMigration.Tests.Console
             Assert.Equal(new[] { "new.dan@t.example", "Dan Doe" }, new[] { created.UserPrincipalName, created.Name });
             Assert.Equal(Resources.IDS_AUTOMATCH_REPORT_REASON_NO_SOURCE, records[4].TargetMailbox.Description.Preview);
             Assert.Equal(new[] { false, false, false, false, false, false, false, true }, records.Select(r => r.AlreadyMatch));
+            Assert.Same(data.SourceMailboxes[7].MigrationSource, records[7].MigrationSource);
         }
 
         [Theory]

@@ -73,7 +73,7 @@ namespace ExchangeMigration.Console.Services.MailboxMatching
                     //Not using rematch and target already set
                     else if (!m_data.AutomatchSettings.RematchMailboxes && !(sourceModel.TargetMatching is TargetMatchingNoneModel))
                     {
-                        AutomatchReportRecord previousMatchRecord = new AutomatchReportRecord(assignment.MigrationSource, sourceModel.TargetMatching, true);
+                        AutomatchReportRecord previousMatchRecord = new AutomatchReportRecord(sourceModel.MigrationSource, sourceModel.TargetMatching, true);
                         reportRecords.Add(previousMatchRecord);
                     }
                     else
