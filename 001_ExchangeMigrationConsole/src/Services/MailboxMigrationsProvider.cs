@@ -116,7 +116,10 @@ namespace ExchangeMigration.Console.Services
                         MailboxMigrationsItems.Remove(itemToRemove);
                         // The dictionary removal is deferred to the UI thread, so
                         // GetAssignmentsIDs can still return this ID until the dispatcher runs.
-                        m_mailboxes.Remove(assignmentID);
+                        lock (m_cs)
+                        {
+                            m_mailboxes.Remove(assignmentID);
+                        }
                     }));
             }
         }
