@@ -118,6 +118,7 @@ namespace ExchangeMigration.Console.ViewModels
             catch (Exception e) 
             {
                 CLogFile.Instance.LogException(e);
+                throw;
             }
 
             return strTempDirectory;
@@ -179,6 +180,7 @@ namespace ExchangeMigration.Console.ViewModels
             catch (Exception e)
             {
                 CLogFile.Instance.LogException(e);
+                throw;
             }
         }
     }
