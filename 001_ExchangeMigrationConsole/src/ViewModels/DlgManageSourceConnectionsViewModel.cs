@@ -290,9 +290,8 @@ namespace ExchangeMigration.Console.ViewModels
 
                 Connections.Add(model);
                 // On OK the registration held before the edit is superseded and removed; on cancel
-                // the new one is removed, restoring the previous state. Reference equality is not
-                // checked, so if the wizard edited in place both sides may be the same object and
-                // one registration is queued under both reasons.
+                // the new one is removed, restoring the previous state. A registration the edited
+                // connection still uses is not removed on OK.
                 if (checkActionState == CheckActionState.Finished || checkActionState == CheckActionState.Warning)
                 {
                     RememberConnectionToUnregister(CloseReason.Accept, conectionBeforeEdit, conn, token, cloudInstance);
@@ -378,8 +377,9 @@ namespace ExchangeMigration.Console.ViewModels
             if (connectionToUnregister is C2ExchangeMigration.Common.Settings.Connections.Office365Connection o365connectionToUnregister && o365connectionToUnregister.Application != null && !o365connectionToUnregister.ManualConfiguration)
             {
                 // Both sides must be automatic and in the same cloud, so the token obtained for
-                // the new registration can act on the old one.
-                if (newlyCreatedConnection is C2ExchangeMigration.Common.Settings.Connections.Office365Connection o365newlyCreatedConnection && o365newlyCreatedConnection.Application != null && !o365newlyCreatedConnection.ManualConfiguration && o365connectionToUnregister.Cloud == o365newlyCreatedConnection.Cloud)
+                // the new registration can act on the old one; on OK, the apps must also differ.
+                if (newlyCreatedConnection is C2ExchangeMigration.Common.Settings.Connections.Office365Connection o365newlyCreatedConnection && o365newlyCreatedConnection.Application != null && !o365newlyCreatedConnection.ManualConfiguration && o365connectionToUnregister.Cloud == o365newlyCreatedConnection.Cloud
+                    && (reason != CloseReason.Accept || o365newlyCreatedConnection.Application.ClientId != o365connectionToUnregister.Application.ClientId))
                 {
                     m_applicationsToUnregister.Add(new ApplicationToUnregister(reason, oauthToken, cloudInstance.Value, o365connectionToUnregister.Application));
                 }

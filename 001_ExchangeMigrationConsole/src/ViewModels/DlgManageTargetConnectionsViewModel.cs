@@ -354,8 +354,9 @@ namespace ExchangeMigration.Console.ViewModels
             {
                 Office365Connection oldConnection = newlyCreatedConnection as Office365Connection;
                 // Both connections must have an automatically registered app in the same cloud
-                // before the first one's app is queued.
-                if (oldConnection != null && oldConnection.Application != null && !oldConnection.ManualConfiguration && newlyConnection.Cloud == oldConnection.Cloud)
+                // before the first one's app is queued; on accept, the apps must also differ.
+                if (oldConnection != null && oldConnection.Application != null && !oldConnection.ManualConfiguration && newlyConnection.Cloud == oldConnection.Cloud
+                    && (reason != CloseReason.Accept || newlyConnection.Application.ClientId != oldConnection.Application.ClientId))
                 {
                     m_applicationsToUnregister.Add(new ApplicationToUnregister(reason, oauthToken, cloudInstance.GetValueOrDefault(), newlyConnection.Application));
                 }
