@@ -7,7 +7,7 @@ namespace mshtml
     /// COM interop view of the document; the DispId must match the COM interface.
     /// </summary>
     [ComImport()]
-    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
     public interface IHTMLDocument2 : IHTMLDocument
     {
