@@ -26,9 +26,9 @@ namespace ExchangeMigration.Forms.WizardTarget
 		/// </summary>
 		protected override CAutodiscoverLocal CreateAutodiscoverService(C2EWS.CExternalUserDesc adminUser)
 		{
-			string domain = m_settings.Domain;
+			string domain = m_settings != null ? m_settings.Domain : null;
 
-			if (string.IsNullOrEmpty(domain))
+			if (string.IsNullOrEmpty(domain) && adminUser.LogonName.Contains("@"))
 				domain = adminUser.LogonName.Split(
 				new char[] { '@' }).LastOrDefault();
 
