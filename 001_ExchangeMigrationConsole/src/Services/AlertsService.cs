@@ -269,9 +269,9 @@ namespace ExchangeMigration.Console.Services
                 // within one job.
                 var aggregatedAlerts = m_alertsItemFailedOccurance.Restrict(collection.JobAlerts[jobID].OfType<MigrationAlert>());
 
-                var acfs3 = converter.ConvertAlertsCollection(aggregatedAlerts);
+                var jobAlertFacades = converter.ConvertAlertsCollection(aggregatedAlerts);
 
-                this.Alerts.AddRange(acfs3);
+                this.Alerts.AddRange(jobAlertFacades);
             }
 
             // Global alerts skip the failed-item restrictor and go only through the filter
