@@ -284,30 +284,30 @@ namespace ExchangeMigration.Console.Automatch
 				return new AutomatchReportRecord(source, model);
 			}
 
-			TargetMatchingNewMailboxModel modelx2 = new TargetMatchingNewMailboxModel();
+			TargetMatchingNewMailboxModel newMailboxModel = new TargetMatchingNewMailboxModel();
 
 			if (ApplicationInfo.IsOffice365)
 			{
 				//NOTE: O365 uses UserPrincipalName as SMTP address, so in case we don't have email address, assign UPN to it.
 				//New_UPN = customer_username@customer_companyname.onmicrosoft.com (email address pattern from the automatch option)
 				//New_EmailAddress = customer_username@customer_companyname.onmicrosoft.com (email address pattern from the automatch option)
-				modelx2.EmailAddress = target.UserPrincipalName;
+				newMailboxModel.EmailAddress = target.UserPrincipalName;
 			}
 			else
 			{
 				//NOTE: Exchange uses EmailAddress as SMTP address, so assign email address in case UPN is not valid.
 				//New_UPN = customer_username@customerdomain.local (email address pattern from the automatch option without company name replacement)
 				//New_EmailAddress = customer_username@customer_companyname.com (email address pattern from the automatch option)
-				modelx2.EmailAddress = target.PrimarySmtpAddress;
+				newMailboxModel.EmailAddress = target.PrimarySmtpAddress;
 			}
 
-			modelx2.FirstName = source.FirstName;
-			modelx2.LastName = source.LastName;
-			modelx2.Name = target.DisplayName;
-			modelx2.UserPrincipalName = target.UserPrincipalName;
-			modelx2.Description = new MatchingDescription(MatchingMode.Automatch, Resources.IDS_AUTOMATCH_REPORT_REASON_USER_NOT_FOUND);
-			modelx2.Password = m_settings.MailboxCreationSettings.Password;
-			return new AutomatchReportRecord(source, modelx2);
+			newMailboxModel.FirstName = source.FirstName;
+			newMailboxModel.LastName = source.LastName;
+			newMailboxModel.Name = target.DisplayName;
+			newMailboxModel.UserPrincipalName = target.UserPrincipalName;
+			newMailboxModel.Description = new MatchingDescription(MatchingMode.Automatch, Resources.IDS_AUTOMATCH_REPORT_REASON_USER_NOT_FOUND);
+			newMailboxModel.Password = m_settings.MailboxCreationSettings.Password;
+			return new AutomatchReportRecord(source, newMailboxModel);
 		}
 
 		private string EnsureValidEmailAddress(string strEmailAddress)
