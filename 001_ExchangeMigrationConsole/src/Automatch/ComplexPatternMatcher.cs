@@ -253,11 +253,11 @@ namespace ExchangeMigration.Console.Automatch
             {
                 return true;
             }
-            foreach (PlaceholderComplex works in
+            foreach (PlaceholderComplex complexPlaceholder in
                 placeholders.OfType<PlaceholderComplex>())
             {
-                bool boolean = CollectionContainsPlaceholder<T>(works.Format);
-                if (boolean)
+                bool bContains = CollectionContainsPlaceholder<T>(complexPlaceholder.Format);
+                if (bContains)
                 {
                     return true;
                 }
@@ -284,10 +284,10 @@ namespace ExchangeMigration.Console.Automatch
                 "{anytext}{lastname}"
             };
 
-            foreach (PlaceholderComplex works in
+            foreach (PlaceholderComplex complexPlaceholder in
                 complex.Pattern.OfType<PlaceholderComplex>())
             {
-                string format = works.Format.ToString().ToLower();
+                string format = complexPlaceholder.Format.ToString().ToLower();
                 foreach (string pattern in unreliable)
                 {
                     if (format.Contains(pattern))
