@@ -163,8 +163,8 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
             {
                // Steps already confirmed keep their Finished state. Only the rest get marked as
                // failed with the exception text.
-               var steps1 = steps.Where(step => step.ActionStatus != CheckActionState.Finished);
-               steps1.ForEach(step => OnUpdateRoleVerificationStatus(step, ex));
+               var unfinishedSteps = steps.Where(step => step.ActionStatus != CheckActionState.Finished);
+               unfinishedSteps.ForEach(step => OnUpdateRoleVerificationStatus(step, ex));
 
                if (ex is RuntimeException rex && (rex.IsAccessDeniedException() || rex.IsCommandNotFoundException()))
                {
@@ -219,8 +219,8 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
             }
             catch (Exception ex)
             {
-               var steps1 = steps.Where(step => step.ActionStatus != CheckActionState.Finished);
-               steps1.ForEach(step => OnUpdateRoleConfigurationStatus(step, ex));
+               var unfinishedSteps = steps.Where(step => step.ActionStatus != CheckActionState.Finished);
+               unfinishedSteps.ForEach(step => OnUpdateRoleConfigurationStatus(step, ex));
                if (ex is RuntimeException rex && (rex.IsAccessDeniedException() || rex.IsCommandNotFoundException()))
                {
                   if (!OnAccessDeniedException(false, cancellation))
