@@ -347,18 +347,18 @@ namespace ExchangeMigration.Console.ViewModels
                 return;
             }
 
-            Office365Connection newlyConnection = connectionToUnregister as Office365Connection;
+            Office365Connection o365ConnectionToUnregister = connectionToUnregister as Office365Connection;
             // Only automatically registered apps are queued; manually configured ones belong to
             // the admin.
-            if (newlyConnection != null && newlyConnection.Application != null && !newlyConnection.ManualConfiguration)
+            if (o365ConnectionToUnregister != null && o365ConnectionToUnregister.Application != null && !o365ConnectionToUnregister.ManualConfiguration)
             {
-                Office365Connection oldConnection = newlyCreatedConnection as Office365Connection;
+                Office365Connection o365NewlyCreatedConnection = newlyCreatedConnection as Office365Connection;
                 // Both connections must have an automatically registered app in the same cloud
                 // before the first one's app is queued; on accept, the apps must also differ.
-                if (oldConnection != null && oldConnection.Application != null && !oldConnection.ManualConfiguration && newlyConnection.Cloud == oldConnection.Cloud
-                    && (reason != CloseReason.Accept || newlyConnection.Application.ClientId != oldConnection.Application.ClientId))
+                if (o365NewlyCreatedConnection != null && o365NewlyCreatedConnection.Application != null && !o365NewlyCreatedConnection.ManualConfiguration && o365ConnectionToUnregister.Cloud == o365NewlyCreatedConnection.Cloud
+                    && (reason != CloseReason.Accept || o365ConnectionToUnregister.Application.ClientId != o365NewlyCreatedConnection.Application.ClientId))
                 {
-                    m_applicationsToUnregister.Add(new ApplicationToUnregister(reason, oauthToken, cloudInstance.GetValueOrDefault(), newlyConnection.Application));
+                    m_applicationsToUnregister.Add(new ApplicationToUnregister(reason, oauthToken, cloudInstance.GetValueOrDefault(), o365ConnectionToUnregister.Application));
                 }
             }
         }
