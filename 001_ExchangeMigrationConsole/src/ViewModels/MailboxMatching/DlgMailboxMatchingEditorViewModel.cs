@@ -566,11 +566,11 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
                                     // The plan is read from the target held before AssignUser, so
                                     // the license released belongs to the old target's address and
                                     // not the newly matched one.
-                                    LicensingOptionPlanModel planId = modelForCurrentEntryTargetMatch.LicensingOption as LicensingOptionPlanModel;
+                                    LicensingOptionPlanModel planModel = modelForCurrentEntryTargetMatch.LicensingOption as LicensingOptionPlanModel;
 
-                                    if (planId != null)
+                                    if (planModel != null)
                                     {
-                                        TenantLicensing.ReleaseLicense(planId.PlanID, modelForCurrentEntryTargetMatch.EmailAddress);
+                                        TenantLicensing.ReleaseLicense(planModel.PlanID, modelForCurrentEntryTargetMatch.EmailAddress);
                                     }
                                 }
 
@@ -774,32 +774,32 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
                     return;
                 }
 
-                TargetMatchingModel strTemp;
+                TargetMatchingModel newMatch;
 
                 if (bIsArchiveMailbox)
                 {
-                    strTemp = new TargetMatchingArchiveMailboxModel(
+                    newMatch = new TargetMatchingArchiveMailboxModel(
                         true, new MigrationTargetSmtpArchive(dlg.EmailAddress), new MatchingDescription(MatchingMode.Manual)) { IsActive = true };
                 }
                 else
                 {
-                    strTemp = new TargetMatchingMailboxModel(
+                    newMatch = new TargetMatchingMailboxModel(
                         true, new MigrationTargetSmtpMailbox(dlg.EmailAddress), new MatchingDescription(MatchingMode.Manual)) { IsActive = true };
                 }
 
                 // The old target is kept so its plan license can be released after the swap. The
                 // new manual target gets no licensing option here.
-                TargetMatchingModel strOldMatch = entry.TargetMatching;
+                TargetMatchingModel oldMatch = entry.TargetMatching;
 
-                entry.AssignUser(strTemp);
+                entry.AssignUser(newMatch);
 
-                if (ApplicationInfo.IsOffice365 && strOldMatch != null)
+                if (ApplicationInfo.IsOffice365 && oldMatch != null)
                 {
-                    LicensingOptionPlanModel planModel = strOldMatch.LicensingOption as LicensingOptionPlanModel;
+                    LicensingOptionPlanModel planModel = oldMatch.LicensingOption as LicensingOptionPlanModel;
 
                     if (planModel != null)
                     {
-                        TenantLicensing.ReleaseLicense(planModel.PlanID, strOldMatch.EmailAddress);
+                        TenantLicensing.ReleaseLicense(planModel.PlanID, oldMatch.EmailAddress);
                     }
                 }
 
@@ -824,9 +824,9 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
 
                 var fileName = AutomatchReportGenerator.CreateReport(commonSettings, CurrentAssignments, m_connectionSource, m_strJobName);
 
-                var strTemp = new ProcessStartInfo(fileName);
+                var startInfo = new ProcessStartInfo(fileName);
 
-                Process.Start(strTemp);
+                Process.Start(startInfo);
             }
             catch (Exception exc)
             {
@@ -851,12 +851,12 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
                 {
                     dialog.Operation = (progress, cancellation) =>
                     {
-                        ITenantLicensingUpdater strProcess =
+                        ITenantLicensingUpdater licensingUpdater =
                             new TenantLicensingUpdater(m_exchangeService);
 
                         // The async download is blocked on inside the progress dialog's operation,
                         // and it cannot be cancelled because CancellationToken.None is passed.
-                        liceningInfo = strProcess.DownloadTenantLicenseInfoAsync(
+                        liceningInfo = licensingUpdater.DownloadTenantLicenseInfoAsync(
                             m_connectionTarget as Office365Connection, CancellationToken.None)
                             .GetAwaiter()
                             .GetResult();
@@ -959,11 +959,11 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
 
                 // True only for archive sources, which makes the picker offer mailboxes suited to
                 // an archive source.
-                bool bIsMailboxLocal = (entry.MigrationSource as MigrationSourceMailboxArchive != null);
+                bool bSourceIsArchiveMailbox = (entry.MigrationSource as MigrationSourceMailboxArchive != null);
 
                 TargetMatchingModel newTraget;
 
-                using (var userPicker = new DlgTargetUserPickerViewModel(DialogService, m_exchangeService, m_connectionTarget, bIsMailboxLocal, bTargetIsArchiveMailbox))
+                using (var userPicker = new DlgTargetUserPickerViewModel(DialogService, m_exchangeService, m_connectionTarget, bSourceIsArchiveMailbox, bTargetIsArchiveMailbox))
                 {
                     if (DialogService.ShowDialog(userPicker) == false)
                     {
@@ -1164,9 +1164,9 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
         {
             try
             {
-                var strTemp = new ProcessStartInfo(Urls.HelpMigrationJobAutomatching);
+                var startInfo = new ProcessStartInfo(Urls.HelpMigrationJobAutomatching);
 
-                Process.Start(strTemp);
+                Process.Start(startInfo);
             }
             catch (Exception exc)
             {
@@ -1222,9 +1222,9 @@ namespace ExchangeMigration.Console.ViewModels.MailboxMatching
         /// </summary>
         private bool ValidateCreateMailboxPassword()
         {
-            bool bPasswordExist = string.IsNullOrWhiteSpace(MailboxCreationSettings.Password.ToString());
+            bool bPasswordMissing = string.IsNullOrWhiteSpace(MailboxCreationSettings.Password.ToString());
 
-            if (!bPasswordExist)
+            if (!bPasswordMissing)
             {
                 return true;
             }
