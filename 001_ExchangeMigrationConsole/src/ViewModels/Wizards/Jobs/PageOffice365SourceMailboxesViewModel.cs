@@ -35,14 +35,14 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
         #region Constructor
 
         public PageOffice365SourceMailboxesViewModel(MigrationJobConfigurationExchangeModel configuration,
-                                                     bool bInEditMode,
+                                                     bool bIsConnectionEditable,
                                                      IMigrationExchangeService serviceExchange,
                                                      Services.IServiceConnections serviceConnections,
                                                      Services.IServiceMigrationJobs serviceMigrationJobs,
                                                      IDialogService serviceDialogs,
                                                      IMessageBoxService serviceMessageBox,
                                                      C2ExchangeMigration.Common.Certificates.ICertificateStore certificateStore)
-            :base(configuration, bInEditMode, serviceExchange, serviceConnections, serviceMigrationJobs, serviceDialogs, serviceMessageBox)
+            :base(configuration, bIsConnectionEditable, serviceExchange, serviceConnections, serviceMigrationJobs, serviceDialogs, serviceMessageBox)
         {
             Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
 

@@ -84,7 +84,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
 			private set;
 		}
 
-		protected PageSourceMailboxesViewModel(MigrationJobConfigurationExchangeModel configuration, bool bInEditMode, IMigrationExchangeService serviceExchange, IServiceConnections serviceConnections, IServiceMigrationJobs serviceMigrationJobs, IDialogService serviceDialogs, IMessageBoxService serviceMessageBox)
+		protected PageSourceMailboxesViewModel(MigrationJobConfigurationExchangeModel configuration, bool bIsConnectionEditable, IMigrationExchangeService serviceExchange, IServiceConnections serviceConnections, IServiceMigrationJobs serviceMigrationJobs, IDialogService serviceDialogs, IMessageBoxService serviceMessageBox)
 			: base("Source mailboxes", configuration, serviceDialogs, serviceMessageBox)
 		{
 			Ensure.ParamNotNull(serviceConnections, nameof(serviceConnections));
@@ -93,7 +93,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
 
 			m_serviceExchange = serviceExchange;
 
-			IsConnectionEditable = bInEditMode;
+			IsConnectionEditable = bIsConnectionEditable;
 
 			ServiceConnections = serviceConnections;
 			ServiceMigrationJobs = serviceMigrationJobs;
