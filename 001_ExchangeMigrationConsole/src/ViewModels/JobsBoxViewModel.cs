@@ -58,7 +58,7 @@ namespace ExchangeMigration.Console.ViewModels
 			C2Common.Ensure.ParamNotNull(certificateStore, nameof(certificateStore));
 			m_certificateStore = certificateStore;
 			CommandGoToJobsTab = new RelayCommand(OnCommandGoToJobsTab);
-			CommandEditJob = new RelayCommand<MigrationJobFacade>(OnCommandEditConnection);
+			CommandEditJob = new RelayCommand<MigrationJobFacade>(OnCommandEditJob);
 			m_jobsService = dataService;
 			m_dialogService = dialogService;
 			m_serviceExchange = serviceExchange;
@@ -93,7 +93,7 @@ namespace ExchangeMigration.Console.ViewModels
 		/// <summary>
 		/// This method is started when we want to edit a job
 		/// </summary>
-		private void OnCommandEditConnection(MigrationJobFacade data)
+		private void OnCommandEditJob(MigrationJobFacade data)
 		{
 			try
 			{
