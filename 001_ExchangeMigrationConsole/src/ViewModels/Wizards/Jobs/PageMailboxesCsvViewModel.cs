@@ -566,13 +566,13 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
         /// </summary>
         private void SelectConnection(Guid connectionId)
         {
-            ComboBoxItemModel itemPstFile = SourceConnectionsComboBox.Items.OfType<ComboBoxItemConnectionModel>()
+            ComboBoxItemModel connectionItem = SourceConnectionsComboBox.Items.OfType<ComboBoxItemConnectionModel>()
                 .Where(item => item.ConnectionID == connectionId)
                 .FirstOrDefault();
 
-            if (itemPstFile != null)
+            if (connectionItem != null)
             {
-                SourceConnectionsComboBox.SelectedItem = itemPstFile;
+                SourceConnectionsComboBox.SelectedItem = connectionItem;
             }
         }
 
@@ -581,13 +581,13 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Jobs
         /// </summary>
         private void SelectTargetConnection(Guid connectionId)
         {
-            ComboBoxItemModel itemPstFile = TargetConnectionsComboBox.Items.OfType<ComboBoxItemConnectionModel>()
+            ComboBoxItemModel connectionItem = TargetConnectionsComboBox.Items.OfType<ComboBoxItemConnectionModel>()
                 .Where(item => item.ConnectionID == connectionId)
                 .FirstOrDefault();
 
-            if (itemPstFile != null)
+            if (connectionItem != null)
             {
-                TargetConnectionsComboBox.SelectedItem = itemPstFile;
+                TargetConnectionsComboBox.SelectedItem = connectionItem;
             }
         }
 
