@@ -100,8 +100,8 @@ namespace ExchangeMigration.Console.Services.MailboxMatching
                                 {
                                     targetModel = new TargetMatchingNoneModel();
                                     targetModel.Description = new MatchingDescription(MatchingMode.None, Resources.IDS_AUTOMATCH_REPORT_REASON_USER_NOT_FOUND);
-                                    AutomatchReportRecord cannotGenerateUpnRecordRecord = new AutomatchReportRecord(sourceModel.MigrationSource, targetModel, false);
-                                    reportRecords.Add(cannotGenerateUpnRecordRecord);
+                                    AutomatchReportRecord userNotFoundRecord = new AutomatchReportRecord(sourceModel.MigrationSource, targetModel, false);
+                                    reportRecords.Add(userNotFoundRecord);
 
                                     continue;
                                 }
