@@ -753,8 +753,7 @@ namespace ExchangeMigration.Console.ViewModels
                         return;
                     }
 
-                    var msg = SelectedItem;
-                    m_serviceMigrationJobs.StartMigrationJob(msg.ID);
+                    m_serviceMigrationJobs.StartMigrationJob(SelectedItem.ID);
                     MessengerFactory.Default.Send(new MessageMigrationJobStart());
                 }
             } catch (LicensingException ex) {
