@@ -52,8 +52,8 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
                 }
                 Mouse.OverrideCursor = Cursors.Wait;
                 // The same address is passed as both arguments.
-                var autodiscoverService = m_ewsClient.GetDataServiceMailbox(m_strUserPrimarySMTPAddress, m_strUserPrimarySMTPAddress);
-                await autodiscoverService.GetMainFolderIdAsync(System.Threading.CancellationToken.None);
+                var mailboxDataService = m_ewsClient.GetDataServiceMailbox(m_strUserPrimarySMTPAddress, m_strUserPrimarySMTPAddress);
+                await mailboxDataService.GetMainFolderIdAsync(System.Threading.CancellationToken.None);
                 MessageBoxService.ShowInfo(ExchangeMigration.Console.Properties.Resources.IDS_MSG_CHECK_IMPERSONATION_OK);
             }
             catch (Exception ex)

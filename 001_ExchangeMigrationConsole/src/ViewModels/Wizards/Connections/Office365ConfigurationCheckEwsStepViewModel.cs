@@ -49,10 +49,10 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
             var connectionConfiguration = this.Configuration.Current;
             // The connection id from the server is written back into the current configuration as
             // its ValidationID.
-            var serverInfo = await client.ExchangeServerInfoService.GetConnectionIdAsync(cancellationToken);
+            var connectionId = await client.ExchangeServerInfoService.GetConnectionIdAsync(cancellationToken);
             // This assignment is a side effect of the check and runs only after a successful
             // connect.
-            connectionConfiguration.ValidationID = serverInfo; 
+            connectionConfiguration.ValidationID = connectionId; 
             
             this.Description = Resources.IDS_WIZARD_CONNECTION_O365_STEP_CONNECTEWS_FINISH;
             this.SuccessMessage = string.Format(Resources.IDS_WIZARD_CONNECTION_O365_STEP_CONNECTEWS_SUCCESS, this.Configuration.Current.ClientId);

@@ -194,11 +194,11 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
                 exchangeVersion = await client.ExchangeServerInfoService.GetVersionAsync( cancellation );
 
                 // Get the server key.
-                string strServerKey = await client.ExchangeServerInfoService.GetConnectionIdAsync( cancellation );
+                string strValidationID = await client.ExchangeServerInfoService.GetConnectionIdAsync( cancellation );
 
                 // Check connection.
                 if ( (StringComparer.OrdinalIgnoreCase.Equals( InitialUsername, connection.UserPrincipalName ))      &&
-                     (!StringComparer.Ordinal.Equals( strServerKey, initialValidationId ))  &&
+                     (!StringComparer.Ordinal.Equals( strValidationID, initialValidationId ))  &&
                      (!string.IsNullOrEmpty( initialValidationId )) )
                 {
                     // Mismatch User. This is 99% a permissions error so we should display and error and ask to re-prrovide authentication.
@@ -219,7 +219,7 @@ namespace ExchangeMigration.Console.ViewModels.Wizards.Connections
                 }
 
                 // Set new value.
-                connection.ValidationID = strServerKey;
+                connection.ValidationID = strValidationID;
             }
             catch ( Exception ex )
             {
