@@ -925,20 +925,20 @@ namespace ExchangeMigration.Console.ViewModels
                     && mailboxesCount != m_mailboxes.Count)
                 {
                     //show prompt notification
-                    var messageForOneMailbox = Properties.Resources.IDS_WARNING_FEATURE_FOR_SELECTED_ONE_MAILBOX_CTRL_A;
+                    var strSelectionWarning = Properties.Resources.IDS_WARNING_FEATURE_FOR_SELECTED_ONE_MAILBOX_CTRL_A;
                     if (mailboxesCount > 1)
                     {
-                        messageForOneMailbox = string.Format(
+                        strSelectionWarning = string.Format(
                             Properties.Resources.IDS_WARNING_FEATURE_FOR_SELECTED_MANY_MAILBOXES_CTRL_A,
                             mailboxesCount);
                     }
 
                     var dlg = new DlgPromptWindowViewModel(
-                        messageForOneMailbox,
+                        strSelectionWarning,
                         true,
                         buttons: MessageBoxButton.YesNoCancel);
 
-                    var showDialog = DialogService.ShowDialog(dlg);
+                    var dialogResult = DialogService.ShowDialog(dlg);
                     // The setting is written whatever button was pressed, so "don't show again"
                     // sticks even on cancel.
                     Properties.Settings.Default.SuppressPromptMailboxesMatchingSelection = dlg.DontShowQuestion;
@@ -946,7 +946,7 @@ namespace ExchangeMigration.Console.ViewModels
 
                     // Only an explicit false aborts. A null result from ShowDialog still lets
                     // matching proceed.
-                    if (false == showDialog)
+                    if (false == dialogResult)
                         return;
                 }
             }
@@ -1018,10 +1018,10 @@ namespace ExchangeMigration.Console.ViewModels
                 return;
 
             MigrationAssignments migrationAssignments = new MigrationAssignments();
-            foreach (MigrationAssignmentListItem widgetItem in m_selection)
+            foreach (MigrationAssignmentListItem selectedItem in m_selection)
             {
-                widgetItem.Assignment.Priority = nPriority;
-                migrationAssignments.Add(widgetItem.Assignment.Data);
+                selectedItem.Assignment.Priority = nPriority;
+                migrationAssignments.Add(selectedItem.Assignment.Data);
             }
 
             m_serviceMigrationJobs.UpdateMigrationAssignments(m_job.ID, migrationAssignments);
