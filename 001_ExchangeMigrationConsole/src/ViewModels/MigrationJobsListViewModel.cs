@@ -77,7 +77,7 @@ namespace ExchangeMigration.Console.ViewModels
         /// </summary>
         private bool m_bControlEnabledWhileMigrationStop;
 
-        // #146241: ukrywamy nieaktywne przyciski na głównym toolbarze, nawet, gdy nie ma wybranego joba
+        // Ukrywamy nieaktywne przyciski na głównym toolbarze, nawet, gdy nie ma wybranego joba
         private bool m_bControlEnabledWhenNoJobIsSelected;
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace ExchangeMigration.Console.ViewModels
             }
         }
 
-        // #146241: ukrywamy nieaktywne przyciski na głównym toolbarze, nawet, gdy nie ma wybranego joba
+        // Ukrywamy nieaktywne przyciski na głównym toolbarze, nawet, gdy nie ma wybranego joba
         /// <summary>
         ///     Określa czy jest wybrane zadanie migracji.
         /// </summary>
