@@ -167,23 +167,23 @@ namespace ExchangeMigration.Console.ViewModels
 
             switch (schedulerSettings.Scheduler)
             {
-                case ScheduleForEveryWeek fullSchedulerOptions:
+                case ScheduleForEveryWeek everyWeekSchedule:
                     {
                         return string.Format(Resources.IDS_JOB_WIZARD_SUMMARY_SCHEDULER_STATUS_DESCRIPTION_WEEK_FROM_TO,
-                            fullSchedulerOptions.StartSchedule.ToShortDateString(), fullSchedulerOptions.StopSchedule.ToShortDateString());
+                            everyWeekSchedule.StartSchedule.ToShortDateString(), everyWeekSchedule.StopSchedule.ToShortDateString());
                     }
-                case ScheduleForNumberedWeeks remarkableSchedulerOptions:
+                case ScheduleForNumberedWeeks numberedWeeksSchedule:
                     {
                         var format = string.Empty;
                         // Count is compared with more than one, so zero selected weeks uses the
                         // singular format.
-                        if (remarkableSchedulerOptions.Count > 1)
+                        if (numberedWeeksSchedule.Count > 1)
                             format = Resources.IDS_JOB_WIZARD_SUMMARY_SCHEDULER_STATUS_DESCRIPTION_SELECTED_WEEKS_PLURAL;
                         else
                             format = Resources.IDS_JOB_WIZARD_SUMMARY_SCHEDULER_STATUS_DESCRIPTION_SELECTED_WEEK_SINGULAR;
 
                         // The week keys are listed comma-separated, for example "1, 3, 5".
-                        return string.Format(format, string.Join(", ", remarkableSchedulerOptions.Keys));
+                        return string.Format(format, string.Join(", ", numberedWeeksSchedule.Keys));
                     }
             }
 
