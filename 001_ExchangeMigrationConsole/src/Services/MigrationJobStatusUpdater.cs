@@ -31,7 +31,7 @@ namespace ExchangeMigration.Console.Services
                 if (statistics != null)
                 {
                     var assignments = service.DownloadMigrationAssignments(job.ID);
-                    var assumedAssignments = assignments.Where(m => m.Enabled);
+                    var enabledAssignments = assignments.Where(m => m.Enabled);
 
 
                     long nInProgress = 0;
@@ -40,7 +40,7 @@ namespace ExchangeMigration.Console.Services
                     // statistics.
                     long nDontMigrate = assignments.Count(m => !m.Enabled);
 
-                    foreach (var assignment in assumedAssignments)
+                    foreach (var assignment in enabledAssignments)
                     {
                         var mailboxStats = service.DownloadMigrationMailboxStatistics(job.ID, assignment.AssignmentID);
 

@@ -66,7 +66,7 @@ namespace ExchangeMigration.Console.Services
             // polls it.
             JobsService = new ServiceMigrationJobs(jobsStorageClient.Service, ExchangeService);
 
-            var cachmepStorageClient = new ServiceSettingsStorageCaller();
+            var settingsStorageClient = new ServiceSettingsStorageCaller();
 
             // The same provider manager instance is shared by MailboxMigrationsService and the
             // updater thread, so the thread refreshes the same providers the UI uses.
@@ -78,7 +78,7 @@ namespace ExchangeMigration.Console.Services
             m_threadJobsStatusUpdater = new ThreadMigrationJobStatusUpdater(JobsService);
             m_threadJobsStatusUpdater.Start();
 
-            ConsoleSettingsService = new ConsoleSettingsService(cachmepStorageClient.Service);
+            ConsoleSettingsService = new ConsoleSettingsService(settingsStorageClient.Service);
             AlertsService = new AlertsService(ConsoleSettingsService, jobsStorageClient.Service);
             DialogService = new DialogService();
             ConnectionsService = new ServiceConnections();

@@ -164,9 +164,9 @@ namespace ExchangeMigration.Console.ViewModels
                 var dialogResult = DialogService.ShowDialog(vmConnection);
                 var conn = vmConnection.ServerConnection;
                 var checkActionState = vmConnection.ConfigurationState;
-                var oath = (vmConnection.Pages.FirstOrDefault(x => x is PageOffice365ApplicationRegistrationTypeViewModel) as PageOffice365ApplicationRegistrationTypeViewModel)
+                var registrationConfiguration = (vmConnection.Pages.FirstOrDefault(x => x is PageOffice365ApplicationRegistrationTypeViewModel) as PageOffice365ApplicationRegistrationTypeViewModel)
                     ?.Configuration as ConnectionConfigurationOffice365Model;
-                var token = oath?.OAuthToken;
+                var token = registrationConfiguration?.OAuthToken;
                 // New cloud connections are always treated as the public cloud when unregistering.
                 AzureCloudInstance? cloudInstance = AzureCloudInstance.AzurePublic;
 

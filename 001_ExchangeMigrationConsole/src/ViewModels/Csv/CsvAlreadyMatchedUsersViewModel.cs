@@ -89,11 +89,11 @@ namespace ExchangeMigration.Console.ViewModels.Csv
         /// </summary>
         protected override bool Validate()
         {
-            bool bSomethingIsSelected = this.SelectedLoginEmailColumn != null;
+            bool bLoginEmailIsSelected = this.SelectedLoginEmailColumn != null;
             bool bNameIsSelected = SelectedFirstNameColumn != null && SelectedLastNameColumn != null;
 
             // validate source user
-            if (bSomethingIsSelected || bNameIsSelected)     
+            if (bLoginEmailIsSelected || bNameIsSelected)     
             {
                 // something is selected => validate matching
                 if (SelectedMatchWithEmailColumn == null)

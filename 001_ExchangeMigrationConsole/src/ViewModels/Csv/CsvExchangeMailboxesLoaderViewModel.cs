@@ -382,12 +382,12 @@ namespace ExchangeMigration.Console.ViewModels.Csv
 
                 // Choosing a character already in the list selects that item and triggers
                 // ReadPreview through the combo box setter instead of adding a duplicate.
-                ComboBoxItemDelimiterModel mitemDelimiter = ComboBoxViewModelDelimiter.Items.OfType<ComboBoxItemDelimiterModel>().FirstOrDefault(x => x.DelimiterCharacter == otherDelimiterVM.CustomDelimiter);
+                ComboBoxItemDelimiterModel existingDelimiter = ComboBoxViewModelDelimiter.Items.OfType<ComboBoxItemDelimiterModel>().FirstOrDefault(x => x.DelimiterCharacter == otherDelimiterVM.CustomDelimiter);
 
-                if (mitemDelimiter != null)
+                if (existingDelimiter != null)
                 {
                     // user specified one on previously defined delimiters (;) (,) (Tab) ( ) => no need to add it to the list
-                    ComboBoxViewModelDelimiter.SelectedItem = mitemDelimiter;
+                    ComboBoxViewModelDelimiter.SelectedItem = existingDelimiter;
                 }
                 else
                 {
