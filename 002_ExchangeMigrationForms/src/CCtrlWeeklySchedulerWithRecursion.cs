@@ -216,7 +216,7 @@ namespace ExchangeMigration.Forms
         public bool Validate()
         {
             // true => no error
-            bool bError = true;
+            bool bValid = true;
             string strErrorText = "";
             if (m_wndRadioButtonRecurrence.Checked)
             {
@@ -224,15 +224,15 @@ namespace ExchangeMigration.Forms
                 if (m_wndDateTimePickerStart.Value > dtStop)
                 {
                     strErrorText = Properties.Resources.IDS_ERROR_ENDDATE_LESS_THAN_STARTDATE;
-                    bError = false;
+                    bValid = false;
                 }
                 else if (dtStop < DateTime.Now)
                 {
                     strErrorText = Properties.Resources.IDS_ERROR_ENDDATE_LESS_THAN_TODAY;
-                    bError = false;
+                    bValid = false;
                 }
 
-                if (bError)
+                if (bValid)
                 {
                     if (!m_wndGridWeeklyScheduler.Validate())
                     {
@@ -251,7 +251,7 @@ namespace ExchangeMigration.Forms
                 if (!m_scheduleForEveryWeek.FindBeginAndEnd(DateTime.Now, m_scheduleForEveryWeek.StopSchedule, out dtFirst, out dtLast))
                 {
                     strErrorText = Properties.Resources.IDS_ERROR_WEEKSCHEDULE_IS_NOT_IN_START_END_DATE;
-                    bError = false;
+                    bValid = false;
                 }
             }
             else // no recurrence
@@ -272,12 +272,12 @@ namespace ExchangeMigration.Forms
                 if (!m_scheduleForNumberedWeeks.FindBeginAndEnd(DateTime.Now, DateTime.Now.AddYears(1), out dateBegin, out dateEnd))
                 {
                     strErrorText = Properties.Resources.IDS_ERROR_WEEKSCHEDULE_IS_EMPTY;
-                    bError = false;
+                    bValid = false;
                 }
             }
-            if (!bError)
+            if (!bValid)
                 MessageBox.Show(strErrorText, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return bError;
+            return bValid;
         }
 
         private void UpdateCurrentWeekSchedule()

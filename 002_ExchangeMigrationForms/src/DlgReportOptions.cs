@@ -187,8 +187,8 @@ namespace ExchangeMigration.Forms
                     m_wndComboServers.Items.Add(item);
                 }
 
-                var settings = new ServiceSettingsStorageCaller();
-                var defaultEmailServer = settings.Service.DownloadReportingSettings().SendingSettings.ServerConnection;
+                var settingsCaller = new ServiceSettingsStorageCaller();
+                var defaultEmailServer = settingsCaller.Service.DownloadReportingSettings().SendingSettings.ServerConnection;
                 if (defaultEmailServer != null)
                 {
                     this.SelectConnection(defaultEmailServer);
