@@ -200,7 +200,7 @@ namespace ExchangeMigration.Console
 		{
 			try
 			{
-				var clickedColumns = new List<MailboxGridColumns>();
+				var hiddenColumns = new List<MailboxGridColumns>();
 
 				// Columns now hidden are passed to the dialog as unchecked. Their headers must map
 				// back to grid column enum values.
@@ -208,7 +208,7 @@ namespace ExchangeMigration.Console
 				{
 					if (column.Visibility != Visibility.Visible)
 					{
-						clickedColumns.Add(ColumnHelpers.ColumnNameToEnum(column.Header.ToString()));
+						hiddenColumns.Add(ColumnHelpers.ColumnNameToEnum(column.Header.ToString()));
 					}
 				}
 
@@ -217,7 +217,7 @@ namespace ExchangeMigration.Console
 					return;
 				}
 
-				var dlg = new DlgColumnSettingsViewModel(viewModel.DialogService, m_activeColumns.Columns.ToList(), clickedColumns);
+				var dlg = new DlgColumnSettingsViewModel(viewModel.DialogService, m_activeColumns.Columns.ToList(), hiddenColumns);
 				if (viewModel.DialogService.ShowDialog(dlg) == false)
 				{
 					return;
@@ -344,18 +344,18 @@ namespace ExchangeMigration.Console
 		{
 			// Matching is by exact header text against the saved name. If the saved column is not
 			// currently shown, the sort is skipped.
-			var sortInfo = DataGridMailboxes.Columns.FirstOrDefault(x => x.Header.ToString() == Properties.Settings.Default.ColumnSettingsLastSortedName);
-			if (sortInfo == null)
+			var sortedColumn = DataGridMailboxes.Columns.FirstOrDefault(x => x.Header.ToString() == Properties.Settings.Default.ColumnSettingsLastSortedName);
+			if (sortedColumn == null)
 			{
 				return;
 			}
 
 			DataGridMailboxes.Items.SortDescriptions.Clear();
-			DataGridMailboxes.Items.SortDescriptions.Add(new SortDescription(sortInfo.SortMemberPath, Properties.Settings.Default.ColumnSettingsLastSortedDirection));
+			DataGridMailboxes.Items.SortDescriptions.Add(new SortDescription(sortedColumn.SortMemberPath, Properties.Settings.Default.ColumnSettingsLastSortedDirection));
 
 			// The column's sort arrow is set by hand because adding a SortDescription alone does
 			// not show the glyph.
-			DataGridMailboxes.Columns.FirstOrDefault(x => x == sortInfo).SortDirection = Properties.Settings.Default.ColumnSettingsLastSortedDirection;
+			DataGridMailboxes.Columns.FirstOrDefault(x => x == sortedColumn).SortDirection = Properties.Settings.Default.ColumnSettingsLastSortedDirection;
 			DataGridMailboxes.Items.Refresh();
 		}
 

@@ -37,11 +37,11 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
         {
             try
             {
-                if (DataContext is PageImapSourceMailboxesViewModel m_viewModel)
+                if (DataContext is PageImapSourceMailboxesViewModel viewModel)
                 {
                     // Subscribes on every Loaded event. A control that is loaded more than once
                     // will add one more handler each time.
-                    m_viewModel.UsersLoadedEvent += OnUsersLoaded;
+                    viewModel.UsersLoadedEvent += OnUsersLoaded;
                 }
 
                 ComboboxConnections.Focus();
@@ -56,9 +56,9 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
         {
             try
             {
-                PageImapSourceMailboxesViewModel m_viewModel = DataContext as PageImapSourceMailboxesViewModel;
+                PageImapSourceMailboxesViewModel viewModel = DataContext as PageImapSourceMailboxesViewModel;
 
-                if (m_viewModel == null)
+                if (viewModel == null)
                 {
                     return;
                 }
@@ -70,7 +70,7 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
                     column.Visibility = Visibility.Visible;
                 }
 
-                foreach (EnumCsvColumn emptyColumn in m_viewModel.EmptyColumnsList.Where((EnumCsvColumn emptyColumn) =>
+                foreach (EnumCsvColumn emptyColumn in viewModel.EmptyColumnsList.Where((EnumCsvColumn emptyColumn) =>
                 {
                     return m_columnsDictionary.ContainsKey(emptyColumn);
                 }))
@@ -97,16 +97,16 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
                     return;
                 }
 
-                PageImapSourceMailboxesViewModel m_viewModel = (DataContext as PageImapSourceMailboxesViewModel);
+                PageImapSourceMailboxesViewModel viewModel = (DataContext as PageImapSourceMailboxesViewModel);
 
                 // The dropdown opens normally when the connection is editable or when nothing is
                 // selected yet. Only a started job with a chosen source gets the warning, after
                 // which the dropdown is closed again.
-                if (m_viewModel.IsConnectionEditable)
+                if (viewModel.IsConnectionEditable)
                 {
                     return;
                 }
-                if (m_viewModel.ComboBoxViewModel.SelectedItem == null)
+                if (viewModel.ComboBoxViewModel.SelectedItem == null)
                 {
                     return;
                 }
