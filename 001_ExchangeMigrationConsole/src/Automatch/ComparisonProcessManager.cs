@@ -240,8 +240,8 @@ namespace ExchangeMigration.Console.Automatch
 			TargetMatchingModel model;
 			if (string.IsNullOrEmpty(target.PrimarySmtpAddress))
 			{
-				var modelx = new TargetMatchingNoneModel { Description = new MatchingDescription(MatchingMode.Skipped, Resources.IDS_AUTOMATCH_REPORT_REASON_CANNOT_GENERATE_UPN) };
-				return new AutomatchReportRecord(source, modelx);
+				var skippedModel = new TargetMatchingNoneModel { Description = new MatchingDescription(MatchingMode.Skipped, Resources.IDS_AUTOMATCH_REPORT_REASON_CANNOT_GENERATE_UPN) };
+				return new AutomatchReportRecord(source, skippedModel);
 			}
 
 			if (target.HasMailbox)
