@@ -266,9 +266,9 @@ namespace ExchangeMigration.Console.Data
 				// CreateNewUser true shows a new-mailbox match; otherwise the target is shown as
 				// an existing user.
 				if (migrationTarget.CreateNewUser == true)
-					m_targetMatching = new TargetMatchingNewMailboxModel(m_assignment.Enabled, m_assignment.MigrationTarget as MigrationTargetMailboxNew, m_assignment.MatchingDescription);
+					m_targetMatching = new TargetMatchingNewMailboxModel(m_assignment.Enabled, migrationTarget, m_assignment.MatchingDescription);
 				else
-					m_targetMatching = new TargetMatchingUserModel(m_assignment.Enabled, m_assignment.MigrationTarget as MigrationTargetMailboxNew, m_assignment.MatchingDescription);
+					m_targetMatching = new TargetMatchingUserModel(m_assignment.Enabled, migrationTarget, m_assignment.MatchingDescription);
 			}
 			else if (m_assignment.MigrationTarget is MigrationTargetPublicFolders)
 				m_targetMatching = new TargetMatchingPublicFoldersModel(m_assignment.Enabled, m_assignment.MatchingDescription);

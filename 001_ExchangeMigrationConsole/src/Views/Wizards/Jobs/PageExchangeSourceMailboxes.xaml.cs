@@ -87,7 +87,7 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
 			System.Windows.Controls.ContextMenu menu = FindResource(bInclusions ? "MenuInsertInclusion" : "MenuInsertExclusion") as System.Windows.Controls.ContextMenu;
 			if (menu == null) return;
 
-			menu.PlacementTarget = button as System.Windows.UIElement;
+			menu.PlacementTarget = button;
 			// The menu opens to the right of the button that was clicked, not at the mouse
 			// position.
 			menu.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;

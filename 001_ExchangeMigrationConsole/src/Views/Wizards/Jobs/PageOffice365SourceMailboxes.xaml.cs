@@ -54,7 +54,7 @@ namespace ExchangeMigration.Console.Views.Wizards.Jobs
 				System.Windows.Controls.ContextMenu menu = FindResource("MenuIncludeFilters") as System.Windows.Controls.ContextMenu;
 				if (menu == null) return;
 
-				menu.PlacementTarget = button as System.Windows.UIElement;
+				menu.PlacementTarget = button;
 				menu.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
 				menu.IsOpen = true;
 			}
