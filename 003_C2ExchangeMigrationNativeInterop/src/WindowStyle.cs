@@ -55,8 +55,8 @@ namespace C2ExchangeMigration.Native.Interop
         /// <param name="window"></param>
         public static void HideWindowIcon(this Window window)
         {
-            var WindowInteropHelper = new WindowInteropHelper(window);
-            var hwnd = WindowInteropHelper.Handle;
+            var interopHelper = new WindowInteropHelper(window);
+            var hwnd = interopHelper.Handle;
 
             // The existing extended style is read first and OR-ed with the new flag, so no other
             // bit is cleared.
@@ -77,8 +77,8 @@ namespace C2ExchangeMigration.Native.Interop
 
         public static void HideMinimizeAndMaximizeButtons(this Window window)
         {
-            var WindowInteropHelper = new WindowInteropHelper(window);
-            var hwnd = WindowInteropHelper.Handle;
+            var interopHelper = new WindowInteropHelper(window);
+            var hwnd = interopHelper.Handle;
 
             int windowStyle = GetWindowLong(hwnd, GWL_STYLE);
             
@@ -91,8 +91,8 @@ namespace C2ExchangeMigration.Native.Interop
 
         public static void DisableMinimizeButton(this Window window)
         {
-            var WindowInteropHelper = new WindowInteropHelper(window);
-            var hwnd = WindowInteropHelper.Handle;
+            var interopHelper = new WindowInteropHelper(window);
+            var hwnd = interopHelper.Handle;
 
             int windowStyle = GetWindowLong(hwnd, GWL_STYLE);
 
