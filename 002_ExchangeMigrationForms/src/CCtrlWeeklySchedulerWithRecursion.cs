@@ -191,8 +191,8 @@ namespace ExchangeMigration.Forms
         /// </summary>
         private DateTime GetPickerStopDate()
         {
-            DateTime good = m_wndDateTimePickerStop.Value;
-            return new DateTime(good.Year, good.Month, good.Day, 23, 59, 59);
+            DateTime dtStop = m_wndDateTimePickerStop.Value;
+            return new DateTime(dtStop.Year, dtStop.Month, dtStop.Day, 23, 59, 59);
         }
 
         /// <summary>

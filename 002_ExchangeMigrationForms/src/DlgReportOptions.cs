@@ -81,10 +81,10 @@ namespace ExchangeMigration.Forms
             try
             {
                 var service = new ServiceConnectionsSettingsCaller();
-                int targetConnections = service.Service.QueryTargetConnections().Length;
+                int nTargetConnectionsCount = service.Service.QueryTargetConnections().Length;
                 // Only checked when reporting is on. With reporting off, the settings save even if
                 // no target connection exists.
-                if (targetConnections < 1 && this.m_wndCheckBoxReportingOn.Checked)
+                if (nTargetConnectionsCount < 1 && this.m_wndCheckBoxReportingOn.Checked)
                 {
                     MessageBox.Show(Resources.IDS_DLG_REPORTS_OPTIONS_INFO_NO_TARGET_CONNECTION, ApplicationInfo.Name, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     if (e != null)

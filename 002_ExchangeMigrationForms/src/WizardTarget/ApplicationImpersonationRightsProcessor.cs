@@ -26,7 +26,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 				string userIdentity = GetUserIdentity(executor, connection.UserPrincipalName);
 				// Returns early when the role is already held, so that repeated runs do not create
 				// duplicate assignments.
-				if (GetUserRoleAssignment(executor, userIdentity))
+				if (HasImpersonationRoleAssignment(executor, userIdentity))
 					return;
 
 				if(connection is Office365Connection)
@@ -44,10 +44,10 @@ namespace ExchangeMigration.Forms.WizardTarget
 
 		private CPowerShellExecutor CreatePowerShellExecutor(EwsConnection connection)
 		{
-			var pbc = connection as ExchangeConnection;
+			var exchangeConnection = connection as ExchangeConnection;
 			// On-premises connections use the host taken from the resolved EWS URL; every other
 			// connection uses the default executor.
-			if(pbc != null)
+			if(exchangeConnection != null)
 				return new C2ExchangeMigration.Common.PowerShell.Exchange.ExchangePowerShellExecutor(
 					C2ExchangeMigration.Common.EwsUrlsCache.AcquireUrl(connection, null).Host, connection.UserPrincipalName, connection.Password.ToString());
 
@@ -74,7 +74,7 @@ namespace ExchangeMigration.Forms.WizardTarget
 			return strUserIdentity;
 		}
 
-		private bool GetUserRoleAssignment(CPowerShellExecutor executor, string strUserIdentity)
+		private bool HasImpersonationRoleAssignment(CPowerShellExecutor executor, string strUserIdentity)
 		{
 			try
 			{
