@@ -204,7 +204,7 @@ namespace ExchangeMigration.Console.Data
 					migrationJob = new MigrationJobImap(ID);
 					break;
 				default:
-					var dmigrationJob = new MigrationJobExchange(ID)
+					var exchangeJob = new MigrationJobExchange(ID)
           {
             MailboxesSearchSettings = MailboxSearchSettings,
 						MigrateFromOffice365 = MigrateFromOffice365,
@@ -212,7 +212,7 @@ namespace ExchangeMigration.Console.Data
             MigrationType = (MigratePrimaryMailboxes ? MigrationType.PrimaryMailboxes : MigrationType.None) | (MigrateArchiveMailboxes ? MigrationType.ArchiveMailboxes : MigrationType.None),
             UseNoDomain = this.UseNoDomain
           };
-					migrationJob = dmigrationJob;
+					migrationJob = exchangeJob;
 					break;
 			}
 			

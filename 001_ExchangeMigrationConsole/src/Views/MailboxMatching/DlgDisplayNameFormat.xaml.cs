@@ -60,10 +60,10 @@ namespace ExchangeMigration.Console.Views.MailboxMatching
             {
                 // The direct cast throws if the resource is missing or not a ContextMenu; the
                 // catch logs it.
-                var pFind = (ContextMenu)this.FindResource("ContextMenuAddCondition");
-                pFind.PlacementTarget = m_wndButtonAdd;
-                pFind.Placement = PlacementMode.Right;
-                pFind.IsOpen = true;
+                var contextMenu = (ContextMenu)this.FindResource("ContextMenuAddCondition");
+                contextMenu.PlacementTarget = m_wndButtonAdd;
+                contextMenu.Placement = PlacementMode.Right;
+                contextMenu.IsOpen = true;
             }
             catch (Exception ex)
             {

@@ -73,13 +73,13 @@ namespace ExchangeMigration.Console.Views.MailboxMatching
             {
                 // A missing or mistyped resource yields null here and the menu is simply not
                 // shown.
-                var pFind = this.FindResource("ContextMenuAddCondition") as ContextMenu;
+                var contextMenu = this.FindResource("ContextMenuAddCondition") as ContextMenu;
 
-                if (pFind != null)
+                if (contextMenu != null)
                 {
-                    pFind.PlacementTarget = m_wndButtonAdd;
-                    pFind.Placement = PlacementMode.Right;
-                    pFind.IsOpen = true;
+                    contextMenu.PlacementTarget = m_wndButtonAdd;
+                    contextMenu.Placement = PlacementMode.Right;
+                    contextMenu.IsOpen = true;
                 }
             }
             catch (Exception ex)

@@ -72,13 +72,13 @@ namespace ExchangeMigration.Console.Views.MailboxMatching
             {
                 // Null when the resource is missing or not a ContextMenu, in which case nothing
                 // opens.
-                var pFind = this.FindResource("ContextMenuAddCondition") as ContextMenu;
+                var contextMenu = this.FindResource("ContextMenuAddCondition") as ContextMenu;
 
-                if (pFind != null)
+                if (contextMenu != null)
                 {
-                    pFind.PlacementTarget = m_wndButtonAdd;
-                    pFind.Placement = PlacementMode.Right;
-                    pFind.IsOpen = true;
+                    contextMenu.PlacementTarget = m_wndButtonAdd;
+                    contextMenu.Placement = PlacementMode.Right;
+                    contextMenu.IsOpen = true;
                 }
             }
             catch (Exception ex)

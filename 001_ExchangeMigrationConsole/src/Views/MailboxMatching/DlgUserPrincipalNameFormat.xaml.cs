@@ -75,13 +75,13 @@ namespace ExchangeMigration.Console.Views.MailboxMatching
             {
                 // The as cast leaves null for a missing or mistyped resource, and the null check
                 // skips opening.
-                var pFind = this.FindResource("ContextMenuAddCondition") as ContextMenu;
+                var contextMenu = this.FindResource("ContextMenuAddCondition") as ContextMenu;
 
-                if (pFind != null)
+                if (contextMenu != null)
                 {
-                    pFind.PlacementTarget = m_wndButtonAdd;
-                    pFind.Placement = PlacementMode.Right;
-                    pFind.IsOpen = true;
+                    contextMenu.PlacementTarget = m_wndButtonAdd;
+                    contextMenu.Placement = PlacementMode.Right;
+                    contextMenu.IsOpen = true;
                 }
             }
             catch (Exception ex)
