@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows;
+using System.Windows.Data;
 using C2Common;
 
 namespace ExchangeMigration.Console.Converters
@@ -31,9 +32,9 @@ namespace ExchangeMigration.Console.Converters
            object parameter,
            CultureInfo culture)
         {
-            // Converting back returns the parameter whenever it runs, whether the control was
-            // checked or cleared.
-            return parameter;
+            // Only a checked control writes its parameter back; a cleared one leaves the source as
+            // it is.
+            return true.Equals( value ) ? parameter : Binding.DoNothing;
         }
     }
 }
