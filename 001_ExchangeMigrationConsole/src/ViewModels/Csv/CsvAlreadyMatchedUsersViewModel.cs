@@ -44,11 +44,15 @@ namespace ExchangeMigration.Console.ViewModels.Csv
 
             if (delimiter == null)
             {
-                // add new item (with label "Other...")
+                // add new item, labelled as the "Other" dialog labels it (the command's own label
+                // would select the command); adding also selects it
 
-                delimiter = new ComboBoxItemDelimiterModel(Resources.IDS_IMPORT_MAILBOXES_FROM_CSV_FILE_OPTIONS_GROUP_DELIMITER_OTHER, settings.DelimiterCharacter);
-                // The restored delimiter is only added to the list, not selected here.
+                delimiter = new ComboBoxItemDelimiterModel(String.Format(Resources.IDS_IMPORT_MAILBOXES_FROM_CSV_FILE_OPTIONS_GROUP_DELIMITER_OTHER_USER_SELECTED, settings.DelimiterCharacter), settings.DelimiterCharacter);
                 ComboBoxViewModelDelimiter.AddItem(delimiter);
+            }
+            else
+            {
+                ComboBoxViewModelDelimiter.SelectedItem = delimiter;
             }
 
             QualifierModel qualifier = AllQualifiersCollection.FirstOrDefault(q => q.QualifierCharacter == settings.QualifierCharacter);
