@@ -113,12 +113,12 @@ namespace ExchangeMigration.Console.ViewModels
 			m_weekNumber	   = m_scheduleForNumberedWeeks.GetWeekNumber (now);
 
 
-			StartDate			 = m_scheduleForEveryWeek.StartSchedule;
-			EndDate				 = m_scheduleForEveryWeek.StopSchedule;
-
 			// Value is set after the default schedules exist and decides which one the dialog
 			// edits and whether IsReccurence is on.
 			Value = settings;
+
+			StartDate			 = m_scheduleForEveryWeek.StartSchedule;
+			EndDate				 = m_scheduleForEveryWeek.StopSchedule;
 
 			if (!m_scheduleForEveryWeek.IsEmpty)
 			{

@@ -39,6 +39,24 @@ namespace ExchangeMigration.Tests.ViewModels
         }
 
         /// <summary>
+        /// The report's schedule opened again keeps its dates; with none it runs from today to the same day a year on.
+        /// </summary>
+        [Fact]
+        public void ReportScheduleOpensWithItsOwnDates()
+        {
+            var stored = new ScheduleForEveryWeek { StartSchedule = DateTime.Today.AddDays(2), StopSchedule = DateTime.Today.AddDays(60) };
+            stored[DayOfWeek.Saturday, 22] = true;
+            var dialogs = new GridDialogs();
+            var options = new DlgReportOptionsViewModel(dialogs, dialogs, new ServiceConnections(), new MigrationReportingSettings { ReportingSchedule = stored });
+
+            options.CommandOpenScheduler.Execute(null);
+            var value = Assert.IsType<ScheduleForEveryWeek>(options.PrepareSettings().ReportingSchedule);
+
+            Assert.Equal((stored.StartSchedule, DateTime.Today.AddDays(61).AddSeconds(-1)), (value.StartSchedule, value.StopSchedule));
+            Assert.Equal(DateTime.Today.AddYears(1), new DlgReportSchedulerViewModel(dialogs, dialogs, null).EndDate);
+        }
+
+        /// <summary>
         /// The e-mail report's schedule: the same hours every week up to the end date (to its last second), or hours
         /// of one numbered week.
         /// </summary>
