@@ -58,11 +58,14 @@ namespace ExchangeMigration.Forms
                 return;
             }
 
+            // Cancel, or closing the window, keeps the caller's columns.
+            if (System.Windows.Forms.DialogResult.OK != this.DialogResult)
+                return;
+
             //Clear the vector and add the new selected columns to it.
             m_selectedColumns.Clear();
             // The caller's list is cleared and refilled in place, because the constructor kept its
-            // reference. This runs for any close not stopped above, Cancel included. The order
-            // follows the list positions.
+            // reference. The order follows the list positions.
             foreach(object item in m_wndList.CheckedItems)
             {
                 // Items are display strings, so each is mapped back to its column by its text.

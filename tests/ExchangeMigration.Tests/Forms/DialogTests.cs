@@ -30,7 +30,7 @@ namespace ExchangeMigration.Tests.Forms
         }
 
         [Fact]
-        public void ColumnChooserRefusesOkWithoutAColumnAndKeepsTheCheckedOnes()
+        public void ColumnChooserRefusesOkWithoutAColumnKeepsTheCheckedOnesAndIgnoresCancel()
         {
             var selected = new List<MailboxGridColumns> { MailboxGridColumns.MailboxDisplayName };
             var others = new ColumnsCollectionBase();
@@ -44,6 +44,12 @@ namespace ExchangeMigration.Tests.Forms
                     () => { list.SetItemChecked(1, true); ok.PerformClick(); });
                 Assert.Equal(new[] { "No columns have been selected. Please select at least one column." }, messages);
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                Assert.Equal(new[] { MailboxGridColumns.Priority }, selected.ToArray());
+            }
+            using (var dlg = new CDlgDefineView(selected, others))
+            {
+                var list = (CheckedListBox)dlg.Controls.OfType<CheckedListBox>().Single();
+                Ui.Drive(() => dlg.ShowDialog(), DialogResult.OK, () => { list.SetItemChecked(0, false); ((Button)dlg.CancelButton).PerformClick(); });
                 Assert.Equal(new[] { MailboxGridColumns.Priority }, selected.ToArray());
             }
         }
